@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Serializable so Unity can save and show the bed seat settings in the Inspector.
+/// </summary>
+[Serializable]
+public class BedSeatData 
+{
+    public int seat;
+    public bool showTimer;
+    public bool enterOnCollision;
+
+    public BedSeatData(int _seat, bool _showTimer, bool _enterOnCollision)
+    {
+        seat = _seat;
+        showTimer = _showTimer;
+        enterOnCollision = _enterOnCollision;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Short is 0 and is therefore the default value.
+/// </summary>
+public enum DialogType
+{
+    Short,
+    Long
+}

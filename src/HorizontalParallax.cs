@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves this object horizontally by a fraction of the target's local x, keeping its starting
+/// offset.
+/// </summary>
+public class HorizontalParallax : MonoBehaviour
+{
+    public Transform target;
+    [Range(-1, 1)]
+    public float rate;
+    Transform objTransform;
+    private float m_targetLastX;
+
+    void Awake ()
+    {
+        objTransform = transform;
+        m_targetLastX = objTransform.localPosition.x;
+    }
+
+    void LateUpdate ()
+    {
+        // A rate of 0.5 and target x 10 gives an offset of 5; negative rates move opposite.
+        float offsetX = target.localPosition.x * rate;
+
+        objTransform.localPosition = new Vector3 (m_targetLastX + offsetX,
+            objTransform.localPosition.y, objTransform.localPosition.z);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PopupMatchingScheme : PopupBase
+{
+	public DisplayMatchingSchemeListItem[] items;
+
+	public override void Init ()
+	{
+		foreach (DisplayMatchingSchemeListItem item in items)
+		{
+			item.Init();
+		}
+	}
+}

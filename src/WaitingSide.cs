@@ -1,0 +1,7 @@
+/// <summary>
+/// Left is 0, so the default side is Left.
+/// </summary>
+public enum WaitingSide {
+	Left,
+	Right
+}
