@@ -12,7 +12,7 @@ public class AnimationListBase : MonoBehaviour
     /// Registers each asset on the given Spine track with its weight and playInToy flag; actions
     /// must exist first.
     /// </summary>
-    protected void AddRefs(ref WeightedAnimList anims, WeightedAsset[] refs, int track)
+    protected void AddRefs(ref WeightedAnimList anims, WeightedAsset[] refs, int track = 0)
     {
         anims = new WeightedAnimList();
         for(int i = 0; i < refs.Length; i++)

@@ -43,7 +43,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
         hatMaterial = null;
         // There is one hat file per animal type, so all animals of the same type share the same
         // hat. Removing the hat also deletes the file, and later loads find nothing.
-        string path = Application.persistentDataPath + "/Hat" + ((AnimalTypes)animalData.type).ToString() + ".png";
+        string path = Application.persistentDataPath + "/Hat" + ((UnicornTypes)animalData.type).ToString() + ".png";
         if (File.Exists(path))
         {
             File.Delete(path);
@@ -52,13 +52,13 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
 
     public bool DoesHatExist()
     {
-        string path = Application.persistentDataPath + "/Hat" + ((AnimalTypes)animalData.type).ToString() + ".png";
+        string path = Application.persistentDataPath + "/Hat" + ((UnicornTypes)animalData.type).ToString() + ".png";
         return File.Exists(path);
     }
 
     private void LoadHat()
     {
-        string path = Application.persistentDataPath + "/Hat" + ((AnimalTypes)animalData.type).ToString() + ".png";
+        string path = Application.persistentDataPath + "/Hat" + ((UnicornTypes)animalData.type).ToString() + ".png";
         if (File.Exists(path))
         {
             byte[] bytes = System.IO.File.ReadAllBytes(path);
@@ -111,7 +111,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
         Update2DToggle();
     }
 
-    public void InitBedSeatData(int _seat, bool _showTimer, bool _enterOnCollision)
+    public void InitBedSeatData(int _seat, bool _showTimer, bool _enterOnCollision = false)
     {
         bedData = new BedSeatData(_seat, _showTimer, _enterOnCollision);
     }
@@ -404,7 +404,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
     {
         animalData = new AnimalData(initAs, lifeType);
         // This reads the saved count for the type and uses it as the id.
-        animalData.id = CalneNor.SavedData.GetInt(((AnimalTypes)initAs).ToString() + "Number", 0);
+        animalData.id = CalneNor.SavedData.GetInt(((UnicornTypes)initAs).ToString() + "Number", 0);
         Init(animalData);
     }
 
@@ -437,7 +437,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
     //This is where the code handles the one they will use
     public virtual string ChooseSkin(bool second = false)
     {
-        return ((AnimalTypes)animalData.type).ToString();
+        return ((UnicornTypes)animalData.type).ToString();
     }
 
     //Small amount used to scale the baby over time
@@ -462,7 +462,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
             mindBubble.IsShowing() &&
             State == AnimalState.PhysicsTakeOver
             && State == AnimalState.Talking
-            || jumpState != JumpState.None
+            || jumpState != JumpState.Neutral
             || State == AnimalState.Dancing
             || State == AnimalState.Jumping
             || State == AnimalState.Dizzy
@@ -992,7 +992,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                     World.instance.uiGames.SetActive(true);
                     animalData.lifeType = lifeType;
 
-                    CalneNor.SavedData.SetInt(((AnimalTypes)animalData.type).ToString(), (int)lifeType);
+                    CalneNor.SavedData.SetInt(((UnicornTypes)animalData.type).ToString(), (int)lifeType);
 
                     Instantiate(World.instance.prefabStarExplode, transform.position, Quaternion.identity);
                 }
@@ -1456,7 +1456,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
         jumpTime = 0;
         jumpStartPos = startPos;
         // The setup repeats on every new jump, but the squat and Start are only reached from None.
-        if (jumpState == JumpState.None)
+        if (jumpState == JumpState.Neutral)
         {
             animController.ResetTrack(baseAnimList.TrackMovement);
             trackEntry = PlayAnimation(Animations.Squat);

@@ -193,15 +193,15 @@ public class BaseBabyBehaviour : MonoBehaviour, ITouchable
 
     public virtual void SetSkin(bool second = false)
     {
-        // Type values beyond the AnimalTypes enum fall back to the PinkyHeart skin, so no missing
+        // Type values beyond the UnicornTypes enum fall back to the TallPinky skin, so no missing
         // skin name is passed to Spine.
-        if (animalData.type >= System.Enum.GetNames(typeof(AnimalTypes)).Length)
+        if (animalData.type >= System.Enum.GetNames(typeof(UnicornTypes)).Length)
         {
-            spine.Skeleton.SetSkin(AnimalTypes.PinkyHeart.ToString());
+            spine.Skeleton.SetSkin(UnicornTypes.TallPinky.ToString());
         }
         else
         {
-            spine.Skeleton.SetSkin(((AnimalTypes)animalData.type).ToString());
+            spine.Skeleton.SetSkin(((UnicornTypes)animalData.type).ToString());
         }
 
         // Resets the slots and reapplies the current animation, so attachments from the previous
@@ -214,7 +214,7 @@ public class BaseBabyBehaviour : MonoBehaviour, ITouchable
     {
         // A saved value of 0 for this animal type means it has never appeared, so the egg-appear
         // effect plays only the first time.
-        if (CalneNor.SavedData.GetInt(((AnimalTypes)animalData.type).ToString(), 0) == 0)
+        if (CalneNor.SavedData.GetInt(((UnicornTypes)animalData.type).ToString(), 0) == 0)
         {
             Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
             SoundController.instance.PlaySound(Sounds.AnimalEggAppear);
@@ -222,8 +222,8 @@ public class BaseBabyBehaviour : MonoBehaviour, ITouchable
 
         // The key is the animal type name and the value is the life stage. This is also what makes
         // the check above pass on later loads.
-        CalneNor.SavedData.SetInt(((AnimalTypes)animalData.type).ToString(), (int)type);
-        World.instance.SavePosition(((AnimalTypes)animalData.type).ToString(), transform.position);
+        CalneNor.SavedData.SetInt(((UnicornTypes)animalData.type).ToString(), (int)type);
+        World.instance.SavePosition(((UnicornTypes)animalData.type).ToString(), transform.position);
     }
 
     public void ChangeStatus(AnimalBabyStatus _status)

@@ -293,7 +293,7 @@ public class ColoringController : MonoBehaviour {
         // reference.
         if(coloringSounds == null)
         {
-            coloringSounds = SoundController.instance.PlayLoopSound(currentSound, loop: false,startTime: 0f,tweenTime: 0.5f,maxVolume:-1f);
+            coloringSounds = SoundController.instance.PlayLoopSound(currentSound);
         }
     }
 

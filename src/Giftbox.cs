@@ -55,7 +55,7 @@ public class Giftbox : MonoBehaviour, ITouchable
         {
             case GiftboxType.Coins:
                 SavedData.SetInt("CoinGiftActive", 0);
-                World.instance.CreatePopup(Popups.BonusCoins, amount:giftData.coinAmount);
+                World.instance.CreatePopup(Popups.BonusCoins, customCoins:giftData.coinAmount);
                 break;
             case GiftboxType.ItemLevel:
                 ItemsDisplay.instance.SetItemOwnedByLevel(giftData.giftIndex);

@@ -12,11 +12,11 @@ public class HandlePrivacyPolicy : MonoBehaviour
         // Only English and Chinese channels open a link; other languages do nothing.
         if (TORVILOR.WJChannelUtils.GetLanguageByChannel() == SystemLanguage.English)
         {
-            TORVILOR.WJUtils.OpenURL("https://www.privacy-notice.example/privacy_policy.html", true);
+            WJUtils.OpenURL("https://www.privacy-notice.example/privacy_policy.html", true);
         }
         else if (TORVILOR.WJChannelUtils.GetLanguageByChannel() == SystemLanguage.Chinese)
         {
-            TORVILOR.WJUtils.OpenURL("https://www.privacy-notice.example/privacy_policy_zh.html", true);
+            WJUtils.OpenURL("https://www.privacy-notice.example/privacy_policy_zh.html", true);
         }
     }
 }

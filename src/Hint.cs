@@ -1,16 +1,5 @@
 using UnityEngine;
 
-public enum HintState
-{
-    Enable,
-    Disable,
-    Destroy
-}
-public enum HintType
-{
-    HintTapEgg,
-    HintTapGift
-}
 /// <summary>
 /// Timed tap hint: after waitTime it plays its animation every finalRepeatInterval seconds, when
 /// HintManager allows it.

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum HintManState
-{
-    None,
-    Show
-}
 /// <summary>
 /// Lets only one hint show at a time; after one is granted, all others are refused for showTime
 /// seconds.

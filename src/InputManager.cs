@@ -41,7 +41,7 @@ public class InputManager : MonoBehaviour
         switch(gameType)
         {
             //Main
-            case GameType.Main:
+            case GameType.MainMap:
             // In the main scene, an open popup, game list or shop blocks all touch handling,
             // including updates to held touches.
             if (World.instance.popupActive || World.instance.uiGamesList.activeInHierarchy || World.instance.uiShop.activeInHierarchy)

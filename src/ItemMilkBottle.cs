@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum ShowState
-{
-    Delay,
-    Show, 
-    Hide
-}
-
 /// <summary>
 /// Milk bottle dragged to a hungry baby, directly or via its mind bubble; dropping or a half-second
 /// hover feeds it.

@@ -1,13 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Spine.Unity;
-public enum MachineResults
-{
-    Waiting,
-    Wrong,
-    Correct
-}
-
 /// <summary>
 /// Breeding machine: two animals go into pods, the combination table gives the result, and a baby
 /// hatches after workingTime.

@@ -93,7 +93,7 @@ public class NewItemNotification : MonoBehaviour
                     if (disabledTimer >= disabledTime)
                     {
                         state = NotificationState.CanBeEnabled;
-                        if (notificationType == NotificationType.NewEgg)
+                        if (notificationType == NotificationType.NewShopItem)
                         {
                             World.instance.shopController.CanPurchaseNewEgg();
                         }

@@ -4,27 +4,13 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum Popups
-{
-    None,
-    Store,
-    Shop,
-	Games,
-    BonusCoins,
-    MatchingMachine,
-    AdToSkipMatching,
-    PrivacyPolicy,
-    AdSkipEggHatching,
-    WatchAdGetCoins,
-}
-
 [System.Serializable]
 public class RewardData
 {
     public int score;
     public int highscore;
     public int coinsCollected;
-    public AnimalTypes skinName;
+    public UnicornTypes skinName;
 }
 
 /// <summary>
@@ -203,7 +189,7 @@ public class PopupController : MonoBehaviour
         // adState tells it to look.
         if (Common.IsGetFreeRewardVideoReady())
         {
-            SoltaRex.PlayGetFreeRewardVideo(_adLocation, true);
+            WJUtils.PlayGetFreeRewardVideo(_adLocation, true);
             adState = AdState.Show;
         }
         else
@@ -220,11 +206,11 @@ public class PopupController : MonoBehaviour
 		// position is turned into a world point for the shared bar.
 		if (postcardGame != null)
 		{
-			postcardGame.coinsBar.AddCoin(watchAdCoinReward, transform.position);
+			postcardGame.coinsBar.AddCoins(watchAdCoinReward, transform.position);
 		}
 		else
 		{
-            World.coinsBar.AddCoin(watchAdCoinReward, World.instance.gameCamera.ScreenToWorldPoint(transform.position));
+            World.coinsBar.AddCoins(watchAdCoinReward, World.instance.gameCamera.ScreenToWorldPoint(transform.position));
 		}
         // Counts toward the double reward state that Update checks.
         VideoBox.AddDoubleRewardTimes();
@@ -313,7 +299,7 @@ public class PopupController : MonoBehaviour
 
                         CalneNor.CalneNor.instance.currentGetFreeKey = "";
 
-                        SoltaRex.SetGetFreeUnlocked(getFreeKey, false);
+                        WJUtils.SetGetFreeUnlocked(getFreeKey, false);
                     }
                     else if(CalneNor.CalneNor.instance.currentGetFreeKey == CalneNor.CalneNor.instance.getFreeFailed)
                     {
@@ -327,7 +313,7 @@ public class PopupController : MonoBehaviour
     public void BuyTwoEggs()
     {
         // Only callbackTag -1 counts as success; the second condition adds nothing to the first.
-        SoltaRex.InAppPurchase(-1, StoreTemplate.Tem("Eggs").IapId, (int callbackTag, string callbackValue) =>
+        WJUtils.InAppPurchase(-1, StoreTemplate.Tem("Eggs").IapId, (int callbackTag, string callbackValue) =>
         {
             if (callbackTag == -1 || (callbackTag == -1 && callbackValue == "R"))
             {
@@ -445,7 +431,7 @@ public class PopupController : MonoBehaviour
                 {
                     if (World.instance != null)
                     {
-                        World.coinsBar.AddCoin(bonusCoinsReward, World.instance.gameCamera.ScreenToWorldPoint(transform.position));
+                        World.coinsBar.AddCoins(bonusCoinsReward, World.instance.gameCamera.ScreenToWorldPoint(transform.position));
                         if (CalneNor.SavedData.GetInt("FirstBonusCoins", 0) == 0)
                         {
                             CalneNor.SavedData.SetInt("FirstBonusCoins", 1);

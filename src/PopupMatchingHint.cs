@@ -113,7 +113,7 @@ public class PopupMatchingHint : PopupBase
         }
 
         // Some other visible popup type blocks the optional hint.
-        if ((state == PopupState.Active || state == PopupState.BeginShow) && popupType == PopupType.None)
+        if ((state == PopupState.Active || state == PopupState.BeginShow) && popupType == PopupType.Hint)
         {
             return;
         }

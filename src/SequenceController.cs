@@ -159,7 +159,7 @@ public class SequenceController : MonoBehaviour
 		if(str != null)
 		{
 			var save = JsonUtility.FromJson<GiftList>(str);
-			GiftData gift = new GiftData(0, 0, GiftData.GiftTypes.Toy, 0, (byte)CalneNor.SavedData.GetInt("ToyGiftIndex", 0));
+			GiftData gift = new GiftData(0, 0, (byte)GiftboxType.ItemLevel, 0, (byte)CalneNor.SavedData.GetInt("ToyGiftIndex", 0));
 			save.list.Add(gift);
 
 			string json = JsonUtility.ToJson(save);

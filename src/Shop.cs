@@ -1,21 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum HatType
-{
-    None,
-    CrownBase,
-    Unicorn,
-    Leon,
-    HairBow,
-    Propeller,
-    FlowerPower,
-    Daisy,
-    CatEars,
-    Helmet,
-    Halloween,
-}
-
 /// <summary>
 /// One shop hat entry: its sprite, its UI, its coin price, and whether it unlocks by ad.
 /// </summary>

@@ -108,7 +108,7 @@ public class ShopItemData
         // The pet is spawned before coins are taken; the price is removed without checking the
         // balance here.
         World.instance.SpawnBaby(spawnData);
-        if(spawnData.spawnType == AnimalLifeTypes.Adult)
+        if(spawnData.spawnType == SpawnType.Animal)
             SavedData.SetInt(((UnicornTypes)spawnData.animalType).ToString(), 0); // user can unlockSkins
         SoundController.instance.PlaySound(Sounds.Buy);
         uiGO.transform.GetChild(uiGO.transform.childCount - 1).gameObject.SetActive(false); // disable buy button

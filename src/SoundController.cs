@@ -179,7 +179,7 @@ public class SoundController : MonoBehaviour
 		}
 	}
 
-	public void PlaySoundCustomPitch(Sounds sound, float _customPitch)
+	public void PlaySoundCustomPitch(Sounds sound, float _customPitch = 1)
 	{
 		source.pitch = _customPitch;
 		// Always plays the first clip of the sound, with no random pick.

@@ -55,7 +55,7 @@ public class ToyBathtub : ToyBase
 
     public override void BeginToyAnimation()
     {
-        SoundController.instance.PlaySound(Sounds.Bathtub, 1, volumeVariation: true, soundPos: transform.position.x);
+        SoundController.instance.PlaySound(Sounds.Bathtub, 1, isSpatial: true, positionX: transform.position.x);
         animController.PlayAnimation(animList.actives.RandomAnim(false), false, Direction.Neutral);
         // A second RandomAnim call is made here, so the timer can come from a different active
         // animation than the one just played when the list holds more than one.

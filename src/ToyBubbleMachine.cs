@@ -126,7 +126,7 @@ public class ToyBubbleMachine : ToyBase
 
     IEnumerator GrowBubble(Transform transform, float time)
     {
-        SoundController.instance.PlaySound(Sounds.BubbleMachineBlow, 1, volumeVariation: true, soundPos: transform.position.x);
+        SoundController.instance.PlaySound(Sounds.BubbleMachineBlow, 1, isSpatial: true, positionX: transform.position.x);
 
         // The target scale is twice one minus the prefab's starting scale, so a unit-scale bubble
         // grows to 1.
@@ -153,7 +153,7 @@ public class ToyBubbleMachine : ToyBase
 
         Destroy(bubble.gameObject);
         GameObject.Instantiate(bubbleEffect, toySnapPosition.position, Quaternion.identity);
-        SoundController.instance.PlaySound(Sounds.BubbleMachinePop, 1, volumeVariation: true, soundPos: toySnapPosition.position.x);
+        SoundController.instance.PlaySound(Sounds.BubbleMachinePop, 1, isSpatial: true, positionX: toySnapPosition.position.x);
         if (src != null)
         {
             src.Stop();

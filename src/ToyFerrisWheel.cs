@@ -58,7 +58,7 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
         // exist yet.
         if(SoundController.instance != null)
         {
-            SoundController.instance.PlaySound(Sounds.StopFerrisWheel, 1, volumeVariation: true, soundPos: transform.position.x);
+            SoundController.instance.PlaySound(Sounds.StopFerrisWheel, 1, isSpatial: true, positionX: transform.position.x);
 
         }
         animController.PlayAnimation(animList.idles.RandomAnim(false), true, Direction.Neutral);

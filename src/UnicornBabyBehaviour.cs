@@ -67,8 +67,8 @@ public class UnicornBabyBehaviour : BaseBabyBehaviour
     {
         try
         {
-            print(AnimalData.GetUnicornTypesToString((CalneNor.UnicornTypes)animalData.type, second) + "--------------------");
-            spine.Skeleton.SetSkin(AnimalData.GetUnicornTypesToString((CalneNor.UnicornTypes)animalData.type, second));
+            print(AnimalData.GetUnicornTypesToString((UnicornTypes)animalData.type, second) + "--------------------");
+            spine.Skeleton.SetSkin(AnimalData.GetUnicornTypesToString((UnicornTypes)animalData.type, second));
         }
         catch (System.Exception e)
         {
@@ -78,10 +78,10 @@ public class UnicornBabyBehaviour : BaseBabyBehaviour
                     spine.Skeleton.SetSkin("smallBlue");
                     break;
                 case UnicornCategory.Tall:
-                    spine.Skeleton.SetSkin(CalneNor.UnicornTypes.TallPinky.ToString());
+                    spine.Skeleton.SetSkin(UnicornTypes.TallPinky.ToString());
                     break;
                 case UnicornCategory.Flying:
-                    spine.Skeleton.SetSkin(CalneNor.UnicornTypes.PegasieAngel.ToString());
+                    spine.Skeleton.SetSkin(UnicornTypes.PegasieAngel.ToString());
                     break;
             }
             Debug.LogError(e.Message);
@@ -95,20 +95,20 @@ public class UnicornBabyBehaviour : BaseBabyBehaviour
 
     public override void SpawnAdult()
     {
-        World.instance.LoadAdult(transform.position, Quaternion.identity, World.instance.gameParent, animalData);
+        World.instance.LoadAdult(transform.position, Quaternion.identity, World.instance.gameParent, animalData, false);
     }
 
     public override void UpdateSavedData()
     {
         // A stored value of 0 for this type means no egg was recorded yet, so the appear effect
         // and sound play only once.
-        if(CalneNor.SavedData.GetInt(((CalneNor.UnicornTypes)animalData.type).ToString()) == 0)
+        if(CalneNor.SavedData.GetInt(((UnicornTypes)animalData.type).ToString()) == 0)
         {
             Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
             SoundController.instance.PlaySound(Sounds.AnimalEggAppear);
         }
         // Stores the life stage under the type name and the position under the same key.
-        CalneNor.SavedData.SetInt(((CalneNor.UnicornTypes)animalData.type).ToString(), (int)type);
-        World.instance.SavePosition(((CalneNor.UnicornTypes)animalData.type).ToString(), transform.position);
+        CalneNor.SavedData.SetInt(((UnicornTypes)animalData.type).ToString(), (int)type);
+        World.instance.SavePosition(((UnicornTypes)animalData.type).ToString(), transform.position);
     }
 }

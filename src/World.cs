@@ -1326,7 +1326,7 @@ public class World : MonoBehaviour
     {
         #region HUAWEI
 
-        if (SoltaRex.GetChannelName() == "HUAWEI_GAME")
+        if (WJUtils.GetChannelName() == "HUAWEI_GAME")
         {
             GameObject.Find("Intro").transform.Find("Logo").gameObject.SetActive(false);
             LogoHUAWEI.gameObject.SetActive(true);
@@ -1334,7 +1334,7 @@ public class World : MonoBehaviour
             LogoHUAWEI.transform.DOLocalMove(LogoHUAWEI.transform.localPosition + new Vector3(0, -500, 0), 1);
         }
 
-        if (SoltaRex.GetChannelName() == "HUAWEI")
+        if (WJUtils.GetChannelName() == "HUAWEI")
         {
             HealthNotice.SetActive(false);
         }
@@ -1483,8 +1483,8 @@ public class World : MonoBehaviour
         // Runs after LoadData so the empty-room check sees the loaded unicorns; a new save gets
         // one small egg.
         TryStartTutorial();
-        Debug.LogError(SoltaRex.IsInAppPurchased(StoreTemplate.Tem("Eggs").IapId));
-        if (SoltaRex.IsInAppPurchased(StoreTemplate.Tem("Eggs").IapId))
+        Debug.LogError(WJUtils.IsInAppPurchased(StoreTemplate.Tem("Eggs").IapId));
+        if (WJUtils.IsInAppPurchased(StoreTemplate.Tem("Eggs").IapId))
         {
             Debug.LogError("???????????????????????????????");
             storeButton.SetActive(false);
@@ -1494,7 +1494,7 @@ public class World : MonoBehaviour
             Invoke("SpawnAnimalTallWavy",0.1f);
         }
 
-        if (SoltaRex.GetChannelName() != "HUAWEI")
+        if (WJUtils.GetChannelName() != "HUAWEI")
         {
             storeButton.SetActive(false);
         }
@@ -1504,7 +1504,7 @@ public class World : MonoBehaviour
     {
         if (babyAnimals.Count == 0 && animals.Count == 0)
         {
-            SpawnBaby(new SpawnData(){animalType = (int)UnicornTypes.SmallUnicorn, spawnType = SpawnType.Animal, prefab = instance.prefabSmallUnicornBaby});
+            SpawnBaby(new SpawnData(){animalType = (int)UnicornTypes.SmallBlue, spawnType = SpawnType.Animal, prefab = instance.prefabSmallUnicornBaby});
         }
     }
 
@@ -1712,7 +1712,7 @@ public class World : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Menu))
         {
-            SoltaRex.CallAction_Void((int)XDLib.Common.CallNativeAction.ClickBack, "");
+            WJUtils.CallAction_Void((int)XDLib.Common.CallNativeAction.ClickBack, "");
         }
 
 
@@ -1760,7 +1760,7 @@ public class World : MonoBehaviour
         {
             if (FadeOut())
             {
-                SoltaRex.HideAds();
+                WJUtils.HideAds();
 
                 inGame = false;
                 goBack = false;
@@ -1773,7 +1773,7 @@ public class World : MonoBehaviour
         {
             if (FadeOut())
             {
-                SoltaRex.HideAds();
+                WJUtils.HideAds();
 
                 SceneManager.LoadScene(playScene);
                 Common.ShowChartBoostOutGame();
@@ -1790,7 +1790,7 @@ public class World : MonoBehaviour
         {
             if (FadeOut())
             {
-                if (PlayerPrefs.GetInt("SecondLaunched") == 1 && SoltaRex.GetChannelName() == "HUAWEI_GAME")
+                if (PlayerPrefs.GetInt("SecondLaunched") == 1 && WJUtils.GetChannelName() == "HUAWEI_GAME")
                 {
                     Common.ShowChartBoostOutGame();
                 }
@@ -1804,7 +1804,7 @@ public class World : MonoBehaviour
         {
             if (inGame == false && (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Menu)))
             {
-                SoltaRex.CallAction_Void((int)XDLib.Common.CallNativeAction.ClickBack, "");
+                WJUtils.CallAction_Void((int)XDLib.Common.CallNativeAction.ClickBack, "");
             }
 
             if (fade > 0)

@@ -1,0 +1,53 @@
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+    // The build settings: each scene that the code loads, by build index and name, with the builder that
+    // creates its objects. Shared helpers for the builders are here too.
+    public static class GameScenes
+    {
+        public static void Setup()
+        {
+            Host.AddResetAssembly(typeof(ApplicationScene).Assembly);
+            Host.RegisterScene((int)Scenes.CalneNorIntro, "CalneNorIntro", LaunchScene.Build);
+            Host.RegisterScene((int)Scenes.Game, "Game", RoomScene.Build);
+        }
+
+        public static GameObject Make(string name, Transform parent = null)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        public static GameObject MakePrefab(string name)
+        {
+            return Host.Prefab(new GameObject(name));
+        }
+
+        public static AudioSource MakeSource(string name, Transform parent)
+        {
+            return Make(name, parent).AddComponent<AudioSource>();
+        }
+
+        // Sets a private [SerializeField] field, as the scene file does in Unity.
+        public static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
+        }
+
+        public static AudioClip[] Clips(string name, int count)
+        {
+            AudioClip[] clips = new AudioClip[count];
+            for (int i = 0; i < count; i++)
+            {
+                clips[i] = AudioClip.Blank(name + i);
+            }
+            return clips;
+        }
+    }
+}

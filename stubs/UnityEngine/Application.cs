@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Application: the persistent folder that the host sets, Quit (which sends
+// OnApplicationQuit) and OpenURL (recorded and printed, not opened).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static int targetFrameRate = -1;
+        public static bool quitRequested;
+        public static readonly List<string> openedURLs = new List<string>();
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                System.IO.Directory.CreateDirectory(Host.PersistentDataPath);
+                return Host.PersistentDataPath;
+            }
+        }
+
+        public static void Quit()
+        {
+            quitRequested = true;
+            Host.Broadcast("OnApplicationQuit");
+        }
+
+        public static void OpenURL(string url)
+        {
+            openedURLs.Add(url);
+            Host.Log.WriteLine("[Host] OpenURL " + url);
+        }
+    }
+}

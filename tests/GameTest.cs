@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // Each test starts from a fresh host: no objects, no saved data, statics at their first values.
+    public abstract class GameTest
+    {
+        protected GameTest()
+        {
+            GameScenes.Setup();
+            Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
+            Host.Reset();
+        }
+
+        protected static T Find<T>(string name) where T : Component
+        {
+            return GameObject.Find(name).GetComponent<T>();
+        }
+    }
+}
