@@ -26,6 +26,7 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Host.Errors.Add(exception.ToString());
+            Host.Exceptions.Add(exception);
             Host.Log.WriteLine("Exception: " + exception);
         }
     }
