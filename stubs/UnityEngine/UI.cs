@@ -230,7 +230,16 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution
         {
             get { return m_ReferenceResolution; }
-            set { m_ReferenceResolution = value; }
+            set
+            {
+                m_ReferenceResolution = value;
+                UIRaycast.PlaceCanvas(GetComponent<Canvas>());
+            }
+        }
+
+        void Awake()
+        {
+            UIRaycast.PlaceCanvas(GetComponent<Canvas>());
         }
     }
 

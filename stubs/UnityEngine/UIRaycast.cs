@@ -25,19 +25,8 @@ namespace UnityEngine.UI
             public GameObject click;
         }
 
-        // Made on first use: Host.Reset sets static fields back to null.
-        static List<Canvas> canvasList;
-        static Dictionary<int, Press> pressList;
-
-        static List<Canvas> canvases
-        {
-            get { return canvasList ?? (canvasList = new List<Canvas>()); }
-        }
-
-        static Dictionary<int, Press> presses
-        {
-            get { return pressList ?? (pressList = new Dictionary<int, Press>()); }
-        }
+        static List<Canvas> canvases = new List<Canvas>();
+        static Dictionary<int, Press> presses = new Dictionary<int, Press>();
 
         // The screen point at the centre of a UI object's RectTransform (e.g. to tap a button: Host.Tap(ScreenCenter(button))).
         public static Vector2 ScreenCenter(Component c)
@@ -70,6 +59,15 @@ namespace UnityEngine.UI
             {
                 canvases.Add(c);
             }
+            PlaceCanvas(c);
+        }
+
+        internal static void PlaceCanvas(Canvas c)
+        {
+            if (c != null && IsRoot(c))
+            {
+                Place(c);
+            }
         }
 
         static bool IsRoot(Canvas c)
@@ -83,10 +81,7 @@ namespace UnityEngine.UI
             canvases.RemoveAll(c => c == null);
             foreach (Canvas c in canvases)
             {
-                if (IsRoot(c))
-                {
-                    Place(c);
-                }
+                PlaceCanvas(c);
             }
         }
 
