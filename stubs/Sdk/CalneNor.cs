@@ -1,5 +1,4 @@
-// Stand-in for the vendor SDK's CalneNor.CalneNor: the singleton where the ad SDK reports a reward video's
-// result (currentGetFreeKey becomes the key on success, getFreeFailed on failure); made on first use.
+// Stand-in for the vendor SDK's CalneNor.CalneNor: the singleton (made on first use) where the ad SDK reports a reward video's result.
 namespace CalneNor
 {
     public class CalneNor

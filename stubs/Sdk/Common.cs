@@ -1,5 +1,4 @@
-// Stand-in for the vendor SDK's Common (ads facade): no banner or interstitial is shown; each request is
-// counted, and the reward video is ready only when a test sets WJUtils.rewardVideoReady.
+// Stand-in for the vendor SDK's Common (ads facade): no banner or interstitial is shown, each request is counted; the reward video is ready only when a test says so.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-// Stand-in for the third-party ProgressBar UI control: a 0..1 value; change callbacks run when the value
-// changes, done callbacks once when the bar shows full in its Update.
+// Stand-in for the third-party ProgressBar UI control: a 0..1 value; change callbacks on each change, done callbacks once when its Update shows it full.
 using UnityEngine;
 
 public class ProgressBar : MonoBehaviour

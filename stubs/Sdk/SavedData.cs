@@ -1,5 +1,4 @@
-// Stand-in for the vendor SDK's CalneNor.SavedData: the game's save store, kept in UnityEngine.PlayerPrefs
-// under the same keys.
+// Stand-in for the vendor SDK's CalneNor.SavedData: the game's save store, kept in UnityEngine.PlayerPrefs under the same keys.
 using UnityEngine;
 
 namespace CalneNor

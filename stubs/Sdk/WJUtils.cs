@@ -1,5 +1,4 @@
-// Stand-in for the vendor SDK's WJUtils (ads, billing, channel, native calls): nothing native runs; ads are
-// not ready, billing answers unpaid, and every request is kept in a static field and printed.
+// Stand-in for the vendor SDK's WJUtils (ads, billing, channel, native calls): ads not ready, billing unpaid; every request is recorded and printed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
