@@ -11,6 +11,14 @@ public class CameraMovement : MonoBehaviour
     DorvaraTouch touch;
     float lastTouchX;
 
+    void Awake()
+    {
+        if (cam == null)
+        {
+            cam = GetComponent<Camera>();
+        }
+    }
+
     public void BeginDragging(DorvaraTouch _touch)
     {
         touch = _touch;
@@ -19,11 +27,6 @@ public class CameraMovement : MonoBehaviour
 
     public void MovePosition(float dx)
     {
-        if (cam == null)
-        {
-            cam = GetComponent<Camera>();
-        }
-
         Vector3 pos = transform.position;
         pos.x += dx;
         if (World.instance != null && cam != null)
@@ -41,11 +44,6 @@ public class CameraMovement : MonoBehaviour
         if (touch == null)
         {
             return;
-        }
-
-        if (cam == null)
-        {
-            cam = GetComponent<Camera>();
         }
 
         float x = touch.touch.position.x;
