@@ -14,7 +14,7 @@ namespace Game.Tests
         protected GameTest()
         {
             GameScenes.Setup();
-            Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
+            Host.PersistentDataPath = Path.Combine(AppContext.BaseDirectory, "GameTests");
             Host.Reset();
         }
 
