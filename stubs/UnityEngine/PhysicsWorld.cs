@@ -20,6 +20,8 @@ namespace UnityEngine
         public ShapeKind kind;
         public Vector3 center;
         public Vector3 extents;
+        public Vector3 half;
+        public Quaternion rotation = Quaternion.identity;
         public float radius;
         public Vector3[] points;
         public Vector3 min;
@@ -33,7 +35,8 @@ namespace UnityEngine
             return s;
         }
 
-        // A box turned by the rotation becomes the axis-aligned box around it (exact for quarter turns).
+        // A box turned by the rotation: the axis-aligned box around it is its extent (exact for quarter
+        // turns); spheres meet the turned box itself.
         public static Shape Box(Vector3 center, Vector3 halfSize, Quaternion rotation)
         {
             Vector3 r = rotation * Vector3.right, u = rotation * Vector3.up, f = rotation * Vector3.forward;
@@ -41,7 +44,7 @@ namespace UnityEngine
                 Math.Abs(r.x) * halfSize.x + Math.Abs(u.x) * halfSize.y + Math.Abs(f.x) * halfSize.z,
                 Math.Abs(r.y) * halfSize.x + Math.Abs(u.y) * halfSize.y + Math.Abs(f.y) * halfSize.z,
                 Math.Abs(r.z) * halfSize.x + Math.Abs(u.z) * halfSize.y + Math.Abs(f.z) * halfSize.z);
-            Shape s = new Shape { kind = ShapeKind.Box, center = center, extents = e };
+            Shape s = new Shape { kind = ShapeKind.Box, center = center, extents = e, half = halfSize, rotation = rotation };
             s.Fit();
             return s;
         }
@@ -50,7 +53,7 @@ namespace UnityEngine
         public static Shape Box2D(Vector3 center, Vector2 halfSize, Quaternion rotation)
         {
             Shape s = Box(new Vector3(center.x, center.y, 0f), halfSize, rotation);
-            s.extents.z = 1e6f;
+            s.extents.z = s.half.z = 1e6f;
             s.depth = center.z;
             s.Fit();
             return s;
@@ -219,36 +222,41 @@ namespace UnityEngine
             return depth > float.MinValue;
         }
 
+        // In the box's own frame, then turned back.
         static void SphereBox(Vector3 c, float r, Shape box, out Vector3 normal, out float depth, out Vector3 point)
         {
-            Vector3 cp = Clamp(c, box.min, box.max);
-            Vector3 d = c - cp;
+            Vector3 lc = Quaternion.Inverse(box.rotation) * (c - box.center);
+            Vector3 cp = Clamp(lc, -box.half, box.half);
+            Vector3 d = lc - cp;
             float dist = d.magnitude;
             if (dist > 1e-6f)
             {
                 normal = d / dist;
                 depth = r - dist;
-                point = cp;
-                return;
             }
-            // The centre is inside: out through the nearest face.
-            normal = Vector3.up;
-            depth = float.MaxValue;
-            point = c;
-            for (int k = 0; k < 3; k++)
+            else
             {
-                float toLo = c[k] - box.min[k], toHi = box.max[k] - c[k];
-                float near = Math.Min(toLo, toHi);
-                if (near < depth)
+                // The centre is inside: out through the nearest face.
+                normal = Vector3.up;
+                depth = float.MaxValue;
+                cp = lc;
+                for (int k = 0; k < 3; k++)
                 {
-                    depth = near;
-                    normal = Vector3.zero;
-                    normal[k] = toHi <= toLo ? 1f : -1f;
-                    point = c;
-                    point[k] = toHi <= toLo ? box.max[k] : box.min[k];
+                    float toLo = lc[k] + box.half[k], toHi = box.half[k] - lc[k];
+                    float near = Math.Min(toLo, toHi);
+                    if (near < depth)
+                    {
+                        depth = near;
+                        normal = Vector3.zero;
+                        normal[k] = toHi <= toLo ? 1f : -1f;
+                        cp = lc;
+                        cp[k] = toHi <= toLo ? box.half[k] : -box.half[k];
+                    }
                 }
+                depth += r;
             }
-            depth += r;
+            normal = box.rotation * normal;
+            point = box.center + box.rotation * cp;
         }
 
         static float SphereSegment(Vector3 c, float r, Vector3 p0, Vector3 p1, out Vector3 normal, out Vector3 point)
