@@ -225,7 +225,7 @@ public class JumperControllerV2 : MonoBehaviour
             {
                 // Once a checkpoint is set, rows past it stay empty, so nothing can be reached
                 // beyond the gift.
-                if (gridTotalIndex > checkpointIndex) break;
+                if (gridTotalIndex > checkpointIndex) continue;
             }
             // Row 1 seeds columns 2 and 4 because the previous row is empty and the start column
             // is 3.

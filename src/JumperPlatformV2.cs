@@ -72,6 +72,6 @@ public class JumperPlatformV2 : MonoBehaviour
 
     public void Break()
     {
-        broken = true;
+        isBroken = true;
     }
 }

@@ -1,0 +1,85 @@
+using CalneNor;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class JumperTests : GameTest
+    {
+        // From the room, as the games list launches it.
+        static JumperControllerV2 EnterJumper()
+        {
+            Random.InitState(7);
+            Host.LoadScene(1);
+            Host.Step();
+            Host.Tap(UIRaycast.ScreenCenter(World.instance.transformPlayButton));
+            Host.Run(1f);
+            World.instance.PlayJumperV2();
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneIndex == 2, 5f));
+            Host.Run(0.5f);
+            return JumperControllerV2.instance;
+        }
+
+        static int Row(JumperControllerV2 jc, int y)
+        {
+            return ((y % jc.gridHeight) + jc.gridHeight) % jc.gridHeight;
+        }
+
+        static Transform Cell(JumperControllerV2 jc, int y, int x)
+        {
+            return x < 0 || x >= jc.gridWidth ? null : jc.gridPlatforms[Row(jc, y)][x];
+        }
+
+        // Which way the path goes from the animal's column to the next row.
+        static bool PathIsRight(JumperControllerV2 jc)
+        {
+            Transform right = Cell(jc, jc.animalY + 1, jc.animalX + 1);
+            return right != null && right.GetComponent<JumperPlatformV2>().isCorrectPath;
+        }
+
+        // A tap on the side button, then the hop lands.
+        static void Hop(JumperControllerV2 jc, bool right)
+        {
+            Host.Tap(UIRaycast.ScreenCenter(right ? jc.btnRight.transform : jc.btnLeft.transform));
+            Assert.True(Host.RunUntil(() => !jc.jumping, 2f));
+        }
+
+        // Follows the path until the next row has an empty cell beside the animal, and hops into it.
+        static void Fall(JumperControllerV2 jc)
+        {
+            while (Cell(jc, jc.animalY + 1, jc.animalX - 1) != null && Cell(jc, jc.animalY + 1, jc.animalX + 1) != null)
+            {
+                Hop(jc, PathIsRight(jc));
+            }
+            Hop(jc, Cell(jc, jc.animalY + 1, jc.animalX + 1) == null);
+            Assert.True(Host.RunUntil(() => jc.watchAdPopUp.gameObject.activeSelf, 3f));
+            Host.Run(0.5f);
+        }
+
+        [Fact]
+        public void TapsAlongThePathRaiseTheScoreAndPickUpACoin()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Assert.True(jc.textStartGame.activeSelf);
+            int coins = SavedData.GetInt("Coins");
+            bool coinTaken = false;
+            for (int score = 1; !coinTaken; score++)
+            {
+                bool right = PathIsRight(jc);
+                JumperPlatformV2 next = Cell(jc, jc.animalY + 1, jc.animalX + (right ? 1 : -1)).GetComponent<JumperPlatformV2>();
+                coinTaken = next.coin != null;
+                Vector3 side = jc.animal.position + (right ? Vector3.right : Vector3.left) * 2f;
+                Host.Tap(jc.gameCamera.WorldToScreenPoint(side));
+                Assert.True(Host.RunUntil(() => !jc.jumping, 2f));
+                Assert.False(jc.textStartGame.activeSelf);
+                Assert.Same(next, jc.currentPlatform);
+                Assert.Equal(score.ToString(), jc.textScore.text);
+            }
+            Assert.Equal(coins + 1, SavedData.GetInt("Coins"));
+            Assert.Equal((coins + 1).ToString(), jc.coinsBar.text.text);
+            Assert.Equal(JumperState.GAMEPLAY, jc.jumperState);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
