@@ -729,9 +729,8 @@ public class BasketballGameController : MonoBehaviour
 
         if (endlessMode)
         {
-            // The upper bound is exclusive, so the last levelData entry is never picked in endless
-            // mode.
-            currentLevel = UnityEngine.Random.Range(0, levelData.Length - 1);
+            // The upper bound is exclusive, so every levelData entry can be picked in endless mode.
+            currentLevel = UnityEngine.Random.Range(0, levelData.Length);
             endlessLevelCount++;
             return;
         }
