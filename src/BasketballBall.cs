@@ -172,6 +172,8 @@ public class BasketballBall : MonoBehaviour
         }
         else
         {
+            // The coin that flies from the basket to the bar is the game's own coin.
+            game.coinsBar.prefabCoin = game.prefabCoin;
             game.coinsBar.AddCoins(reward.coinValue, reward.transform.position);
         }
 

@@ -117,6 +117,7 @@ namespace Game.Tests
 
             Score(game);
             Assert.True(Host.RunUntil(() => game.currentLevel == 1, 3f));
+            Assert.NotNull(GameObject.Find("Coin(Clone)"));
             Assert.Equal(coins + game.levelData[0].coinValue, SavedData.GetInt("Coins", 0));
             Assert.Equal((coins + game.levelData[0].coinValue).ToString(), game.coinsBar.text.text);
 
