@@ -16,6 +16,7 @@ public class MusicController : MonoBehaviour
     public AudioClip introMusic;
     public AudioClip[] basketball;
     public AudioClip jumper;
+    public AudioClip drawing;
     private float fade;
     private int currentBasketballSound;
 
@@ -58,6 +59,9 @@ public class MusicController : MonoBehaviour
     }
     public void PlayDrawingSoundtrack()
     {
+        targetTrack = Track.Drawing;
+        sourceMusic.clip = drawing;
+        sourceMusic.Play();
     }
 
     public void PlayJumperSoundtrack()

@@ -10,6 +10,8 @@ public class PostcardController : MonoBehaviour
 {
     public static PostcardController instance;
 
+    public PostcardGameState state;
+
     public CoinsBar coinsBar;
 
     public PopupController watchAdPopup;

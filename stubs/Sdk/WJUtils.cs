@@ -129,13 +129,17 @@ public static class WJUtils
     }
 
     // The result is reported as the SDK does, through CalneNor.instance: currentGetFreeKey becomes the key
-    // when the video was watched, or getFreeFailed when none could be played.
+    // when the video was watched (and the key counts as unlocked), or getFreeFailed when none could be played.
     public static void PlayGetFreeRewardVideo(string key, bool showLoading)
     {
         rewardVideoRequests.Add(key);
         Debug.Log("[SDK] PlayGetFreeRewardVideo " + key + (rewardVideoReady ? " watched" : " failed: no video"));
         CalneNor.CalneNor sdk = CalneNor.CalneNor.instance;
         sdk.currentGetFreeKey = rewardVideoReady ? key : sdk.getFreeFailed;
+        if (rewardVideoReady)
+        {
+            SetGetFreeUnlocked(key);
+        }
     }
 
     public static void SetGetFreeUnlocked(string key, bool unlocked = true)
