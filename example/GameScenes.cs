@@ -14,6 +14,7 @@ namespace Example
             Host.RegisterScene((int)Scenes.Game, "Game", RoomScene.Build);
             Host.RegisterScene((int)Scenes.Jumper, "Jumper", JumperScene.Build);
             Host.RegisterScene((int)Scenes.Basketball, "Basketball", BasketballScene.Build);
+            Host.RegisterScene((int)Scenes.Drawing, "Drawing", DrawingScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)
