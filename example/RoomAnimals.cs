@@ -19,15 +19,62 @@ namespace Example
         const float DancingDistance = 1.5f;
         const float DanceCooldownTime = 30f;
         const float DanceAreaRadius = 1.5f;
+        const float BedSleepTime = 5f;
+        static readonly Vector3 BedPosition = new Vector3(-6f, 0f, 1.5f);
+        static readonly Vector2 FoodBoxPosition = new Vector2(-430f, -220f);
 
         static void BuildAnimals(World world)
         {
             world.groundMask = 1 << GroundLayer;
             ((ItemFoodBox)world.uiFoodBox).TagFilter = "Unicorn";
+            ((RectTransform)world.uiFoodBox.transform).anchoredPosition = FoodBoxPosition;
+            BuildInput(world);
             BuildFloor();
+            BuildBed();
             world.prefabSmallUnicorn = Adult<UnicornBehaviour, UnicornAnimList>("SmallUnicorn");
             world.prefabTallUnicorn = Adult<UnicornBehaviour, UnicornAnimList>("TallUnicorn");
             world.prefabFlyingUnicorn = Adult<PegasiBehaviour, PegasiAnimList>("FlyingUnicorn");
+        }
+
+        // Touches go to the UI, then to what lies under the finger (animals are picked up), else drag the camera.
+        static void BuildInput(World world)
+        {
+            InputManager input = GameScenes.Make("InputManager").AddComponent<InputManager>();
+            input.canvas = world.canvas.gameObject;
+            input.gameType = GameType.MainMap;
+            input.gameCamera = world.gameCamera;
+        }
+
+        // A bed with one seat: an animal dropped on it sleeps there for its seat's timer.
+        static void BuildBed()
+        {
+            GameObject go = GameScenes.Make("Bed");
+            go.transform.position = new Vector3(BedPosition.x, World.GetYFromZ(BedPosition.z), BedPosition.z);
+            BedBehaviour bed = go.AddComponent<BedBehaviour>();
+            bed.sleepTime = BedSleepTime;
+            BoxCollider2D area = go.AddComponent<BoxCollider2D>();
+            area.size = new Vector2(2.5f, 1.5f);
+            area.offset = new Vector2(0f, 0.6f);
+            go.AddComponent<Collideable>().bed = bed;
+            GameObject seat = GameScenes.Make("Seat", go.transform);
+            seat.transform.localPosition = new Vector3(0f, 0.4f, -0.1f);
+            bed.seats = new[] { seat.transform };
+            bed.timers = new[] { SeatTimer(go.transform) };
+        }
+
+        // The timer moves itself up to its grandparent when it wakes.
+        static Timer SeatTimer(Transform parent)
+        {
+            GameObject go = GameScenes.Make("Timer", GameScenes.Make("TimerHolder", parent).transform);
+            go.transform.localPosition = new Vector3(0f, 2f, -0.2f);
+            Timer timer = go.AddComponent<Timer>();
+            timer.box = GameScenes.Make("Box", go.transform);
+            timer.box.AddComponent<SpriteRenderer>();
+            GameObject text = GameScenes.Make("Text", go.transform);
+            text.AddComponent<MeshRenderer>();
+            timer.timerText = text.AddComponent<TMPro.TextMeshPro>();
+            timer.progressBar = GameScenes.Make("Progress", GameScenes.Make("ProgressBar", go.transform).transform).transform;
+            return timer;
         }
 
         // One box turned about x so that its top face is the floor plane through the origin.

@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using CalneNor;
 using UnityEngine;
 using Xunit;
@@ -23,6 +26,43 @@ namespace Game.Tests
             World.instance.StartGame();
             Host.Run(1f);
             return World.instance.animals.ToArray();
+        }
+
+        static Vector2 Screen(Vector3 world)
+        {
+            return World.instance.gameCamera.WorldToScreenPoint(world);
+        }
+
+        // The finger goes down on the animal, moves to the point over half a second and is lifted.
+        static void DragTo(BaseAnimalBehaviour animal, Vector3 world, Action whileHeld = null)
+        {
+            Vector2 from = Screen(animal.transform.position + Vector3.up * 0.75f), to = Screen(world);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 30; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, to, i / 30f), TouchPhase.Moved);
+                Host.Step();
+            }
+            whileHeld?.Invoke();
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
+        }
+
+        // Frames run while the wall clock, which the game's timers read, goes on.
+        static bool RunUntilClock(Func<bool> condition, double seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now >= end)
+                {
+                    return false;
+                }
+                Host.Step();
+                Thread.Sleep(5);
+            }
+            return true;
         }
 
         static bool OnFloor(BaseAnimalBehaviour animal)
@@ -100,6 +140,55 @@ namespace Game.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void APickedUpAdultFollowsTheFingerLandsAndWalksOrGoesIntoWhatItIsDroppedOn()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPeach, 0f, 0f)));
+            Vector3 air = new Vector3(3f, 2.5f, 0f);
+            DragTo(animal, air, () =>
+            {
+                Assert.Equal(AnimalState.Dragging, animal.State);
+                Assert.True(Vector2.Distance(animal.transform.position, air + Vector3.down * 0.5f) < 0.5f);
+            });
+            Assert.Equal(AnimalState.GetBackUp, animal.State);
+            Assert.True(animal.rb.velocity.magnitude <= 12.001f);
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 3f));
+            Host.Run(1f);
+            Assert.True(OnFloor(animal));
+
+            GameObject bed = GameObject.Find("Bed");
+            Host.RunUntil(() => animal.State == AnimalState.Walking || animal.State == AnimalState.Waiting, 3f);
+            DragTo(animal, bed.transform.position + Vector3.up * 0.6f);
+            Assert.Equal(AnimalState.InBed, animal.State);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAdultSleepsInABedSeatAndLeavesItsCoinsWhileASecondIsRefused()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("animalId 1_first_time_appear", 1);
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallRosy, -2f, -1f), (UnicornTypes.TallLocks, 2f, -1f));
+            BaseAnimalBehaviour a = adults[0], b = adults[1];
+            Vector3 bed = GameObject.Find("Bed").transform.position + Vector3.up * 0.6f;
+
+            DragTo(a, bed);
+            Assert.True(Host.RunUntil(() => a.State == AnimalState.Sleeping, 2f));
+            DragTo(b, bed);
+            Assert.NotEqual(AnimalState.InBed, b.State);
+            Assert.True(Host.RunUntil(() => b.State == AnimalState.Walking, 3f));
+
+            Assert.True(RunUntilClock(() => a.State != AnimalState.Sleeping, 8));
+            Assert.Contains(a.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Host.Run(1.5f);
+            TrashBehaviour coin = Assert.Single(World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>(), t => t.trashData.type == (byte)TrashType.Coin);
+            Assert.Equal(5, coin.trashData.amount);
+            Assert.True(OnFloor(a));
+            Assert.Empty(Host.Exceptions);
         }
     }
 }
