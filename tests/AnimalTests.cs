@@ -49,6 +49,21 @@ namespace Game.Tests
             Host.Step();
         }
 
+        // The finger takes an item from the bar and follows the animal's middle for half a second, then lets go.
+        static void DragItemOnto(Component item, Component target, float up = 0.75f)
+        {
+            Vector2 from = UnityEngine.UI.UIRaycast.ScreenCenter(item);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 30; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, Screen(target.transform.position + Vector3.up * up), i / 30f), TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(Screen(target.transform.position + Vector3.up * up), TouchPhase.Ended);
+            Host.Step();
+        }
+
         // Frames run while the wall clock, which the game's timers read, goes on.
         static bool RunUntilClock(Func<bool> condition, double seconds)
         {
@@ -188,6 +203,31 @@ namespace Game.Tests
             TrashBehaviour coin = Assert.Single(World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>(), t => t.trashData.type == (byte)TrashType.Coin);
             Assert.Equal(5, coin.trashData.amount);
             Assert.True(OnFloor(a));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AHungryAdultFedWithTheFoodBoxEatsAndWalksAndLeavesAPileAfterItsThirdMeal()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPear, 0f, 0f)));
+            ItemBehaviour food = World.instance.uiFoodBox;
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.WaitingForFood, 200f));
+            Assert.True(animal.mindBubble.IsShowing());
+
+            Func<int> piles = () => World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>().Count(t => t.trashData.type == (byte)TrashType.Pile);
+            int before = 0;
+            for (int meal = 1; meal <= 3; meal++)
+            {
+                before = piles();
+                Assert.True(Host.RunUntil(() => animal.CanEat(), 20f));
+                DragItemOnto(food, animal);
+                Assert.Equal(AnimalState.Eating, animal.State);
+                Assert.True(Host.RunUntil(() => animal.State != AnimalState.Eating, 3f));
+                Assert.Equal(meal < 3 ? AnimalState.Walking : AnimalState.Pooping, animal.State);
+                Host.Run(1.5f);
+            }
+            Assert.Equal(before + 1, piles());
             Assert.Empty(Host.Exceptions);
         }
     }
