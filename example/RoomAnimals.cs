@@ -22,12 +22,22 @@ namespace Example
         const float BedSleepTime = 5f;
         static readonly Vector3 BedPosition = new Vector3(-6f, 0f, 1.5f);
         static readonly Vector2 FoodBoxPosition = new Vector2(-430f, -220f);
+        static readonly Vector2 MilkBottlePosition = new Vector2(-300f, -220f);
 
         static void BuildAnimals(World world)
         {
             world.groundMask = 1 << GroundLayer;
             ((ItemFoodBox)world.uiFoodBox).TagFilter = "Unicorn";
             ((RectTransform)world.uiFoodBox.transform).anchoredPosition = FoodBoxPosition;
+            // Babies carry the animals' tag too (the food box turns their colliders off while it is held).
+            ((ItemMilkBottle)world.uiMilkBottle).TagFilter = "Unicorn";
+            ((RectTransform)world.uiMilkBottle.transform).anchoredPosition = MilkBottlePosition;
+            ((ItemMilkBottle)world.uiMilkBottle).attentionAnim = new AnimationClip { name = "MilkBottleAttention" };
+            foreach (GameObject baby in new[] { world.prefabSmallUnicornBaby, world.prefabTallUnicornBaby, world.prefabFlyingUnicornBaby })
+            {
+                baby.tag = "Unicorn";
+                baby.GetComponent<BaseBabyBehaviour>().mindBubble.gameObject.tag = "MindBubble";
+            }
             BuildInput(world);
             BuildFloor();
             BuildBed();

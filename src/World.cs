@@ -345,8 +345,8 @@ public class World : MonoBehaviour
 
     private void SetDraggableItemsInitPos()
     {
-        uiFoodBox.initialPos = uiFoodBox.transform.localPosition;
-        uiMilkBottle.initialPos = uiMilkBottle.transform.localPosition;
+        uiFoodBox.initialPos = uiFoodBox.transform.position;
+        uiMilkBottle.initialPos = uiMilkBottle.transform.position;
     }
 
     public void ShopClose()

@@ -230,5 +230,39 @@ namespace Game.Tests
             Assert.Equal(before + 1, piles());
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void AnEggCountsDownOffersTheSpeedUpJumpsWhenDoneAndHatchesAfterItsTaps()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.timersEggHatch = new[] { 10f };
+            World.instance.StartGame();
+            Host.Run(1f);
+            BaseBabyBehaviour egg = Assert.Single(World.instance.babyAnimals);
+            Assert.True(egg.timer.showing);
+            Assert.EndsWith("00:10", egg.timer.timerText.text);
+            Assert.True(SavedData.HasKey("Egg0") && SavedData.HasKey("EggStart0"));
+
+            Host.Tap(Screen(egg.transform.position));
+            PopupController popup = World.instance.watchAdToSpeedupPopup;
+            Assert.NotNull(popup);
+            popup.Close();
+            Host.Step();
+
+            Assert.True(RunUntilClock(() => !egg.timer.showing, 11));
+            Host.Run(0.5f);
+            Assert.Equal("egg_click_1", egg.spine.AnimationState.GetCurrent(0).Animation.Name);
+            for (int i = 0; i < egg.tapToHatchCount; i++)
+            {
+                Assert.Equal(AnimalLifeTypes.Egg, egg.animalData.lifeType);
+                Host.Tap(Screen(egg.transform.position));
+                Host.Run(0.6f);
+            }
+            Assert.Equal(AnimalLifeTypes.Newborn, egg.animalData.lifeType);
+            Assert.Equal(egg.tapToHatchCount, SavedData.GetInt("tapToHatchCounter0"));
+            Assert.Equal("Newborn", SavedData.GetString("babyType0"));
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
