@@ -311,7 +311,7 @@ public class BasketballGameController : MonoBehaviour
         goBack = true;
         SoundController.instance.PlaySound(Sounds.ButtonClick);
 
-        if (PlayerPrefs.GetInt("Music") == 1)
+        if (PlayerPrefs.GetInt("Music", 1) == 1)
         {
             MusicController.instance.ActivateMainTrack();
         }

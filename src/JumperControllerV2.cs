@@ -158,7 +158,7 @@ public class JumperControllerV2 : MonoBehaviour
         if (jumperState == JumperState.EXIT) return;
         goBack = true;
         SoundController.instance.PlaySound(Sounds.ButtonClick, 1, false);
-        if (PlayerPrefs.GetInt("Music") == 1)
+        if (PlayerPrefs.GetInt("Music", 1) == 1)
         {
             MusicController.instance.ActivateMainTrack();
         }

@@ -5,6 +5,10 @@ public class NoAdsPriceSetter : MonoBehaviour
 {
 	void OnEnable()
 	{
+		if (World.instance != null)
+		{
+			World.instance.SetNoAdsPrice();
+		}
 	}
 
 	void Start()

@@ -304,6 +304,7 @@ public class World : MonoBehaviour
         {
             return;
         }
+        privacyPolicy.Close();
     }
 
     public void StartGame()
@@ -315,7 +316,7 @@ public class World : MonoBehaviour
 
         gameStarted = true;
         SoundController.instance.PlaySound(Sounds.ButtonClick);
-        if (PlayerPrefs.GetInt("Music") == 1)
+        if (PlayerPrefs.GetInt("Music", 1) == 1)
         {
             MusicController.instance.ActivateMainTrack();
         }
@@ -562,6 +563,7 @@ public class World : MonoBehaviour
         // All three values are narrowed to byte, so amounts over 255 wrap, and a giftIndex of 0 is
         // stored as 255.
         var gi = new GiftData(pos.x, pos.z, (byte)type, (byte)coinsIndex, (byte)(giftIndex - 1));
+        gi.go = go;
 
         // The list is saved right away so the gift survives an exit before the next save.
         listGifts.list.Add(gi);
@@ -1155,6 +1157,8 @@ public class World : MonoBehaviour
     
     public void StoreInitialized()
     {
+        RestoreNoAds();
+        SetNoAdsPrice();
     }
 
     private void LoadBaby(AnimalData data, Vector3 pos)
@@ -2058,15 +2062,32 @@ public class World : MonoBehaviour
     internal void SetNoAdsPrice()
     {
         if (noAds) return;
+        noAdsPriceText.text = Common.GetIapPrice("GetAll");
     }
 
+    /// <summary>
+    /// The fade holds input while the store answers; a purchase that fails only lifts it.
+    /// </summary>
     public void BuyNoAds()
     {
+        SoundController.instance.PlaySound(Sounds.ButtonClick);
+        SetIAPFade(0.5f);
+        WJUtils.InAppPurchase(-1, StoreTemplate.Tem("GetAll").IapId, (int callbackTag, string callbackValue) =>
+        {
+            SetIAPFade(0f);
+            if (callbackTag == -1)
+            {
+                FinalizeUnlockNoAds();
+            }
+        });
     }
 
     public void RestoreNoAds()
     {
-
+        if (WJUtils.IsInAppPurchased(StoreTemplate.Tem("GetAll").IapId))
+        {
+            FinalizeUnlockNoAds();
+        }
     }
 
     public void OnStoreButtonClicked()

@@ -43,5 +43,170 @@ namespace Game.Tests
             Assert.Equal(1, SavedData.GetInt("AnimalId"));
             Assert.Empty(Host.Exceptions);
         }
+
+        static World Enter()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.StartGame();
+            Assert.True(Host.RunUntil(() => World.inGame, 2f));
+            Host.Step();
+            return World.instance;
+        }
+
+        [Fact]
+        public void PlayThenBackFadesToTheMenuOfAReloadedRoomAndSaves()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            Host.Tap(UIRaycast.ScreenCenter(World.instance.transformPlayButton));
+            Host.Run(1.5f);
+            Assert.True(World.inGame);
+            Assert.True(MusicController.instance.mainMusic.gameObject.activeSelf);
+            Assert.Equal(1, SavedData.GetInt("tracked ClickedPlay"));
+
+            World room = World.instance;
+            Host.Tap(UIRaycast.ScreenCenter(room.uiGame.transform.Find("Back")));
+            Assert.True(Host.RunUntil(() => room == null, 2f));
+            Host.Step();
+            Assert.False(World.inGame);
+            Assert.True(World.instance.uiMenu.activeSelf);
+            Assert.False(World.instance.uiGame.activeSelf);
+            Assert.Equal(0, SavedData.GetInt("SmallBlue", -1));
+            Assert.True(SavedData.HasKey("LastTime"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void MusicTurnedOffStaysOffWhenTheGameStartsAgain()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            Host.Tap(UIRaycast.ScreenCenter(World.instance.toggleMusic));
+            Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
+
+            Host.LoadScene(1);
+            Host.Step();
+            float volume;
+            Assert.False(World.instance.toggleMusic.isOn);
+            Assert.True(World.instance.mixer.GetFloat("MusicVolume", out volume));
+            Assert.Equal(-80f, volume);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ANewTrophyStandsInTheRoomAndTheCameraGoesToIt()
+        {
+            SavedData.SetInt("SmallBlue", (int)AnimalLifeTypes.Egg);
+            SavedData.SetInt("trophieLevel", 2);
+            SavedData.SetInt("scrollToTrophy", 1);
+            World world = Enter();
+
+            GameObject[] trophies = world.trophies.trophies;
+            Assert.True(trophies[0].activeSelf && trophies[1].activeSelf);
+            Assert.False(trophies[2].activeSelf);
+            Assert.Equal(trophies[1].transform.position.x, world.gameCamera.transform.position.x, 3);
+            Assert.Equal(0, SavedData.GetInt("scrollToTrophy"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void DraggingEmptyFloorMovesTheCameraWithTheFingerUpToTheWall()
+        {
+            World world = Enter();
+            Transform cam = world.gameCamera.transform;
+            float start = cam.position.x;
+            float unitsPerPixel = world.gameCamera.orthographicSize * 2f / Screen.height;
+
+            Host.Touch(new Vector2(1200f, 700f), TouchPhase.Began);
+            Host.Step();
+            Host.Touch(new Vector2(1000f, 700f), TouchPhase.Moved);
+            Host.Step();
+            Assert.Equal(start + 200f * unitsPerPixel, cam.position.x, 3);
+
+            Host.Touch(new Vector2(0f, 700f), TouchPhase.Moved);
+            Host.Step();
+            Host.Touch(new Vector2(0f, 700f), TouchPhase.Ended);
+            Host.Step();
+            float camW = world.gameCamera.orthographicSize * world.gameCamera.aspect;
+            Assert.Equal(world.roomWidthRight - camW, cam.position.x, 3);
+            Assert.Equal(world.roomWidthRight - 1f, world.rightWall.localPosition.x, 3);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void EnteringTheRoomAsksForATopBannerAndMovesTheBarsBelowIt()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World world = World.instance;
+            RectTransform bar = (RectTransform)world._coinsBar.transform;
+            float top = bar.anchoredPosition.y;
+            world.StartGame();
+            Host.Run(2f);
+
+            Assert.Contains(Common.AdsPosition.Top, Common.bannerRequests);
+            float height = Common.bannerHeight / Screen.height * world.canvas.GetComponent<CanvasScaler>().referenceResolution.y;
+            Assert.InRange(top - bar.anchoredPosition.y, height, height * 1.06f);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void DevMenuAddsTwentyCoins()
+        {
+            World world = Enter();
+            world.devMenu = true;
+            Host.ClickGUI("Add 20 coins");
+            Host.Step();
+
+            Assert.Equal("20", world._coinsBar.text.text);
+            Assert.Equal(20, SavedData.GetInt("Coins"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void RatingGivesThirtyCoinsAndThePrivacyLinkFollowsTheChannelsLanguage()
+        {
+            WJUtils.channelName = "HUAWEI";
+            Host.LoadScene(1);
+            Host.Step();
+            Object.FindObjectOfType<FiveStarRateScript>().OnFinishRate();
+            Assert.Equal(30, SavedData.GetInt("Coins"));
+
+            World world = World.instance;
+            Host.Tap(UIRaycast.ScreenCenter(world.uiMenu.transform.Find("PrivacyPolicy")));
+            Host.Run(1f);
+            Assert.True(world.privacyPolicy.gameObject.activeSelf);
+            Host.Tap(UIRaycast.ScreenCenter(world.privacyPolicy.transform.Find("Link")));
+            Assert.Equal("https://www.privacy-notice.example/privacy_policy_zh.html", Assert.Single(WJUtils.openedURLs));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void NoAdsIsBoughtOnlyWhenPaidAndComesBackOnTheNextStart()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World world = World.instance;
+            Assert.Equal(Common.GetIapPrice("GetAll"), world.noAdsPriceText.text);
+            Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
+            Assert.Equal(StoreTemplate.Tem("GetAll").IapId, Assert.Single(WJUtils.purchaseRequests));
+            Assert.False(world.noAds);
+            Assert.True(world.noAdsButton.activeSelf);
+            Assert.Equal(0f, world.IapFade.color.a);
+
+            WJUtils.payPurchases = true;
+            Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
+            Assert.True(world.noAds);
+            Assert.False(world.noAdsButton.activeSelf || world.restorePurchase.activeSelf);
+            world.OpenWatchAdGetCoinsPopUp();
+            Assert.Null(world.watchAdGetCoinsPopup);
+
+            WJUtils.payPurchases = false;
+            Host.LoadScene(1);
+            Host.Step();
+            Assert.True(World.instance.noAds);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

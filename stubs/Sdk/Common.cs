@@ -1,4 +1,5 @@
-// Stand-in for the vendor SDK's Common (ads facade): no banner or interstitial is shown, each request is counted; the reward video is ready only when a test says so.
+// Stand-in for the vendor SDK's Common (ads facade): no ad is shown, each request is counted; a banner asked for counts as
+// visible, bannerHeight pixels high, until HideAds; the reward video is ready only when a test says so.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,6 +13,8 @@ public static class Common
 
     public static bool CHANNEL_TEST = false;
     public static AdsPosition s_lastAdPos;
+    public static bool bannerShown;
+    public static float bannerHeight = 100f;
     static List<AdsPosition> s_bannerRequests;
     public static int outGameInterstitials;
     public static int resumeInterstitials;
@@ -24,7 +27,7 @@ public static class Common
 
     public static Vector2 GetAdsRealSize()
     {
-        return Vector2.zero;
+        return bannerShown ? new Vector2(Screen.width, bannerHeight) : Vector2.zero;
     }
 
     public static bool IsGetFreeRewardVideoReady()
@@ -34,7 +37,7 @@ public static class Common
 
     public static bool IsAdsReallyVisible()
     {
-        return false;
+        return bannerShown;
     }
 
     public static bool IsAdsRemoved()
@@ -50,6 +53,7 @@ public static class Common
     public static void ShowAds(AdsPosition position)
     {
         s_lastAdPos = position;
+        bannerShown = true;
         bannerRequests.Add(position);
     }
 

@@ -10,8 +10,11 @@ public static class WJUtils
     static string s_channelName;
     static HashSet<string> s_purchasedIds;
     public static bool rewardVideoReady;
-    // The code InAppPurchase answers with: billing is not there, so every purchase fails.
+    // The code InAppPurchase answers with: billing is not there, so every purchase fails, unless a test
+    // sets payPurchases: then it answers PURCHASE_PAID (the game's success code) and the id counts as bought.
     public const int PURCHASE_FAILED = 0;
+    public const int PURCHASE_PAID = -1;
+    public static bool payPurchases;
 
     public static bool s_removeAdsByPurchaseAnything;
     public static string startedPackage;
@@ -121,11 +124,12 @@ public static class WJUtils
     public static void HideAds()
     {
         hideAdsCount++;
+        Common.bannerShown = false;
     }
 
     public static bool IsAdsReallyVisible()
     {
-        return false;
+        return Common.IsAdsReallyVisible();
     }
 
     // The result is reported as the SDK does, through CalneNor.instance: currentGetFreeKey becomes the key
@@ -152,10 +156,14 @@ public static class WJUtils
     public static void InAppPurchase(int tag, string iapId, Action<int, string> callback)
     {
         purchaseRequests.Add(iapId);
-        Debug.Log("[SDK] InAppPurchase " + iapId + " failed: no billing");
+        Debug.Log("[SDK] InAppPurchase " + iapId + (payPurchases ? " paid" : " failed: no billing"));
+        if (payPurchases)
+        {
+            purchasedIds.Add(iapId);
+        }
         if (callback != null)
         {
-            callback(PURCHASE_FAILED, "");
+            callback(payPurchases ? PURCHASE_PAID : PURCHASE_FAILED, "");
         }
     }
 
