@@ -5,14 +5,12 @@ using UnityEngine.UI;
 namespace Example
 {
     // Scene 1's room around the animals: touch input and the camera's nav buttons, the back button,
-    // trophies and paintings, gifts and the bonus coins popup, hints, the banner and the "no ad" toast,
+    // trophies, gifts and their hints, the banner and the "no ad" toast,
     // the settings, links and parents' corner, the no-ads purchase and the debug panel.
     public static partial class RoomScene
     {
         // Designer values, plain.
         static readonly float[] TrophyPositions = { 9f, 10.5f, 12f };
-        static readonly float[] PaintingPositions = { -10f, -7f, -4f, -1f };
-        const float PaintingHeight = 4f;
         const float NavSpeed = 10f;
         const float GiftGrowTime = 0.2f;
         const float HintWait = 5f;
@@ -40,9 +38,9 @@ namespace Example
             BuildGlobalMessage();
 
             BuildMenu(world, world.uiMenu.transform);
-            BuildTrophiesAndPaintings(world);
+            BuildTrophies(world.trophies);
             BuildGift(world);
-            BuildPopups(world, canvas);
+            BuildPrivacyPolicy(world, canvas);
 
             world.IapFade = Panel("IapFade", canvas).AddComponent<Image>();
             world.IapFade.raycastTarget = false;
@@ -91,27 +89,14 @@ namespace Example
             world.debugObj.SetActive(false);
         }
 
-        static void BuildTrophiesAndPaintings(World world)
+        static void BuildTrophies(Trophies trophies)
         {
-            Trophies trophies = world.trophies;
             trophies.trophies = new GameObject[TrophyPositions.Length];
             for (int i = 0; i < TrophyPositions.Length; i++)
             {
                 trophies.trophies[i] = GameScenes.Make("Trophy" + i, trophies.transform);
                 trophies.trophies[i].transform.position = new Vector3(TrophyPositions[i], 1.5f, 5f);
                 trophies.trophies[i].AddComponent<SpriteRenderer>();
-            }
-
-            Transform wall = GameScenes.Make("Paintings").transform;
-            world.paintings = new Painting[PaintingPositions.Length];
-            for (int i = 0; i < PaintingPositions.Length; i++)
-            {
-                Painting painting = GameScenes.Make("Painting" + i, wall).AddComponent<Painting>();
-                painting.transform.position = new Vector3(PaintingPositions[i], PaintingHeight, 6f);
-                painting.pictureIndex = i;
-                painting.scale = 1f;
-                painting.rend = GameScenes.Make("Picture", painting.transform).AddComponent<MeshRenderer>();
-                world.paintings[i] = painting;
             }
         }
 
@@ -139,32 +124,15 @@ namespace Example
             world.prefabGiftCoins = gift;
         }
 
-        static void BuildPopups(World world, Transform canvas)
+        static void BuildPrivacyPolicy(World world, Transform canvas)
         {
-            if (world.prefabsPopup.Length == 0)
-            {
-                world.prefabsPopup = new GameObject[System.Enum.GetNames(typeof(Popups)).Length];
-            }
-            GameObject bonus = Host.Prefab(new GameObject("BonusCoins", typeof(RectTransform)));
-            PopupController popup = Popup(bonus, Popups.BonusCoins);
-            Panel("Coins", Panel("Panel", bonus.transform).transform).AddComponent<Text>();
-            Graphic("Collect", bonus.transform, new Vector2(0f, -120f)).AddComponent<Button>().onClick.AddPersistentListener(popup.ButtonPress);
-            world.prefabsPopup[(int)Popups.BonusCoins] = bonus;
-
-            GameObject privacy = Panel("PrivacyPolicyPopup", canvas);
-            world.privacyPolicy = Popup(privacy, Popups.PrivacyPolicy);
+            GameObject privacy = Graphic("PrivacyPolicyPopup", canvas, Vector2.zero);
+            world.privacyPolicy = privacy.AddComponent<PopupController>();
+            world.privacyPolicy.popupType = Popups.PrivacyPolicy;
             HandlePrivacyPolicy link = Graphic("Link", privacy.transform, Vector2.zero).AddComponent<HandlePrivacyPolicy>();
             link.gameObject.AddComponent<Button>().onClick.AddListener(link.ShowPrivacyPolicy);
             MakeButton("Close", privacy.transform, new Vector2(0f, -120f), world.ClosePrivacyPolicy);
             privacy.SetActive(false);
-
-            // Every popup hides the store popup when it opens.
-            if (world.StorePopup == null)
-            {
-                GameObject store = Panel("StorePopup", canvas);
-                world.StorePopup = Popup(store, Popups.Store);
-                store.SetActive(false);
-            }
         }
 
         static GameObject Graphic(string name, Transform parent, Vector2 position)
@@ -173,14 +141,6 @@ namespace Example
             ((RectTransform)go.transform).anchoredPosition = position;
             go.AddComponent<Image>();
             return go;
-        }
-
-        static PopupController Popup(GameObject go, Popups type)
-        {
-            go.AddComponent<Image>();
-            PopupController popup = go.AddComponent<PopupController>();
-            popup.popupType = type;
-            return popup;
         }
 
         // The "no ad" toast: its own canvas, kept across scene loads, under a top banner.
