@@ -1,5 +1,8 @@
+using System;
+using System.Linq;
 using CalneNor;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.UI;
 using Xunit;
 
@@ -206,6 +209,113 @@ namespace Game.Tests
             Host.LoadScene(1);
             Host.Step();
             Assert.True(World.instance.noAds);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        // An adult of this type at (x, z), as a session leaves it.
+        static void SaveAdult(UnicornTypes type, float x, float z)
+        {
+            string key = type.ToString();
+            SavedData.SetInt(key, (int)AnimalLifeTypes.Adult);
+            SavedData.SetString(key + "x", x.ToString("0.00"));
+            SavedData.SetString(key + "z", z.ToString("0.00"));
+        }
+
+        // The player scrolls to the point and taps it.
+        static void TapWorld(World world, Vector3 pos)
+        {
+            world.camMovement.MovePosition(pos.x - world.gameCamera.transform.position.x);
+            Vector3 screen = world.gameCamera.WorldToScreenPoint(pos);
+            Host.Tap(new Vector2(screen.x, screen.y));
+        }
+
+        static Vector2[] FloorTrash(World world)
+        {
+            return world.gameParent.GetComponentsInChildren<TrashBehaviour>()
+                .Select(t => new Vector2(t.transform.position.x, t.transform.position.z)).OrderBy(v => v.x).ToArray();
+        }
+
+        [Fact]
+        public void TrashLeftWhileAwayIsCleanedByATapAndAFloorCoinIsPickedUp()
+        {
+            SaveAdult(UnicornTypes.SmallBlue, -8f, 0f);
+            SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-20).ToString());
+            TrashList left = new TrashList();
+            left.list.Add(new TrashData(2f, -2f, (byte)TrashType.Coin, 5) { y = World.GetYFromZ(-2f) });
+            SavedData.SetJSON("TrashList", JsonUtility.ToJson(left));
+            World world = Enter();
+
+            // 20 minutes with one unicorn: four pieces on the floor, the coin among them.
+            TrashBehaviour[] floor = world.gameParent.GetComponentsInChildren<TrashBehaviour>();
+            Assert.Equal(4, floor.Length);
+            TrashBehaviour trash = floor.First(t => t.trashData.type != (byte)TrashType.Coin);
+            TapWorld(world, trash.transform.position);
+            Assert.True(trash == null);
+            TrashList saved = JsonUtility.FromJson<TrashList>(SavedData.GetJSON("TrashList"));
+            Assert.Equal(3, saved.list.Count);
+
+            TapWorld(world, floor.Single(t => t.trashData.type == (byte)TrashType.Coin).transform.position);
+            Assert.Equal(5, SavedData.GetInt("Coins"));
+            Assert.Equal("5", world._coinsBar.text.text);
+            Assert.Equal(2, JsonUtility.FromJson<TrashList>(SavedData.GetJSON("TrashList")).list.Count);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnHourAwayGivesOneCoinGiftWhosePopupAddsItsCoins()
+        {
+            SavedData.SetInt("appExitTime", (int)DateTimeOffset.UtcNow.AddHours(-2).ToUnixTimeSeconds());
+            World world = Enter();
+            Host.Run(1f);
+
+            Giftbox gift = Assert.Single(world.gameParent.GetComponentsInChildren<Giftbox>());
+            Assert.Equal(GiftboxType.Coins, gift.type);
+            Assert.Equal(1, SavedData.GetInt("CoinGiftActive"));
+            TapWorld(world, gift.transform.position);
+            PopupController popup = world.canvas.GetComponentsInChildren<PopupController>().Single(p => p.popupType == Popups.BonusCoins);
+            Assert.Equal("10", popup.transform.GetChild(0).GetChild(0).GetComponent<Text>().text);
+            popup.ButtonPress();
+
+            Assert.Equal(10, SavedData.GetInt("Coins"));
+            Assert.Empty(JsonUtility.FromJson<GiftList>(SavedData.GetJSON("GiftList")).list);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheRoomIsBackAsItWasLeft()
+        {
+            SaveAdult(UnicornTypes.SmallBlue, -8f, 0f);
+            SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-10).ToString());
+            SavedData.SetInt("appExitTime", (int)DateTimeOffset.UtcNow.AddHours(-2).ToUnixTimeSeconds());
+            World world = Enter();
+            world.SpawnBaby(new SpawnData { animalType = (int)UnicornTypes.SmallPinky, spawnType = SpawnType.Animal, prefab = world.prefabSmallUnicornBaby });
+            Host.Run(2f);
+            BaseBabyBehaviour egg = Assert.Single(world.babyAnimals);
+            Vector3 eggPos = egg.transform.position;
+            DateTime hatch = egg.timer.targetTime;
+            Vector2[] trash = FloorTrash(world);
+            Assert.Equal(2, trash.Length);
+            Vector3 giftPos = Assert.Single(world.gameParent.GetComponentsInChildren<Giftbox>()).transform.position;
+
+            world.Back();
+            Assert.True(Host.RunUntil(() => world == null, 2f));
+            Vector3 adultPos = new Vector3(float.Parse(SavedData.GetString("SmallBluex")), 0f, float.Parse(SavedData.GetString("SmallBluez")));
+            world = Enter();
+
+            BaseAnimalBehaviour adult = Assert.Single(world.animals);
+            Assert.Equal((int)UnicornTypes.SmallBlue, adult.animalData.type);
+            Assert.Equal(AnimalLifeTypes.Adult, adult.lifeType);
+            Assert.Equal(adultPos.x, adult.transform.position.x, 1);
+            Assert.Equal(adultPos.z, adult.transform.position.z, 1);
+            egg = Assert.Single(world.babyAnimals);
+            Assert.Equal((int)UnicornTypes.SmallPinky, egg.animalData.type);
+            Assert.Equal(AnimalLifeTypes.Egg, egg.animalData.lifeType);
+            Assert.True(Vector3.Distance(eggPos, egg.transform.position) < 0.02f);
+            Assert.True(Math.Abs((egg.timer.targetTime - hatch).TotalSeconds) < 1);
+            Assert.Equal(trash, FloorTrash(world));
+            Giftbox gift = Assert.Single(world.gameParent.GetComponentsInChildren<Giftbox>());
+            Assert.Equal(giftPos.x, gift.transform.position.x, 3);
+            Assert.Equal(giftPos.z, gift.transform.position.z, 3);
             Assert.Empty(Host.Exceptions);
         }
     }
