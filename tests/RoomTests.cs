@@ -318,5 +318,39 @@ namespace Game.Tests
             Assert.Equal(giftPos.z, gift.transform.position.z, 3);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void OfTwoGiftHintsInViewOneShowsAtATime()
+        {
+            GiftList left = new GiftList();
+            left.list.Add(new GiftData(-2f, -1f, (byte)GiftboxType.Coins, 10, 255));
+            left.list.Add(new GiftData(2f, -1f, (byte)GiftboxType.Coins, 10, 255));
+            SavedData.SetJSON("GiftList", JsonUtility.ToJson(left));
+            World world = Enter();
+            Animator[] hints = world.gameParent.GetComponentsInChildren<Hint>().Where(h => h.type == HintType.HintTapGift).Select(h => h.animator).ToArray();
+            Assert.Equal(2, hints.Length);
+
+            bool[] playing = new bool[2];
+            var starts = new System.Collections.Generic.List<float>();
+            for (int frame = 0; frame < 30 * 60; frame++)
+            {
+                Host.Step();
+                for (int i = 0; i < 2; i++)
+                {
+                    bool now = hints[i].GetCurrentAnimatorStateInfo(0).IsName("hint_tap");
+                    if (now && !playing[i])
+                    {
+                        starts.Add(Time.time);
+                    }
+                    playing[i] = now;
+                }
+            }
+            Assert.True(starts.Count >= 2);
+            for (int i = 1; i < starts.Count; i++)
+            {
+                Assert.True(starts[i] - starts[i - 1] >= HintManager.instance.showTime);
+            }
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
