@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using CalneNor;
 using UnityEngine;
 using Xunit;
@@ -24,6 +28,43 @@ namespace Game.Tests
             return World.instance.animals.ToArray();
         }
 
+        static Vector2 Screen(Vector3 world)
+        {
+            return World.instance.gameCamera.WorldToScreenPoint(world);
+        }
+
+        // The finger goes down on the animal, moves to the point over half a second and is lifted.
+        static void DragTo(BaseAnimalBehaviour animal, Vector3 world, Action whileHeld = null)
+        {
+            Vector2 from = Screen(animal.transform.position + Vector3.up * 0.75f), to = Screen(world);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 30; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, to, i / 30f), TouchPhase.Moved);
+                Host.Step();
+            }
+            whileHeld?.Invoke();
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
+        }
+
+        // Frames run while the wall clock, which the game's timers read, goes on.
+        static bool RunUntilClock(Func<bool> condition, double seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now >= end)
+                {
+                    return false;
+                }
+                Host.Step();
+                Thread.Sleep(5);
+            }
+            return true;
+        }
+
         static bool OnFloor(BaseAnimalBehaviour animal)
         {
             Vector3 p = animal.transform.position;
@@ -47,6 +88,106 @@ namespace Game.Tests
             }, 10f));
             Host.Run(3f);
             Assert.True(floor && OnFloor(animal));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TwoAdultsThatMeetSideBySideTalkAndWalkOn()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("animalId 1_first_time_appear", 1);
+            // The second adult's machine gift came in an earlier session.
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallMint, -1f, 0f), (UnicornTypes.PegasieCurly, 1f, 0f));
+            BaseAnimalBehaviour a = adults[0], b = adults[1];
+
+            // Whenever both walk, the second is set down just right of the first, touching it.
+            float next = 0f;
+            Assert.True(Host.RunUntil(() =>
+            {
+                if (a.State == AnimalState.Walking && b.State == AnimalState.Walking && Time.time >= next)
+                {
+                    next = Time.time + 0.5f;
+                    b.transform.position = a.transform.position + Vector3.right * 0.95f;
+                }
+                return a.State == AnimalState.Talking && b.State == AnimalState.Talking;
+            }, 30f));
+            Assert.True(Host.RunUntil(() => a.State != AnimalState.Talking && b.State != AnimalState.Talking, 25f));
+            Assert.Contains(a.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Assert.Contains(b.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAdultWearsTheHatSavedForItsType()
+        {
+            string path = Path.Combine(Application.persistentDataPath, "HatTallWavy.png");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllBytes(path, new Texture2D(12, 8).EncodeToPNG());
+            World.recipientAnimal = (int)UnicornTypes.TallWavy;
+            try
+            {
+                BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.TallWavy, 0f, 0f)));
+                Assert.True(animal.hat.activeSelf);
+                Texture hat = animal.hat.GetComponentInChildren<MeshRenderer>().sharedMaterial.mainTexture;
+                Assert.Equal(12, hat.width);
+                Assert.Equal(8, hat.height);
+                Assert.True(animal.receiveHatFX.activeSelf);
+                Assert.Equal(-1, World.recipientAnimal);
+                Assert.Empty(Host.Exceptions);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void APickedUpAdultFollowsTheFingerLandsAndWalksOrGoesIntoWhatItIsDroppedOn()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPeach, 0f, 0f)));
+            Vector3 air = new Vector3(3f, 2.5f, 0f);
+            DragTo(animal, air, () =>
+            {
+                Assert.Equal(AnimalState.Dragging, animal.State);
+                Assert.True(Vector2.Distance(animal.transform.position, air + Vector3.down * 0.5f) < 0.5f);
+            });
+            Assert.Equal(AnimalState.GetBackUp, animal.State);
+            Assert.True(animal.rb.velocity.magnitude <= 12.001f);
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 3f));
+            Host.Run(1f);
+            Assert.True(OnFloor(animal));
+
+            GameObject bed = GameObject.Find("Bed");
+            Host.RunUntil(() => animal.State == AnimalState.Walking || animal.State == AnimalState.Waiting, 3f);
+            DragTo(animal, bed.transform.position + Vector3.up * 0.6f);
+            Assert.Equal(AnimalState.InBed, animal.State);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAdultSleepsInABedSeatAndLeavesItsCoinsWhileASecondIsRefused()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("animalId 1_first_time_appear", 1);
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallRosy, -2f, -1f), (UnicornTypes.TallLocks, 2f, -1f));
+            BaseAnimalBehaviour a = adults[0], b = adults[1];
+            Vector3 bed = GameObject.Find("Bed").transform.position + Vector3.up * 0.6f;
+
+            DragTo(a, bed);
+            Assert.True(Host.RunUntil(() => a.State == AnimalState.Sleeping, 2f));
+            DragTo(b, bed);
+            Assert.NotEqual(AnimalState.InBed, b.State);
+            Assert.True(Host.RunUntil(() => b.State == AnimalState.Walking, 3f));
+
+            Assert.True(RunUntilClock(() => a.State != AnimalState.Sleeping, 8));
+            Assert.Contains(a.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Host.Run(1.5f);
+            TrashBehaviour coin = Assert.Single(World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>(), t => t.trashData.type == (byte)TrashType.Coin);
+            Assert.Equal(5, coin.trashData.amount);
+            Assert.True(OnFloor(a));
             Assert.Empty(Host.Exceptions);
         }
     }
