@@ -56,5 +56,71 @@ namespace Game.Tests
             Assert.True(world.uiShop.activeSelf);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void WatchingAnAdForCoinsPaysDoubleThreeTimesADay()
+        {
+            World world = EnterRoom();
+            Tap(world._coinsBar.addCoinsButton.transform);
+            Host.Run(1f);
+            PopupController popup = world.watchAdGetCoinsPopup;
+            Assert.NotNull(popup);
+            Transform button = popup.transform.Find("Button");
+
+            Tap(button);
+            Assert.True(GlobalMessage.IsActive());
+            Assert.Equal(0, world._coinsBar.value);
+
+            WJUtils.rewardVideoReady = true;
+            for (int i = 0; i < 4; i++)
+            {
+                Tap(button);
+            }
+            Assert.Equal(60 * 3 + 30, world._coinsBar.value);
+            Assert.Equal(210, SavedData.GetInt("Coins"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void WatchingAnAdCutsTwentyMinutesOffAnEgg()
+        {
+            World world = EnterRoom();
+            BaseBabyBehaviour egg = Assert.Single(world.babyAnimals);
+            egg.OnTouch(null);
+            Host.Run(1f);
+            PopupController popup = world.watchAdToSpeedupPopup;
+            Assert.NotNull(popup);
+            Transform button = popup.transform.Find("Button");
+
+            Tap(button);
+            Assert.True(GlobalMessage.IsActive());
+            Assert.Equal(0f, PlayerPrefs.GetFloat("EggSkipMinutes" + egg.animalData.id, 0f));
+
+            WJUtils.rewardVideoReady = true;
+            Tap(button);
+            Host.Step();
+            Assert.Equal(20f, PlayerPrefs.GetFloat("EggSkipMinutes" + egg.animalData.id, 0f));
+            Assert.True(world.watchAdToSpeedupPopup == null);
+            Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState" + egg.animalData.id));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnEggWithOverAnHourLeftLosesThirtyPercentOfIt()
+        {
+            SavedData.SetInt(UnicornTypes.SmallBlue.ToString(), (int)AnimalLifeTypes.Egg);
+            SavedData.SetInt("AnimalId", 1);
+            SavedData.SetInt("EggHatching0", 1);
+            SavedData.SetString("EggStart0", System.DateTime.Now.ToString());
+            SavedData.SetString("Egg0", System.DateTime.Now.AddMinutes(100).ToString());
+            World world = EnterRoom();
+            Assert.Single(world.babyAnimals).OnTouch(null);
+            Host.Run(1f);
+            WJUtils.rewardVideoReady = true;
+            Tap(world.watchAdToSpeedupPopup.transform.Find("Button"));
+            Host.Step();
+            Assert.InRange(PlayerPrefs.GetFloat("EggSkipMinutes0", 0f), 29.5f, 30f);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
