@@ -57,6 +57,17 @@ namespace Game.Tests
             Host.Run(0.5f);
         }
 
+        // Follows the path up to the gift, and the win popup opens.
+        static void Win(JumperControllerV2 jc)
+        {
+            for (int i = 0; i < 100 && jc.jumperState == JumperState.GAMEPLAY; i++)
+            {
+                Hop(jc, PathIsRight(jc));
+            }
+            Assert.True(Host.RunUntil(() => jc.winPopUp.gameObject.activeSelf, 3f));
+            Host.Run(0.5f);
+        }
+
         [Fact]
         public void TapsAlongThePathRaiseTheScoreAndPickUpACoin()
         {
@@ -79,6 +90,42 @@ namespace Game.Tests
             Assert.Equal(coins + 1, SavedData.GetInt("Coins"));
             Assert.Equal((coins + 1).ToString(), jc.coinsBar.text.text);
             Assert.Equal(JumperState.GAMEPLAY, jc.jumperState);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ReachingTheGiftAddsItToTheRoomAndShowsTheWinPopup()
+        {
+            // The room has saved its gift list (a gift is only added to a stored list).
+            SavedData.SetJSON("GiftList", JsonUtility.ToJson(new GiftList()));
+            JumperControllerV2 jc = EnterJumper();
+            Win(jc);
+
+            GiftList list = JsonUtility.FromJson<GiftList>(SavedData.GetJSON("GiftList"));
+            GiftData gift = Assert.Single(list.list);
+            Assert.Equal(0, gift.giftIndex);
+            Assert.Equal(1, SavedData.GetInt("ToyGiftIndex"));
+            Assert.Equal(1, SavedData.GetInt("MinigameLevel"));
+            Assert.Equal(JumperState.WIN, jc.jumperState);
+            Assert.Equal(jc.levelDistances[0].ToString(), jc.winPopUp.score.text);
+            Assert.Equal(jc.levelDistances[0].ToString(), jc.winPopUp.highscore.text);
+            Assert.Equal(jc.levelDistances[0], SavedData.GetInt("JumperHighscoreV2"));
+            // The rows made past the gift hold no platforms.
+            for (int y = jc.animalY + 1; y < jc.animalY + jc.gridHeight - 3; y++)
+            {
+                Assert.All(jc.gridPlatforms[Row(jc, y)], cell => Assert.Null(cell));
+            }
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void HomeOnTheWinPopupLoadsTheRoom()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Win(jc);
+            Host.Tap(UIRaycast.ScreenCenter(jc.winPopUp.transform.Find("Home")));
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneIndex == 1, 3f));
+            Assert.NotNull(World.instance);
             Assert.Empty(Host.Exceptions);
         }
     }
