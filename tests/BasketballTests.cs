@@ -114,12 +114,17 @@ namespace Game.Tests
             BasketballGameController game = Play();
             int coins = SavedData.GetInt("Coins", 0);
             Assert.Equal(BasketMovement.None, game.levelData[0].basketMovement);
+            float marker = game.progress.animalImage.rectTransform.localPosition.x;
 
             Score(game);
             Assert.True(Host.RunUntil(() => game.currentLevel == 1, 3f));
             Assert.NotNull(GameObject.Find("Coin(Clone)"));
             Assert.Equal(coins + game.levelData[0].coinValue, SavedData.GetInt("Coins", 0));
             Assert.Equal((coins + game.levelData[0].coinValue).ToString(), game.coinsBar.text.text);
+            Assert.True(Host.RunUntil(() => Loaded(game), 5f));
+            Assert.Equal(marker + BasketballProgress.progressBarWidth / game.trophieSteps[0], game.progress.animalImage.rectTransform.localPosition.x, 3);
+            Assert.Equal(BasketPosition.Middle, game.levelData[1].basketPosition);
+            Assert.Equal(Vector3.zero, game.basketFrame.transform.localPosition);
 
             Miss(game);
             Assert.Equal(3, game.gameplayBalls.Count);
@@ -218,6 +223,8 @@ namespace Game.Tests
         [Fact]
         public void WithEveryTrophyWonTheGameRunsEndlessOverTheWholeLevelTable()
         {
+            // Seeded so that the first endless pick is the same each run (a moving basket).
+            Random.InitState(1);
             SavedData.SetInt("trophieLevel", 3);
             for (int i = 1; i <= 3; i++)
             {
@@ -230,6 +237,12 @@ namespace Game.Tests
             Score(game);
             Assert.True(Host.RunUntil(() => game.endlessLevelCount == 1, 3f));
             Assert.False(game.popupWin.gameObject.activeSelf);
+
+            // The next level is picked at random; its basket moves as that level says.
+            Assert.True(Host.RunUntil(() => game.state == BasketballGameState.Gameplay, 3f));
+            Vector3 before = game.reward.transform.position;
+            Host.Run(0.5f);
+            Assert.Equal(game.levelData[game.currentLevel].basketMovement != BasketMovement.None, game.reward.transform.position != before);
 
             // Endless levels are picked from the whole table, the last one too.
             bool last = false;
