@@ -93,6 +93,10 @@ namespace Game.Tests
         public void TheIntroSendsTheBallsToTheirSpotsAndTheBasketToItsLevelThenTheFirstBallMounts()
         {
             BasketballGameController game = Play();
+            foreach (BasketballBall ball in game.balls)
+            {
+                Assert.True(ball.transform.position.x < game.leftWall.position.x);
+            }
             Assert.True(Host.RunUntil(() => Loaded(game), 10f));
 
             Assert.Equal(game.balls[0].gameObject, game.cannon.animalGameObject);
