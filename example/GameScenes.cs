@@ -13,6 +13,7 @@ namespace Example
             Host.RegisterScene((int)Scenes.CalneNorIntro, "CalneNorIntro", LaunchScene.Build);
             Host.RegisterScene((int)Scenes.Game, "Game", RoomScene.Build);
             Host.RegisterScene((int)Scenes.Drawing, "Drawing", DrawingScene.Build);
+            Host.RegisterScene((int)Scenes.PostCard, "PostCard", PostcardScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)
