@@ -88,6 +88,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithAdsRemovedEveryPictureIsOpen()
+        {
+            WJUtils.SetAdsRemoved(true);
+            ColoringController c = OpenColoring();
+            Assert.False(c.pictureButtons[3].transform.GetChild(2).gameObject.activeSelf);
+            Host.Tap(UIRaycast.ScreenCenter(c.pictureButtons[3]));
+            Assert.True(c.pictures[3].activeSelf);
+            Assert.Empty(WJUtils.rewardVideoRequests);
+        }
+
+        [Fact]
         public void TheBucketFillsAPartWithThePaletteColourAndClearWhitensIt()
         {
             ColoringController c = OpenColoring();
@@ -105,6 +116,31 @@ namespace Game.Tests
 
             Host.Tap(UIRaycast.ScreenCenter(GameObject.Find("Clear").transform));
             Assert.Equal(Color.white, Held(part.rt));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void BrushAndEraserStrokesLoopTheirOwnSoundOnlyOverTheDrawArea()
+        {
+            ColoringController c = OpenColoring();
+            Host.Tap(UIRaycast.ScreenCenter(c.pictureButtons[0]));
+            Vector3 inside = c.gameCamera.WorldToScreenPoint(new Vector3(1f, 0.5f, 0f));
+            Vector3 outside = c.gameCamera.WorldToScreenPoint(new Vector3(3f, 0f, 0f));
+            foreach (Sounds loop in new[] { Sounds.DrawLoop, Sounds.EraseLoop })
+            {
+                Host.Touch(c.gameCamera.WorldToScreenPoint(Vector3.zero), TouchPhase.Began);
+                Host.Step();
+                Host.Touch(inside, TouchPhase.Moved);
+                Host.Step();
+                Assert.Equal(loop.ToString(), Assert.Single(SoundController.instance.loopingSounds).identifier);
+                Host.Touch(outside, TouchPhase.Moved);
+                Host.Step();
+                Assert.Empty(SoundController.instance.loopingSounds);
+                Host.Touch(outside, TouchPhase.Ended);
+                Host.Step();
+                Host.Tap(UIRaycast.ScreenCenter(c.btnEraser));
+            }
+            Assert.True(c.goEraser.activeSelf);
             Assert.Empty(Host.Exceptions);
         }
 
