@@ -47,7 +47,7 @@ namespace Example
             c.pictureCanvases = new GameObject[count];
             for (int i = 0; i < count; i++)
             {
-                c.pictureButtons[i] = MakeButton("Picture" + i, c.uiSelection.transform, new Vector2(-300f + 200f * i, 0f), null);
+                c.pictureButtons[i] = MakeButton("PictureButton" + i, c.uiSelection.transform, new Vector2(-300f + 200f * i, 0f), null);
                 foreach (string child in new[] { "Preview", "Frame", "Lock" })
                 {
                     Panel(child, c.pictureButtons[i].transform).AddComponent<Image>().raycastTarget = false;
