@@ -15,6 +15,7 @@ namespace Example
             Host.RegisterScene((int)Scenes.Jumper, "Jumper", JumperScene.Build);
             Host.RegisterScene((int)Scenes.Basketball, "Basketball", BasketballScene.Build);
             Host.RegisterScene((int)Scenes.Drawing, "Drawing", DrawingScene.Build);
+            Host.RegisterScene((int)Scenes.PostCard, "PostCard", PostcardScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)
