@@ -12,6 +12,7 @@ namespace Example
             Host.AddResetAssembly(typeof(ApplicationScene).Assembly);
             Host.RegisterScene((int)Scenes.CalneNorIntro, "CalneNorIntro", LaunchScene.Build);
             Host.RegisterScene((int)Scenes.Game, "Game", RoomScene.Build);
+            Host.RegisterScene(6, "Sequence", SequenceScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)

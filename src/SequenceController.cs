@@ -166,8 +166,7 @@ public class SequenceController : MonoBehaviour
 			CalneNor.SavedData.SetJSON("GiftList", json);
 
 			CalneNor.SavedData.SetInt("ToyGiftIndex", CalneNor.SavedData.GetInt("ToyGiftIndex", 0) + 1);
-			// The -1 default makes a missing key become 0 after the increment.
-			CalneNor.SavedData.SetInt("MinigameLevel", CalneNor.SavedData.GetInt("MinigameLevel", -1) + 1);
+			CalneNor.SavedData.SetInt("MinigameLevel", CalneNor.SavedData.GetInt("MinigameLevel", 0) + 1);
 
 			giftCollected = true;
 		}
@@ -198,8 +197,8 @@ public class SequenceController : MonoBehaviour
 			// While leaving, nothing else updates until the screen is fully black.
 			if(FadeOut())
 			{
-				// Both branches load scene 1, so Back and Retry reload the same scene.
-				SceneManager.LoadScene(retry ? 1 : 1);
+				// Retry reloads this game's scene (6 in the build settings), Back goes to the room.
+				SceneManager.LoadScene(retry ? 6 : 1);
 			}
 			
 			return;
