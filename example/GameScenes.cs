@@ -13,6 +13,8 @@ namespace Example
             Host.RegisterScene((int)Scenes.CalneNorIntro, "CalneNorIntro", LaunchScene.Build);
             Host.RegisterScene((int)Scenes.Game, "Game", RoomScene.Build);
             Host.RegisterScene(6, "Sequence", SequenceScene.Build);
+            Host.RegisterScene(7, "PrototypeMenu", PrototypeMenuScene.Build);
+            Host.RegisterScene(8, "DancingPrototype", DancingScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)

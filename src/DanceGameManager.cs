@@ -51,9 +51,8 @@ public class DanceGameManager : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        // Starts at 0, but GenerateSequence increments before indexing, so the first round uses
-        // sequence[1] and sequence[0] is never played.
-        level = 0;
+        // GenerateSequence increments before indexing, so the first round uses sequence[0].
+        level = -1;
         lives = 3;
         if (instance != null)
         {
@@ -242,7 +241,7 @@ public class DanceGameManager : MonoBehaviour
         }
         level++;
         // Running past the last entry counts as a win. With the default {2,3,4,5,6}, rounds use
-        // lengths 3 to 6, and reaching level 5 awards the reward.
+        // lengths 2 to 6, and reaching level 5 awards the reward.
         if (level >= levelData.sequence.Length)
         {
             LooseGame(levelData.reward);

@@ -11,7 +11,7 @@ public class DancingLevelData
     public int playerSkin;
     public float levelSpeed;
     /// <summary>
-    /// Sequence lengths per round. Entry 0 is skipped by the manager's round counter.
+    /// Sequence lengths per round, from entry 0.
     /// </summary>
     public int[] sequence;
     public int reward;
