@@ -15,6 +15,7 @@ namespace Example
             Host.RegisterScene(6, "Sequence", SequenceScene.Build);
             Host.RegisterScene(7, "PrototypeMenu", PrototypeMenuScene.Build);
             Host.RegisterScene(8, "DancingPrototype", DancingScene.Build);
+            Host.RegisterScene(9, "FlyingPrototype", FlyingScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)
