@@ -134,6 +134,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FourUnicornsTogetherJumpToAFormationDanceAndGoBack()
+        {
+            UnicornTypes[] types = { UnicornTypes.SmallStary, UnicornTypes.TallFluffy, UnicornTypes.TallOrange, UnicornTypes.PegasieSwirly };
+            for (int i = 0; i < types.Length; i++)
+            {
+                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
+            }
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults(types.Select((t, i) => (t, i * 3f - 4f, 0f)).ToArray());
+            Host.Run(7f);
+
+            // Once all four are free, they are set down close together.
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Walking || a.State == AnimalState.Waiting), 25f));
+            Vector3[] spots = new Vector3[4];
+            for (int i = 0; i < 4; i++)
+            {
+                spots[i] = new Vector3(i % 2 * 1.2f, World.GetYFromZ(i / 2 * 1.2f), i / 2 * 1.2f);
+                adults[i].transform.position = spots[i];
+            }
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Dancing), 5f));
+            Assert.All(adults, a => Assert.True(Vector3.Distance(a.transform.position, spots[Array.IndexOf(adults, a)]) > 0.5f));
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Walking || a.State == AnimalState.Waiting), 8f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void AnAdultWearsTheHatSavedForItsType()
         {
             string path = Path.Combine(Application.persistentDataPath, "HatTallWavy.png");
