@@ -28,21 +28,11 @@ namespace Example
             world.groundMask = 1 << GroundLayer;
             ((ItemFoodBox)world.uiFoodBox).TagFilter = "Unicorn";
             ((RectTransform)world.uiFoodBox.transform).anchoredPosition = FoodBoxPosition;
-            BuildInput(world);
             BuildFloor();
             BuildBed();
             world.prefabSmallUnicorn = Adult<UnicornBehaviour, UnicornAnimList>("SmallUnicorn");
             world.prefabTallUnicorn = Adult<UnicornBehaviour, UnicornAnimList>("TallUnicorn");
             world.prefabFlyingUnicorn = Adult<PegasiBehaviour, PegasiAnimList>("FlyingUnicorn");
-        }
-
-        // Touches go to the UI, then to what lies under the finger (animals are picked up), else drag the camera.
-        static void BuildInput(World world)
-        {
-            InputManager input = GameScenes.Make("InputManager").AddComponent<InputManager>();
-            input.canvas = world.canvas.gameObject;
-            input.gameType = GameType.MainMap;
-            input.gameCamera = world.gameCamera;
         }
 
         // A bed with one seat: an animal dropped on it sleeps there for its seat's timer.
