@@ -36,16 +36,16 @@ namespace Game.Tests
         // The finger goes down on the animal, moves to the point over half a second and is lifted.
         static void DragTo(BaseAnimalBehaviour animal, Vector3 world, Action whileHeld = null)
         {
-            Vector2 from = Screen(animal.transform.position + Vector3.up * 0.75f), to = Screen(world);
+            Vector2 from = Screen(animal.transform.position + Vector3.up * 0.75f);
             Host.Touch(from, TouchPhase.Began);
             Host.Step();
             for (int i = 1; i <= 30; i++)
             {
-                Host.Touch(Vector2.Lerp(from, to, i / 30f), TouchPhase.Moved);
+                Host.Touch(Vector2.Lerp(from, Screen(world), i / 30f), TouchPhase.Moved);
                 Host.Step();
             }
             whileHeld?.Invoke();
-            Host.Touch(to, TouchPhase.Ended);
+            Host.Touch(Screen(world), TouchPhase.Ended);
             Host.Step();
         }
 
@@ -187,6 +187,7 @@ namespace Game.Tests
         public void APickedUpAdultFollowsTheFingerLandsAndWalksOrGoesIntoWhatItIsDroppedOn()
         {
             SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("SortedItemUnlocked4", 1);
             BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPeach, 0f, 0f)));
             Vector3 air = new Vector3(3f, 2.5f, 0f);
             DragTo(animal, air, () =>
@@ -200,10 +201,11 @@ namespace Game.Tests
             Host.Run(1f);
             Assert.True(OnFloor(animal));
 
-            GameObject bed = GameObject.Find("Bed");
+            ToyBase tub = GameObject.Find("Bathtub").GetComponent<ToyBase>();
             Host.RunUntil(() => animal.State == AnimalState.Walking || animal.State == AnimalState.Waiting, 3f);
-            DragTo(animal, bed.transform.position + Vector3.up * 0.6f);
-            Assert.Equal(AnimalState.InBed, animal.State);
+            DragTo(animal, tub.transform.position + Vector3.up);
+            Assert.Equal(AnimalState.InToy, animal.State);
+            Assert.Same(tub, animal.toy);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -288,6 +290,44 @@ namespace Game.Tests
             Assert.Equal(AnimalLifeTypes.Newborn, egg.animalData.lifeType);
             Assert.Equal(egg.tapToHatchCount, SavedData.GetInt("tapToHatchCounter0"));
             Assert.Equal("Newborn", SavedData.GetString("babyType0"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ANewbornFedItsFeedCountGrowsIntoAnAdultWithATap()
+        {
+            SavedData.SetInt("tutorialMode", 1);
+            SavedData.SetInt("SmallBlue", (int)AnimalLifeTypes.Newborn);
+            SavedData.SetString("SmallBluex", "0.00");
+            SavedData.SetString("SmallBluez", "-3.00");
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.StartGame();
+            Host.Run(1f);
+            BaseBabyBehaviour baby = Assert.Single(World.instance.babyAnimals);
+            ItemMilkBottle bottle = (ItemMilkBottle)World.instance.uiMilkBottle;
+
+            for (int feed = 0; feed < baby.feedToGrowCount; feed++)
+            {
+                Assert.True(Host.RunUntil(() => baby.status == AnimalBabyStatus.Hungry && bottle.image.enabled && bottle.state == ItemState.None, 30f));
+                Assert.True(baby.mindBubble.IsShowing());
+                DragItemOnto(bottle, baby, 0.3f);
+                Assert.Equal(AnimalBabyStatus.Eat, baby.status);
+            }
+            Assert.True(Host.RunUntil(() => baby.mindBubble.IsShowing() && baby.mindBubble.CanGrowUp(), 30f));
+            Host.Tap(Screen(baby.transform.position));
+            Host.Run(1f);
+
+            BaseAnimalBehaviour adult = Assert.Single(World.instance.animals);
+            Assert.Equal((int)UnicornTypes.SmallBlue, adult.animalData.type);
+            Assert.Equal(AnimalLifeTypes.Adult, adult.animalData.lifeType);
+            Assert.Empty(World.instance.babyAnimals);
+            Assert.Equal((int)AnimalLifeTypes.Adult, SavedData.GetInt("SmallBlue"));
+            Assert.Equal(1, SavedData.GetInt("GamesUnlocked"));
+            Assert.Equal(2, World.instance.listGifts.list.Count(g => g.type == (byte)GiftboxType.ItemLevel && g.go != null));
+            GiftData coins = Assert.Single(World.instance.listGifts.list, g => g.type == (byte)GiftboxType.Coins);
+            Assert.Equal(15, coins.coinAmount);
+            Assert.Equal(1, SavedData.GetInt("FirstGiftCoins"));
             Assert.Empty(Host.Exceptions);
         }
     }
