@@ -352,5 +352,33 @@ namespace Game.Tests
             }
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void TheFirstAdultBringsTwoToyGiftsInsideTheRoomAndOneOpensItsToy()
+        {
+            SavedData.SetInt("SmallBlue", (int)AnimalLifeTypes.Newborn);
+            SavedData.SetString("SmallBluex", "3.00");
+            SavedData.SetString("SmallBluez", "-3.00");
+            SavedData.SetString("babyType0", AnimalLifeTypes.Newborn.ToString());
+            SavedData.SetInt("babyState0", (int)AnimalBabyState.CanGrow);
+            SavedData.SetInt("babyStatus0", (int)AnimalBabyStatus.Idle);
+            World world = Enter();
+            TapWorld(world, Assert.Single(world.babyAnimals).transform.position);
+            Host.Run(1f);
+
+            Giftbox[] toys = world.gameParent.GetComponentsInChildren<Giftbox>().Where(g => g.type == GiftboxType.ItemLevel).ToArray();
+            Assert.Equal(2, toys.Length);
+            // Inside the usable strip, one unit in from each wall.
+            Assert.All(toys, g => Assert.InRange(g.transform.position.x, world.leftWall.position.x + 1f, world.rightWall.position.x - 1f));
+
+            Giftbox gift = toys.OrderBy(g => g.giftData.giftIndex).First();
+            GameObject toy = ItemsDisplay.instance.sortedObjects[gift.giftData.giftIndex];
+            Assert.False(toy.activeSelf);
+            TapWorld(world, gift.transform.position);
+            Assert.True(toy.activeSelf);
+            Assert.Equal(1, SavedData.GetInt("SortedItemUnlocked" + gift.giftData.giftIndex));
+            Assert.Equal(2, JsonUtility.FromJson<GiftList>(SavedData.GetJSON("GiftList")).list.Count);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
