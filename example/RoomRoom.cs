@@ -125,7 +125,7 @@ namespace Example
             world.privacyPolicy.popupType = Popups.PrivacyPolicy;
             HandlePrivacyPolicy link = Graphic("Link", privacy.transform, Vector2.zero).AddComponent<HandlePrivacyPolicy>();
             link.gameObject.AddComponent<Button>().onClick.AddListener(link.ShowPrivacyPolicy);
-            MakeButton("Close", privacy.transform, new Vector2(0f, -120f), world.ClosePrivacyPolicy);
+            MakeButton("Close", privacy.transform, new Vector2(0f, -120f), world.privacyPolicy.Close);
             privacy.SetActive(false);
         }
 

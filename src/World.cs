@@ -2065,16 +2065,10 @@ public class World : MonoBehaviour
         noAdsPriceText.text = Common.GetIapPrice("GetAll");
     }
 
-    /// <summary>
-    /// The fade holds input while the store answers; a purchase that fails only lifts it.
-    /// </summary>
     public void BuyNoAds()
     {
-        SoundController.instance.PlaySound(Sounds.ButtonClick);
-        SetIAPFade(0.5f);
         WJUtils.InAppPurchase(-1, StoreTemplate.Tem("GetAll").IapId, (int callbackTag, string callbackValue) =>
         {
-            SetIAPFade(0f);
             if (callbackTag == -1)
             {
                 FinalizeUnlockNoAds();

@@ -191,12 +191,12 @@ namespace Game.Tests
             Host.LoadScene(1);
             Host.Step();
             World world = World.instance;
+            int price = world.unicornShopItems[0].price;
             Assert.Equal(Common.GetIapPrice("GetAll"), world.noAdsPriceText.text);
             Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
             Assert.Equal(StoreTemplate.Tem("GetAll").IapId, Assert.Single(WJUtils.purchaseRequests));
             Assert.False(world.noAds);
             Assert.True(world.noAdsButton.activeSelf);
-            Assert.Equal(0f, world.IapFade.color.a);
 
             WJUtils.payPurchases = true;
             Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
@@ -204,6 +204,8 @@ namespace Game.Tests
             Assert.False(world.noAdsButton.activeSelf || world.restorePurchase.activeSelf);
             world.OpenWatchAdGetCoinsPopUp();
             Assert.Null(world.watchAdGetCoinsPopup);
+            world.Shop();
+            Assert.Equal(price / 2, world.unicornShopItems[0].price);
 
             WJUtils.payPurchases = false;
             Host.LoadScene(1);
