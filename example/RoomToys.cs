@@ -193,7 +193,7 @@ namespace Example
             machine.bubbleObject = GameScenes.MakePrefab("Bubble");
             machine.bubbleEffect = Fx("BubblePop");
             machine.flyingTime = 4f;
-            machine.flyingCurves = new[] { new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)) };
+            machine.flyingCurves = new[] { new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)) };
             machine.height = 3f;
             machine.length = 2f;
             machine.popCount = 3;
@@ -231,7 +231,7 @@ namespace Example
             {
                 GameObject key = GameScenes.Make("Key" + i, piano.transform);
                 key.transform.localPosition = new Vector3(i * 0.6f - 0.9f, 0f, -0.1f);
-                InstrumentNote note = key.AddComponent<InstrumentNote>();
+                InstrumentNote note = piano.notes[i] = key.AddComponent<InstrumentNote>();
                 note.clipNote = clips[i];
                 note.myCollider = key.AddComponent<BoxCollider2D>();
                 ((BoxCollider2D)note.myCollider).size = new Vector2(0.5f, 0.4f);

@@ -58,11 +58,14 @@ namespace Game.Tests
             return SoundController.instance.source.oneShots.Count(c => c.name.StartsWith(clip));
         }
 
-        // The animal leaves the toy walking, and waits before it takes a toy of that type again.
+        // The animal leaves the toy on its feet, walking (a walk that starts at rest may turn to
+        // waiting in the same frame), and waits before it takes a toy of that type again.
         static void ComesOutWalking(BaseAnimalBehaviour animal, Component toy, float seconds = 20f)
         {
             Assert.True(Host.RunUntil(() => animal.State != AnimalState.InToy, seconds));
-            Assert.Equal(AnimalState.Walking, animal.State);
+            Assert.Contains(animal.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Vector3 p = animal.transform.position;
+            Assert.True(Mathf.Abs(p.y - World.GetYFromZ(p.z)) < 0.1f);
             Assert.Same(toy.gameObject, animal.coolDownTimer.timerObject);
             Assert.Empty(Host.Exceptions);
         }
@@ -83,6 +86,111 @@ namespace Game.Tests
             Assert.Equal(drums.maxJumps, drums.jumpSequence.Count);
             ComesOutWalking(animal, drums);
             Assert.Equal(drums.maxJumps, Played("drum"));
+        }
+
+        [Fact]
+        public void PianoATapOnAKeyQueuesAJumpToItAndTheNoteLightsOnLanding()
+        {
+            BaseAnimalBehaviour animal = Enter(7, 9.5f)[0];
+            ToyPiano piano = Find<ToyPiano>("Piano");
+            Drop(animal, piano);
+            Assert.True(Host.RunUntil(() => piano.state == ToyState.Equipped, 5f));
+
+            InstrumentNote key = piano.notes[3];
+            Tap(key.transform.position);
+            Assert.True(Host.RunUntil(() => key.isPlaying, 5f));
+            Assert.True(Vector3.Distance(key.snapPoint.position, animal.transform.position) < 0.01f);
+            Assert.Equal(1, Played("note3"));
+            Host.Step();
+            Assert.True(key.keySprite.activeSelf);
+            Host.Run(key.playTime + 0.1f);
+            Assert.False(key.keySprite.activeSelf);
+            Assert.Equal(0, Played("note0") + Played("note1") + Played("note2"));
+            ComesOutWalking(animal, piano);
+        }
+
+        [Fact]
+        public void JumpRopeTheAnimalJumpsInPlaceAndTheRopeEventsPlayTheirSounds()
+        {
+            BaseAnimalBehaviour animal = Enter(8, 12.5f)[0];
+            ToyJumpRope rope = Find<ToyJumpRope>("JumpRope");
+            Drop(animal, rope);
+            Assert.True(Host.RunUntil(() => rope.state == ToyState.Equipped, 5f));
+
+            Spine.AnimationState art = rope.animList.skeleton.AnimationState;
+            art.RaiseEvent(0, "ropeUp");
+            art.RaiseEvent(0, "ropeDown");
+            Assert.Equal(1, Played("ropeUp"));
+            Assert.Equal(1, Played("ropeDown"));
+
+            Vector3 snap = rope.toySnapPosition.position;
+            int jumps = 0;
+            bool up = false;
+            Assert.True(Host.RunUntil(() =>
+            {
+                Vector3 p = animal.transform.position;
+                bool air = rope.state == ToyState.Equipped && p.y > snap.y + 0.2f;
+                Assert.True(rope.state != ToyState.Equipped || Mathf.Abs(p.x - snap.x) < 0.01f);
+                jumps += air && !up ? 1 : 0;
+                up = air;
+                return rope.state != ToyState.Equipped;
+            }, 20f));
+            Assert.InRange(jumps, rope.minJumps, rope.maxJumps);
+            ComesOutWalking(animal, rope);
+        }
+
+        [Fact]
+        public void BathtubTheAnimalBathesForItsAnimationAndTheParticlesFollowItsEvents()
+        {
+            BaseAnimalBehaviour animal = Enter(4, -0.5f)[0];
+            ToyBathtub tub = Find<ToyBathtub>("Bathtub");
+            Drop(animal, tub);
+            Assert.True(Host.RunUntil(() => tub.state == ToyState.Equipped, 5f));
+            float start = Time.time;
+            Spine.AnimationState art = tub.animList.skeleton.AnimationState;
+            Assert.Equal("bathtub_active", art.GetCurrent(0).Animation.Name);
+
+            art.RaiseEvent(0, "shampooParticleStart");
+            art.RaiseEvent(0, "waterParticleStart");
+            ParticleSystem shampoo = tub.shampooPivot.GetChild(0).GetComponent<ParticleSystem>();
+            ParticleSystem water = tub.waterPivot.GetChild(0).GetComponent<ParticleSystem>();
+            Assert.True(shampoo.isPlaying && water.isPlaying);
+            art.RaiseEvent(0, "shampooParticleEnd");
+            Assert.False(shampoo.isPlaying);
+            Assert.True(water.isPlaying);
+            art.RaiseEvent(0, "waterParticleEnd");
+            Assert.False(water.isPlaying);
+
+            ComesOutWalking(animal, tub);
+            Assert.InRange(Time.time - start, 3f, 6f);
+            Host.Step();
+            Assert.Equal(0, tub.shampooPivot.childCount + tub.waterPivot.childCount);
+        }
+
+        [Fact]
+        public void BubbleMachineTheBubbleRisesWithTheAnimalAndTapsPopIt()
+        {
+            BaseAnimalBehaviour animal = Enter(5, 3.5f)[0];
+            ToyBubbleMachine machine = Find<ToyBubbleMachine>("BubbleMachine");
+            Drop(animal, machine);
+            Assert.True(Host.RunUntil(() => machine.state == ToyState.Equipped, 5f));
+            Host.Run(1.2f);
+            Transform bubble = machine.toySnapPosition.Cast<Transform>().Single(t => t != animal.transform);
+            Assert.Equal(1f, bubble.localScale.x, 2);
+
+            machine.animList.skeleton.AnimationState.RaiseEvent(0, "bubbleUp");
+            float y = animal.transform.position.y;
+            Host.Run(1f);
+            Assert.True(animal.transform.position.y > y + 0.5f);
+            for (int i = 0; i < machine.popCount; i++)
+            {
+                Tap(animal.transform.position + Vector3.up * 0.75f);
+            }
+            Assert.True(bubble == null);
+            Assert.Same(machine.gameObject, animal.coolDownTimer.timerObject);
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 10f));
+            Assert.True(Mathf.Abs(animal.transform.position.y - World.GetYFromZ(animal.transform.position.z)) < 0.1f);
+            Assert.Empty(Host.Exceptions);
         }
     }
 }
