@@ -14,6 +14,8 @@ namespace Example
         const float ToyTime = 5f;
         const float ToyCoolDown = 5f;
         const float BathTime = 3f;
+        const float SeesawSpeed = 20f;
+        const float SeesawTime = 8f;
         const int PitBalls = 16;
         const float PitBallForce = 2f;
         static readonly float[] ToyPositions = { -17f, -14f, -10f, -6f, -2f, 2f, 5f, 8f, 11f, 14f, 17f };
@@ -94,7 +96,7 @@ namespace Example
             go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
             box.jumpHeight = 1f;
             box.smoothTime = 0.1f;
-            box.offset = new Vector3(0f, 1.3f, 0f);
+            box.offset = new Vector3(0f, 1.6f, 0f);
             box.spineObject = Skeleton(go.transform).gameObject;
             AnimationListToyBox list = go.AddComponent<AnimationListToyBox>();
             list.skeleton = box.spineObject.GetComponent<SkeletonAnimation>();
@@ -298,12 +300,14 @@ namespace Example
             GameObject board = GameScenes.Make("Board", go.transform);
             board.transform.localPosition = new Vector3(0f, 0.3f, -0.1f);
             board.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.4f);
+            seesaw.speedMultiplier = SeesawSpeed;
             seesaw.trickRotations = new[] { 360f, -360f };
             seesaw.seats = new ToySeesawBase[2];
             for (int i = 0; i < 2; i++)
             {
                 seesaw.seats[i] = Toy<ToySeesawBase>("Seat" + i, ToyType.Seesaw, x + 3f * i - 1.5f, seesaw.pivotTransform);
                 seesaw.seats[i].toySnapPosition = null;
+                seesaw.seats[i].timeInToy = SeesawTime;
             }
             return go;
         }

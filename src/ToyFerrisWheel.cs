@@ -15,12 +15,14 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
     private AudioSource audioSource;
 
     private bool isQueued;
+    private Spine.TrackEntry queuedSpin;
     public FerrisWheelAnimList animList;
 
     private void Awake()
     {
         animList.skeleton.Initialize(false);
         animController = animList.Init();
+        animController.skeletonAnimation.AnimationState.Complete += entry => isQueued &= entry != queuedSpin;
 
         StopSpinning();
     }
@@ -97,13 +99,12 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
 
     private void QueueUpOneMoreRound()
     {
-        // isQueued is never cleared here, so after the first queued round further touches add
-        // nothing.
+        // One extra round at a time: isQueued is cleared when the queued spin completes (Awake).
         if(isQueued)
         {
             return;
         }
         isQueued = true;
-        animController.AddToPlaySequence(animList.spins.RandomAnim(false), false);
+        queuedSpin = animController.AddToPlaySequence(animList.spins.RandomAnim(false), false);
     }
 }

@@ -14,6 +14,8 @@ namespace Game.Tests
         static BaseAnimalBehaviour[] Enter(int toy, params float[] xs)
         {
             SavedData.SetInt("SortedItemUnlocked" + toy, 1);
+            // The breeding machine's gift for a second adult was given.
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
             for (int i = 0; i < xs.Length; i++)
             {
                 string key = Types[i].ToString();
@@ -191,6 +193,72 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 10f));
             Assert.True(Mathf.Abs(animal.transform.position.y - World.GetYFromZ(animal.transform.position.z)) < 0.1f);
             Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void FerrisWheelSpinsWithEverySeatTakenTapsQueueOneMoreSpinEachAndAnEmptySeatStopsIt()
+        {
+            BaseAnimalBehaviour[] animals = Enter(9, 12.5f, 15.5f);
+            ToyFerrisWheel wheel = Find<ToyFerrisWheel>("FerrisWheel");
+            FerrisWheelSeatBase[] seats = wheel.GetComponentsInChildren<FerrisWheelSeatBase>();
+            Spine.AnimationState art = wheel.animList.skeleton.AnimationState;
+            int spins = 0;
+            art.Complete += entry => spins += entry.Animation.Name == "wheel_spin" ? 1 : 0;
+            AudioSource beach = MusicController.instance.mainMusic.GetComponentsInChildren<AudioSource>(true).Single(a => a.name == "beachMusic");
+
+            Drop(animals[0], seats[0]);
+            Assert.True(Host.RunUntil(() => seats[0].HasAnimal, 5f));
+            Assert.Equal("wheel_idle", art.GetCurrent(0).Animation.Name);
+            Drop(animals[1], seats[1]);
+            Assert.True(Host.RunUntil(() => seats[1].HasAnimal, 5f));
+            Assert.Equal("wheel_spin", art.GetCurrent(0).Animation.Name);
+            Assert.Equal(0.3f, beach.volume);
+
+            // A second tap while a spin is queued adds none; once it has played, a tap queues another.
+            Vector3 hub = wheel.transform.Find("Hub").position;
+            Tap(hub);
+            Tap(hub);
+            Assert.True(Host.RunUntil(() => spins == 2, 3f));
+            Tap(hub);
+            Host.Run(1.5f);
+            Assert.Equal(3, spins);
+
+            Assert.True(Host.RunUntil(() => !seats[0].HasAnimal, 5f));
+            Assert.Equal("wheel_idle", art.GetCurrent(0).Animation.Name);
+            Assert.Equal(0.5f, beach.volume);
+            ComesOutWalking(animals[0], seats[0]);
+            ComesOutWalking(animals[1], seats[1]);
+        }
+
+        [Fact]
+        public void SeesawWithBothSeatsTakenThrowsTheRisingAnimalThenTheOtherAndATapQueuesATrick()
+        {
+            BaseAnimalBehaviour[] animals = Enter(10, 15.5f, 18.5f);
+            ToySeesaw seesaw = Find<ToySeesaw>("Seesaw");
+            Drop(animals[0], seesaw.seats[0]);
+            Drop(animals[1], seesaw.seats[1]);
+            Assert.True(Host.RunUntil(() => seesaw.seats.All(s => s.state == ToyState.Equipped), 5f));
+            Tap(seesaw.transform.Find("Board").position);
+
+            // The right seat rises first; each animal flies above its seat in turn, the first one turning.
+            float[] high = new float[2];
+            bool turned = false;
+            int first = -1;
+            Assert.True(Host.RunUntil(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    float h = animals[i].transform.position.y - seesaw.seats[i].transform.position.y - 0.6f;
+                    high[i] = Mathf.Max(high[i], h);
+                    first = first < 0 && h > 0.5f ? i : first;
+                    turned |= Mathf.Abs(Mathf.DeltaAngle(animals[i].transform.eulerAngles.z, 0f)) > 10f;
+                }
+                return high[0] > 1f && high[1] > 1f;
+            }, 6f));
+            Assert.Equal(1, first);
+            Assert.True(turned);
+            ComesOutWalking(animals[0], seesaw.seats[0]);
+            ComesOutWalking(animals[1], seesaw.seats[1]);
         }
     }
 }
