@@ -91,7 +91,7 @@ public class ToyBox : MonoBehaviour, ITouchable
             return;
         }
 
-        if(collision.gameObject.CompareTag("Animal"))
+        if(collision.gameObject.CompareTag("Unicorn"))
         {
             BaseAnimalBehaviour animalBehaviour = collision.gameObject.GetComponent<BaseAnimalBehaviour>();
             if(!animalBehaviour.CanUseObject(this.gameObject))

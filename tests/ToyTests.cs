@@ -260,5 +260,66 @@ namespace Game.Tests
             ComesOutWalking(animals[0], seesaw.seats[0]);
             ComesOutWalking(animals[1], seesaw.seats[1]);
         }
+
+        // Its balls are laid out in rows above it; inside, the animal walks, a tap on the pool makes it
+        // jump higher than its own jumps, a landing kicks the balls, and a ball that leaves comes back.
+        [Fact]
+        public void BallPitTheAnimalWalksAndJumpsInsideTapsMakeItJumpHighAndBallsComeBack()
+        {
+            SavedData.SetInt("SortedItemUnlocked2", 1);
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.StartGame();
+            ToyBallPit pit = ItemsDisplay.instance.sortedObjects[2].GetComponent<ToyBallPit>();
+            Assert.True(Host.RunUntil(() => pit.balls.Length == 16, 2f));
+            Assert.True(Vector3.Distance(pit.transform.position + new Vector3(0.2f - 1f, 2.4f, 0f), pit.balls[9].transform.position) < 0.05f);
+
+            BaseAnimalBehaviour animal = Enter(2, -8.5f)[0];
+            pit = Find<ToyBallPit>("BallPit");
+            Drop(animal, pit);
+            Assert.True(Host.RunUntil(() => pit.state == ToyState.Equipped, 5f));
+            Vector3 snap = pit.toySnapPosition.position;
+            float[] x = { float.MaxValue, float.MinValue };
+            float top = 0f;
+            Host.RunUntil(() =>
+            {
+                x[0] = Mathf.Min(x[0], animal.transform.position.x);
+                x[1] = Mathf.Max(x[1], animal.transform.position.x);
+                top = Mathf.Max(top, animal.transform.position.y - snap.y);
+                return false;
+            }, 3.5f);
+            Assert.True(x[1] - x[0] > 1f);
+            Assert.InRange(top, 0.3f, 0.9f);
+
+            Tap(pit.transform.Find("Seat").position);
+            bool high = false;
+            Assert.True(Host.RunUntil(() => (high |= animal.transform.position.y - snap.y > 1f) && animal.transform.position.y <= snap.y, 4f));
+            Host.Run(0.1f);
+            Assert.Contains(pit.balls, b => b.rb.velocity.y > 0.5f);
+
+            BallPitBall ball = pit.balls[0];
+            ball.transform.position = pit.transform.position + new Vector3(0f, 0f, -3f);
+            Host.Run(0.1f);
+            Assert.True(Vector3.Distance(ball.transform.position, pit.transform.position) < 3f);
+            ComesOutWalking(animal, pit);
+        }
+
+        [Fact]
+        public void SlideTheAnimalSlidesDownIntoThePoolAndPlaysThere()
+        {
+            BaseAnimalBehaviour animal = Enter(3, -4.5f)[0];
+            ToyBallPitSlide slide = Find<ToyBallPitSlide>("BallPitSlide");
+            Drop(animal, slide);
+            Assert.True(Host.RunUntil(() => slide.state == ToyState.Equipped, 5f));
+            Assert.True(slide.animator.GetCurrentAnimatorStateInfo(0).IsName("BallPitSlide"));
+            Assert.Equal(slide.toySnapPosition.position, animal.transform.position);
+
+            Vector3 pool = slide.poolSnapPos.position;
+            Assert.True(Host.RunUntil(() => Mathf.Abs(animal.transform.position.x - pool.x) < 0.9f && Mathf.Abs(animal.transform.position.y - pool.y) < 0.01f, 2f));
+            float top = 0f;
+            Host.RunUntil(() => (top = Mathf.Max(top, animal.transform.position.y - pool.y)) > 0.3f, 4f);
+            Assert.InRange(top, 0.3f, 0.9f);
+            ComesOutWalking(animal, slide);
+        }
     }
 }
