@@ -8,8 +8,15 @@ namespace Game.Tests
 {
     public class ShopTests : GameTest
     {
-        static World EnterRoom()
+        // Saves adults of these types, as a session leaves them, and enters the room.
+        static World EnterRoom(params UnicornTypes[] adults)
         {
+            for (int i = 0; i < adults.Length; i++)
+            {
+                SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
+                SavedData.SetInt(adults[i] + "Number", i);
+                SavedData.SetString(adults[i] + "x", (i * 2f - 4f).ToString("0.00"));
+            }
             Host.LoadScene(1);
             Host.Step();
             World.instance.StartGame();
@@ -120,6 +127,24 @@ namespace Game.Tests
             Tap(world.watchAdToSpeedupPopup.transform.Find("Button"));
             Host.Step();
             Assert.InRange(PlayerPrefs.GetFloat("EggSkipMinutes0", 0f), 29.5f, 30f);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAffordableNewEggShowsTheBadgeUntilTheShopIsOpened()
+        {
+            SavedData.SetInt("Coins", 40);
+            World world = EnterRoom(UnicornTypes.SmallBlue);
+            NewItemNotification badge = world.shopController.newItemNotification;
+            Assert.True(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f));
+            Assert.Equal("egg_SmallPinky", badge.placeholder.sprite.name);
+
+            Tap(world.uiShopButton);
+            Host.Run(1f);
+            Assert.Equal(1, SavedData.GetInt("notif_egg_SmallPinky"));
+            Tap(world.uiShop.transform.Find("Close"));
+            Assert.False(world.uiShop.activeSelf);
+            Assert.False(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f));
             Assert.Empty(Host.Exceptions);
         }
     }
