@@ -136,7 +136,7 @@ namespace Game.Tests
             SavedData.SetInt("Coins", 40);
             World world = EnterRoom(UnicornTypes.SmallBlue);
             NewItemNotification badge = world.shopController.newItemNotification;
-            Assert.True(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f));
+            Assert.True(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f, 0.1f));
             Assert.Equal("egg_SmallPinky", badge.placeholder.sprite.name);
 
             Tap(world.uiShopButton);
@@ -144,7 +144,7 @@ namespace Game.Tests
             Assert.Equal(1, SavedData.GetInt("notif_egg_SmallPinky"));
             Tap(world.uiShop.transform.Find("Close"));
             Assert.False(world.uiShop.activeSelf);
-            Assert.False(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f));
+            Assert.False(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f, 0.1f));
             Assert.Empty(Host.Exceptions);
         }
     }
