@@ -71,7 +71,7 @@ namespace Example
         // price button with the price as the button's last child.
         static void BuildShopPanel(World world, Transform canvas)
         {
-            world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-400f, 300f), world.Shop).transform;
+            world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-800f, 400f), world.Shop).transform;
             PopupController panel = world.uiShop.AddComponent<PopupController>();
             panel.popupType = Popups.Shop;
             MakeButton("Close", world.uiShop.transform, new Vector2(400f, 300f), panel.Close);
@@ -112,7 +112,7 @@ namespace Example
         // locked cover whose tap pulses it.
         static void BuildGamesList(World world, Transform canvas)
         {
-            MakeButton("GamesButton", world.uiGames.transform, Vector2.zero, world.GamesOpen);
+            MakeButton("GamesButton", world.uiGames.transform, new Vector2(-800f, 250f), world.GamesOpen);
             PopupController panel = world.uiGamesList.AddComponent<PopupController>();
             panel.popupType = Popups.Games;
             MakeButton("Close", world.uiGamesList.transform, new Vector2(400f, 300f), panel.Close);
@@ -154,6 +154,7 @@ namespace Example
         // The two-unicorn pack: the store button opens its popup, whose button buys it and shows the price.
         static void BuildStore(World world, Transform canvas)
         {
+            ((RectTransform)world.storeButton.transform).anchoredPosition = new Vector2(-800f, -50f);
             world.storeButton.AddComponent<Image>();
             world.storeButton.AddComponent<Button>().onClick.AddListener(world.OnStoreButtonClicked);
             GameObject popup = Panel("StorePopup", canvas);
@@ -170,7 +171,7 @@ namespace Example
         static void BuildWatchAd(World world, Transform canvas)
         {
             GameObject box = Panel("VideoBox", world._coinsBar.transform);
-            ((RectTransform)box.transform).anchoredPosition = new Vector2(150f, 0f);
+            ((RectTransform)box.transform).anchoredPosition = new Vector2(800f, 400f);
             box.AddComponent<SkeletonGraphic>();
             VideoBox videoBox = box.AddComponent<VideoBox>();
             videoBox.Tip = Panel("Tip", box.transform);
@@ -231,7 +232,7 @@ namespace Example
             world.machineSchemePopup = chart.AddComponent<PopupMatchingScheme>();
             world.machineSchemePopup.items = new DisplayMatchingSchemeListItem[Combinations.Length];
             MakeButton("Close", chart.transform, new Vector2(400f, 300f), world.machineSchemePopup.Hide);
-            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-400f, 150f), world.machineSchemePopup.Init);
+            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-800f, 100f), world.machineSchemePopup.Init);
             open.onClick.AddListener(world.machineSchemePopup.Show);
 
             for (int i = 0; i < Combinations.Length; i++)

@@ -8,9 +8,11 @@ namespace Game.Tests
 {
     public class ShopTests : GameTest
     {
-        // Saves adults of these types, as a session leaves them, and enters the room.
+        // Saves adults of these types, as a session leaves them (two adults have brought the machine's
+        // gift already), and enters the room.
         static World EnterRoom(params UnicornTypes[] adults)
         {
+            SavedData.SetInt("MatchingMachineUnlocked", adults.Length >= 2 ? 1 : 0);
             for (int i = 0; i < adults.Length; i++)
             {
                 SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
@@ -145,6 +147,32 @@ namespace Game.Tests
             Tap(world.uiShop.transform.Find("Close"));
             Assert.False(world.uiShop.activeSelf);
             Assert.False(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f, 0.1f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheGamesListUnlocksGamesByTheirAdultsAndLaunchesOne()
+        {
+            SavedData.SetInt("GamesUnlocked", 1);
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
+            NewItemNotification badge = world.gamesManager.gamesNotification;
+            Assert.Equal(NotificationState.Enabled, badge.state);
+            Assert.Equal("game_Jumper", badge.placeholder.sprite.name);
+
+            Tap(world.uiGames.transform.Find("GamesButton"));
+            Host.Run(1f);
+            Transform list = world.uiGamesList.transform;
+            Assert.True(list.Find("Jumper/Animal").gameObject.activeSelf);
+            Assert.True(list.Find("Drawing/Animal").gameObject.activeSelf);
+            Assert.False(list.Find("Basketball/Animal").gameObject.activeSelf);
+            Assert.Equal(1, SavedData.GetInt("notif_game_Jumper"));
+
+            Tap(list.Find("Basketball/Locked"));
+            Assert.Equal(LerpState.Lerp, list.Find("Basketball").GetComponent<LerpScale>().lerpState);
+
+            Tap(list.Find("Jumper/Play"));
+            Assert.Equal(1, SavedData.GetInt("Jumper_isPlayed"));
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneIndex == (int)Scenes.Jumper, 2f));
             Assert.Empty(Host.Exceptions);
         }
     }
