@@ -1,0 +1,106 @@
+using System.IO;
+using System.Linq;
+using CalneNor;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MachineTests : GameTest
+    {
+        // Saves adults of these types and the breeding machine placed at x 6, as a session leaves
+        // them, and enters the room.
+        static World EnterRoom(params UnicornTypes[] adults)
+        {
+            for (int i = 0; i < adults.Length; i++)
+            {
+                SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
+                SavedData.SetInt(adults[i] + "Number", i);
+                SavedData.SetString(adults[i] + "x", (i * 2f - 6f).ToString("0.00"));
+            }
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            SavedData.SetInt("MatchingMachine", 1);
+            SavedData.SetString("MatchingMachinex", "6.00");
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.StartGame();
+            Host.Run(1f);
+            return World.instance;
+        }
+
+        static BaseAnimalBehaviour Adult(World world, UnicornTypes type)
+        {
+            return world.animals.Single(a => a.animalData.type == (int)type);
+        }
+
+        // The player lets go of the animal over this spot.
+        static void Drop(World world, BaseAnimalBehaviour animal, Transform spot)
+        {
+            Vector3 screen = world.gameCamera.WorldToScreenPoint(spot.position);
+            World.OnAnimalRelease(animal, new DorvaraTouch(new Vector2(screen.x, screen.y), world.gameCamera));
+        }
+
+        static int Eggs(World world, UnicornTypes type)
+        {
+            return world.babyAnimals.Count(b => b.animalData.type == (int)type && b.animalData.lifeType == AnimalLifeTypes.Egg);
+        }
+
+        [Fact]
+        public void TheTwoParentsOfACombinationGiveAnEggOfItsResult()
+        {
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
+            Machine machine = world.machine;
+            Drop(world, Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
+            Drop(world, Adult(world, UnicornTypes.SmallPinky), machine.pod2Snap);
+            Assert.Equal(AnimalState.InPod, Adult(world, UnicornTypes.SmallBlue).State);
+            Assert.Equal(MachineResults.Correct, machine.result);
+
+            machine.BeginMatching();
+            Assert.Equal(1, SavedData.GetInt("MatchingMachineActive"));
+            Assert.True(Host.RunUntil(() => Eggs(world, UnicornTypes.SmallRainbow) == 1, 3f));
+            Assert.Equal(0, SavedData.GetInt("MatchingMachineActive"));
+            Assert.Equal(1, SavedData.GetInt("MatchingCount"));
+            Host.Run(4f);
+            Assert.NotEqual(AnimalState.InPod, Adult(world, UnicornTypes.SmallBlue).State);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AWrongPairShowsWrongAndTheHint()
+        {
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallMint);
+            Machine machine = world.machine;
+            Host.Run(12f);
+            Assert.NotEqual(PopupState.Active, machine.matchingHint.state);
+
+            Drop(world, Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
+            Drop(world, Adult(world, UnicornTypes.SmallMint), machine.pod2Snap);
+            Assert.Equal(MachineResults.Wrong, machine.result);
+            machine.BeginMatching();
+            Host.Run(1f);
+            Assert.False(machine.working);
+            Assert.Equal(PopupState.Active, machine.matchingHint.state);
+            Assert.Equal("adult_SmallRainbow", machine.matchingHint.hintObject.result.sprite.name);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AMachineLeftWorkingFinishesAfterARestart()
+        {
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
+            Drop(world, Adult(world, UnicornTypes.SmallBlue), world.machine.pod1Snap);
+            Drop(world, Adult(world, UnicornTypes.SmallPinky), world.machine.pod2Snap);
+            world.machine.BeginMatching();
+            Host.Step();
+            world.Back();
+            Assert.True(Host.RunUntil(() => World.instance != null && World.instance.uiMenu.activeSelf && !World.inGame, 3f));
+            Assert.Equal(1, SavedData.GetInt("MatchingMachineActive"));
+
+            World.instance.StartGame();
+            Assert.True(Host.RunUntil(() => World.instance.machine != null && World.instance.machine.working, 2f));
+            Assert.True(Host.RunUntil(() => Eggs(World.instance, UnicornTypes.SmallRainbow) == 1, 4f));
+            Assert.Equal(0, SavedData.GetInt("MatchingMachineActive"));
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
