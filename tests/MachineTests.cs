@@ -40,6 +40,11 @@ namespace Game.Tests
             World.OnAnimalRelease(animal, new DorvaraTouch(new Vector2(screen.x, screen.y), world.gameCamera));
         }
 
+        static void Tap(Component c)
+        {
+            Host.Tap(UnityEngine.UI.UIRaycast.ScreenCenter(c));
+        }
+
         static int Eggs(World world, UnicornTypes type)
         {
             return world.babyAnimals.Count(b => b.animalData.type == (int)type && b.animalData.lifeType == AnimalLifeTypes.Egg);
@@ -100,6 +105,37 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => World.instance.machine != null && World.instance.machine.working, 2f));
             Assert.True(Host.RunUntil(() => Eggs(World.instance, UnicornTypes.SmallRainbow) == 1, 4f));
             Assert.Equal(0, SavedData.GetInt("MatchingMachineActive"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void BothParentsAsAdultsShowTheHintWithTheirResult()
+        {
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
+            PopupMatchingHint hint = world.machine.matchingHint;
+            Host.Run(12f);
+            Assert.Equal(PopupState.Active, hint.state);
+            Assert.Equal(PopupType.Hint, hint.popupType);
+            Assert.Equal("adult_SmallRainbow", hint.hintObject.result.sprite.name);
+            Assert.Equal("adult_SmallPinky", hint.hintObject.animal2.sprite.name);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheChartDimsTheSkinsThatAreNotAdults()
+        {
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
+            PopupMatchingScheme chart = world.machineSchemePopup;
+            Assert.False(chart.gameObject.activeSelf);
+            Tap(world.uiNoDecorate.transform.Find("ChartButton"));
+            Host.Run(1f);
+            Assert.True(chart.gameObject.activeSelf);
+            DisplayMatchingSchemeListItem first = chart.items[0];
+            Assert.Equal(Color.white, first.spineObject1.color);
+            Assert.Equal(Color.white, first.spineObject2.color);
+            Assert.Equal(0.5f, first.spineResult.color.a);
+            Assert.Equal(UnicornTypes.SmallRainbow.ToString(), first.spineResult.Skeleton.SkinName);
+            Assert.Equal(0.5f, chart.items[1].spineObject1.color.a);
             Assert.Empty(Host.Exceptions);
         }
     }
