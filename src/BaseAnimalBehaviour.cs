@@ -38,7 +38,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
 
     public void RemoveHat()
     {
-        hat.GetComponentInChildren<MeshRenderer>().sharedMaterial = null;
+        hat.GetComponentInChildren<MeshRenderer>(true).sharedMaterial = null;
         hat.SetActive(false);
         hatMaterial = null;
         // There is one hat file per animal type, so all animals of the same type share the same

@@ -138,5 +138,26 @@ namespace Game.Tests
             Assert.Equal(0.5f, chart.items[1].spineObject1.color.a);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void TheDemaskingMachineTakesTheHatOffAndDropsACoin()
+        {
+            string hat = Path.Combine(Application.persistentDataPath, "HatSmallBlue.png");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllBytes(hat, new Texture2D(2, 2).EncodeToPNG());
+            World world = EnterRoom(UnicornTypes.SmallBlue);
+            BaseAnimalBehaviour animal = Adult(world, UnicornTypes.SmallBlue);
+            Assert.True(animal.hat.activeSelf);
+
+            Drop(world, animal, world.demaskingMachine.podSnap);
+            Assert.Equal(AnimalState.InPod, animal.State);
+            Host.Run(3.1f);
+            Assert.False(File.Exists(hat));
+            Assert.False(animal.hat.activeSelf);
+            Assert.True(Host.RunUntil(() => !world.demaskingMachine.IsPodOcupied(), 5f));
+            Assert.Single(world.gameParent.GetComponentsInChildren<TrashBehaviour>(), t => t.trashData.type == (byte)TrashType.Coin);
+            Assert.Single(JsonUtility.FromJson<TrashList>(SavedData.GetJSON("TrashList")).list, t => t.type == (byte)TrashType.Coin);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
