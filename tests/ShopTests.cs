@@ -175,5 +175,41 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => Host.ActiveSceneIndex == (int)Scenes.Jumper, 2f));
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void TheTwoEggPackGivesNothingUnpaidAndBothBabiesOnceWhenPaid()
+        {
+            WJUtils.channelName = "HUAWEI";
+            World world = EnterRoom();
+            Assert.True(world.storeButton.activeInHierarchy);
+            Tap(world.storeButton.transform);
+            Assert.True(world.StorePopup.gameObject.activeSelf);
+            Assert.Equal("6.00 元", world.storePrice.text);
+
+            string eggs = StoreTemplate.Tem("Eggs").IapId;
+            Tap(world.storePrice);
+            Host.Run(1f);
+            Assert.Equal(new[] { eggs }, WJUtils.purchaseRequests);
+            Assert.Equal(0, Eggs(world, UnicornTypes.PegasieAmethyst) + Eggs(world, UnicornTypes.TallWavy));
+            Assert.Equal(0, PlayerPrefs.GetInt("ShopPegasieAmethyst"));
+
+            WJUtils.purchasedIds.Add(eggs);
+            Tap(world.storePrice);
+            Host.Run(1f);
+            Assert.False(world.StorePopup.gameObject.activeSelf);
+            Assert.Equal(1, Eggs(world, UnicornTypes.PegasieAmethyst));
+            Assert.Equal(1, Eggs(world, UnicornTypes.TallWavy));
+            Assert.Equal(1, PlayerPrefs.GetInt("ShopPegasieAmethyst"));
+            Assert.Equal(1, PlayerPrefs.GetInt("ShopTallWavy"));
+            Assert.False(world.storeButton.activeSelf);
+
+            world.Back();
+            Assert.True(Host.RunUntil(() => World.instance != null && World.instance.uiMenu.activeSelf && !World.inGame, 3f));
+            World.instance.StartGame();
+            Host.Run(2f);
+            Assert.Equal(1, World.instance.babyAnimals.Count(b => b.animalData.type == (int)UnicornTypes.PegasieAmethyst));
+            Assert.Equal(1, World.instance.babyAnimals.Count(b => b.animalData.type == (int)UnicornTypes.TallWavy));
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

@@ -10,8 +10,10 @@ public static class WJUtils
     static string s_channelName;
     static HashSet<string> s_purchasedIds;
     public static bool rewardVideoReady;
-    // The code InAppPurchase answers with: billing is not there, so every purchase fails.
+    // The codes InAppPurchase answers with: billing is not there, so a purchase fails unless a test has
+    // paid for its id (purchasedIds); then it answers -1, the code the game takes for success.
     public const int PURCHASE_FAILED = 0;
+    public const int PURCHASE_PAID = -1;
 
     public static bool s_removeAdsByPurchaseAnything;
     public static string startedPackage;
@@ -156,10 +158,11 @@ public static class WJUtils
     public static void InAppPurchase(int tag, string iapId, Action<int, string> callback)
     {
         purchaseRequests.Add(iapId);
-        Debug.Log("[SDK] InAppPurchase " + iapId + " failed: no billing");
+        bool paid = purchasedIds.Contains(iapId);
+        Debug.Log("[SDK] InAppPurchase " + iapId + (paid ? " paid" : " failed: no billing"));
         if (callback != null)
         {
-            callback(PURCHASE_FAILED, "");
+            callback(paid ? PURCHASE_PAID : PURCHASE_FAILED, "");
         }
     }
 
