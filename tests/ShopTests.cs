@@ -211,5 +211,30 @@ namespace Game.Tests
             Assert.Equal(1, World.instance.babyAnimals.Count(b => b.animalData.type == (int)UnicornTypes.TallWavy));
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void TheShopShowsAdultsOwnedItemsHalvedPricesAndPulsesWhatIsAffordable()
+        {
+            SavedData.SetInt("Coins", 50);
+            SavedData.SetInt("ShopTallPinky", 1);
+            World world = EnterRoom(UnicornTypes.SmallPinky);
+            world.noAds = true;
+            Tap(world.uiShopButton);
+            Host.Run(1f);
+            Transform shop = world.uiShop.transform;
+
+            Assert.Equal("adult_SmallPinky", shop.Find("SmallPinky/Picture/SmallPinky").GetComponent<Image>().overrideSprite.name);
+            Assert.False(shop.Find("SmallPinky/Price").gameObject.activeSelf);
+            Assert.Equal("40", shop.Find("SmallMint/Price/Text").GetComponent<Text>().text);
+            Assert.Equal(LerpState.Lerp, shop.Find("SmallMint/Price").GetComponent<LerpScale>().lerpState);
+            Assert.False(shop.Find("TallPinky/Price").gameObject.activeSelf);
+            Assert.Equal("egg_TallPinky", shop.Find("TallPinky/Picture/TallPinky").GetComponent<Image>().overrideSprite.name);
+
+            Tap(world.uiShop.transform.Find("Close"));
+            Tap(world.uiShopButton);
+            Host.Run(1f);
+            Assert.Equal("40", shop.Find("SmallMint/Price/Text").GetComponent<Text>().text);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
