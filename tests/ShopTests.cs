@@ -193,7 +193,7 @@ namespace Game.Tests
             Assert.Equal(0, Eggs(world, UnicornTypes.PegasieAmethyst) + Eggs(world, UnicornTypes.TallWavy));
             Assert.Equal(0, PlayerPrefs.GetInt("ShopPegasieAmethyst"));
 
-            WJUtils.purchasedIds.Add(eggs);
+            WJUtils.payPurchases = true;
             Tap(world.storePrice);
             Host.Run(1f);
             Assert.False(world.StorePopup.gameObject.activeSelf);
