@@ -128,5 +128,47 @@ namespace Game.Tests
             Assert.NotNull(World.instance);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void AFallWithNoVideoShowsTheToastAndRefusingShowsTheLosePopup()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Fall(jc);
+            Host.Tap(UIRaycast.ScreenCenter(jc.watchAdPopUp.transform.Find("Watch")));
+            Assert.True(GlobalMessage.IsActive());
+            Assert.True(jc.watchAdPopUp.gameObject.activeSelf);
+
+            Host.Tap(UIRaycast.ScreenCenter(jc.watchAdPopUp.transform.Find("No")));
+            Assert.False(jc.watchAdPopUp.gameObject.activeSelf);
+            Assert.True(jc.losePopUp.gameObject.activeSelf);
+            Assert.Equal(JumperState.GAMEOVER, jc.jumperState);
+            Assert.Equal(jc.textScore.text, jc.losePopUp.score.text);
+
+            Host.Run(0.5f);
+            Host.Tap(UIRaycast.ScreenCenter(jc.losePopUp.transform.Find("Retry")));
+            Assert.True(Host.RunUntil(() => JumperControllerV2.instance != jc, 3f));
+            Assert.Equal(2, Host.ActiveSceneIndex);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void WatchingAVideoAfterAFallPutsTheAnimalBackOnTheFallRow()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Fall(jc);
+            int row = jc.animalY;
+            WJUtils.rewardVideoReady = true;
+            Host.Tap(UIRaycast.ScreenCenter(jc.watchAdPopUp.transform.Find("Watch")));
+            Assert.True(Host.RunUntil(() => jc.jumperState == JumperState.GAMEPLAY && !jc.jumping, 3f));
+
+            Assert.False(jc.watchAdPopUp.gameObject.activeSelf);
+            Assert.Equal(row, jc.animalY);
+            Assert.Same(Cell(jc, row, jc.animalX).GetComponent<JumperPlatformV2>(), jc.currentPlatform);
+            Assert.True(jc.currentPlatform.isCorrectPath);
+            string score = jc.textScore.text;
+            Hop(jc, PathIsRight(jc));
+            Assert.Equal((int.Parse(score) + 1).ToString(), jc.textScore.text);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
