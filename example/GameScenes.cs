@@ -16,6 +16,7 @@ namespace Example
             Host.RegisterScene(7, "PrototypeMenu", PrototypeMenuScene.Build);
             Host.RegisterScene(8, "DancingPrototype", DancingScene.Build);
             Host.RegisterScene(9, "FlyingPrototype", FlyingScene.Build);
+            Host.RegisterScene(10, "Runner", RunnerScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)
