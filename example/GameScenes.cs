@@ -12,6 +12,10 @@ namespace Example
             Host.AddResetAssembly(typeof(ApplicationScene).Assembly);
             Host.RegisterScene((int)Scenes.CalneNorIntro, "CalneNorIntro", LaunchScene.Build);
             Host.RegisterScene((int)Scenes.Game, "Game", RoomScene.Build);
+            Host.RegisterScene((int)Scenes.Jumper, "Jumper", JumperScene.Build);
+            Host.RegisterScene((int)Scenes.Basketball, "Basketball", BasketballScene.Build);
+            Host.RegisterScene((int)Scenes.Drawing, "Drawing", DrawingScene.Build);
+            Host.RegisterScene((int)Scenes.PostCard, "PostCard", PostcardScene.Build);
             Host.RegisterScene(6, "Sequence", SequenceScene.Build);
             Host.RegisterScene(7, "PrototypeMenu", PrototypeMenuScene.Build);
             Host.RegisterScene(8, "DancingPrototype", DancingScene.Build);
