@@ -14,6 +14,8 @@ namespace Game.Tests
         static BaseAnimalBehaviour[] Enter(int toy, params float[] xs)
         {
             SavedData.SetInt("SortedItemUnlocked" + toy, 1);
+            // The breeding machine's gift for a second adult was given.
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
             for (int i = 0; i < xs.Length; i++)
             {
                 string key = Types[i].ToString();
@@ -58,11 +60,14 @@ namespace Game.Tests
             return SoundController.instance.source.oneShots.Count(c => c.name.StartsWith(clip));
         }
 
-        // The animal leaves the toy walking, and waits before it takes a toy of that type again.
+        // The animal leaves the toy on its feet, walking (a walk that starts at rest may turn to
+        // waiting in the same frame), and waits before it takes a toy of that type again.
         static void ComesOutWalking(BaseAnimalBehaviour animal, Component toy, float seconds = 20f)
         {
             Assert.True(Host.RunUntil(() => animal.State != AnimalState.InToy, seconds));
-            Assert.Equal(AnimalState.Walking, animal.State);
+            Assert.Contains(animal.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Vector3 p = animal.transform.position;
+            Assert.True(Mathf.Abs(p.y - World.GetYFromZ(p.z)) < 0.1f);
             Assert.Same(toy.gameObject, animal.coolDownTimer.timerObject);
             Assert.Empty(Host.Exceptions);
         }
@@ -83,6 +88,238 @@ namespace Game.Tests
             Assert.Equal(drums.maxJumps, drums.jumpSequence.Count);
             ComesOutWalking(animal, drums);
             Assert.Equal(drums.maxJumps, Played("drum"));
+        }
+
+        [Fact]
+        public void PianoATapOnAKeyQueuesAJumpToItAndTheNoteLightsOnLanding()
+        {
+            BaseAnimalBehaviour animal = Enter(7, 9.5f)[0];
+            ToyPiano piano = Find<ToyPiano>("Piano");
+            Drop(animal, piano);
+            Assert.True(Host.RunUntil(() => piano.state == ToyState.Equipped, 5f));
+
+            InstrumentNote key = piano.notes[3];
+            Tap(key.transform.position);
+            Assert.True(Host.RunUntil(() => key.isPlaying, 5f));
+            Assert.True(Vector3.Distance(key.snapPoint.position, animal.transform.position) < 0.01f);
+            Assert.Equal(1, Played("note3"));
+            Host.Step();
+            Assert.True(key.keySprite.activeSelf);
+            Host.Run(key.playTime + 0.1f);
+            Assert.False(key.keySprite.activeSelf);
+            Assert.Equal(0, Played("note0") + Played("note1") + Played("note2"));
+            ComesOutWalking(animal, piano);
+        }
+
+        [Fact]
+        public void JumpRopeTheAnimalJumpsInPlaceAndTheRopeEventsPlayTheirSounds()
+        {
+            BaseAnimalBehaviour animal = Enter(8, 12.5f)[0];
+            ToyJumpRope rope = Find<ToyJumpRope>("JumpRope");
+            Drop(animal, rope);
+            Assert.True(Host.RunUntil(() => rope.state == ToyState.Equipped, 5f));
+
+            Spine.AnimationState art = rope.animList.skeleton.AnimationState;
+            art.RaiseEvent(0, "ropeUp");
+            art.RaiseEvent(0, "ropeDown");
+            Assert.Equal(1, Played("ropeUp"));
+            Assert.Equal(1, Played("ropeDown"));
+
+            Vector3 snap = rope.toySnapPosition.position;
+            int jumps = 0;
+            bool up = false;
+            Assert.True(Host.RunUntil(() =>
+            {
+                Vector3 p = animal.transform.position;
+                bool air = rope.state == ToyState.Equipped && p.y > snap.y + 0.2f;
+                Assert.True(rope.state != ToyState.Equipped || Mathf.Abs(p.x - snap.x) < 0.01f);
+                jumps += air && !up ? 1 : 0;
+                up = air;
+                return rope.state != ToyState.Equipped;
+            }, 20f));
+            Assert.InRange(jumps, rope.minJumps, rope.maxJumps);
+            ComesOutWalking(animal, rope);
+        }
+
+        [Fact]
+        public void BathtubTheAnimalBathesForItsAnimationAndTheParticlesFollowItsEvents()
+        {
+            BaseAnimalBehaviour animal = Enter(4, -0.5f)[0];
+            ToyBathtub tub = Find<ToyBathtub>("Bathtub");
+            Drop(animal, tub);
+            Assert.True(Host.RunUntil(() => tub.state == ToyState.Equipped, 5f));
+            float start = Time.time;
+            Spine.AnimationState art = tub.animList.skeleton.AnimationState;
+            Assert.Equal("bathtub_active", art.GetCurrent(0).Animation.Name);
+
+            art.RaiseEvent(0, "shampooParticleStart");
+            art.RaiseEvent(0, "waterParticleStart");
+            ParticleSystem shampoo = tub.shampooPivot.GetChild(0).GetComponent<ParticleSystem>();
+            ParticleSystem water = tub.waterPivot.GetChild(0).GetComponent<ParticleSystem>();
+            Assert.True(shampoo.isPlaying && water.isPlaying);
+            art.RaiseEvent(0, "shampooParticleEnd");
+            Assert.False(shampoo.isPlaying);
+            Assert.True(water.isPlaying);
+            art.RaiseEvent(0, "waterParticleEnd");
+            Assert.False(water.isPlaying);
+
+            ComesOutWalking(animal, tub);
+            Assert.InRange(Time.time - start, 3f, 6f);
+            Host.Step();
+            Assert.Equal(0, tub.shampooPivot.childCount + tub.waterPivot.childCount);
+        }
+
+        [Fact]
+        public void BubbleMachineTheBubbleRisesWithTheAnimalAndTapsPopIt()
+        {
+            BaseAnimalBehaviour animal = Enter(5, 3.5f)[0];
+            ToyBubbleMachine machine = Find<ToyBubbleMachine>("BubbleMachine");
+            Drop(animal, machine);
+            Assert.True(Host.RunUntil(() => machine.state == ToyState.Equipped, 5f));
+            Host.Run(1.2f);
+            Transform bubble = machine.toySnapPosition.Cast<Transform>().Single(t => t != animal.transform);
+            Assert.Equal(1f, bubble.localScale.x, 2);
+
+            machine.animList.skeleton.AnimationState.RaiseEvent(0, "bubbleUp");
+            float y = animal.transform.position.y;
+            Host.Run(1f);
+            Assert.True(animal.transform.position.y > y + 0.5f);
+            for (int i = 0; i < machine.popCount; i++)
+            {
+                Tap(animal.transform.position + Vector3.up * 0.75f);
+            }
+            Assert.True(bubble == null);
+            Assert.Same(machine.gameObject, animal.coolDownTimer.timerObject);
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 10f));
+            Assert.True(Mathf.Abs(animal.transform.position.y - World.GetYFromZ(animal.transform.position.z)) < 0.1f);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void FerrisWheelSpinsWithEverySeatTakenTapsQueueOneMoreSpinEachAndAnEmptySeatStopsIt()
+        {
+            BaseAnimalBehaviour[] animals = Enter(9, 12.5f, 15.5f);
+            ToyFerrisWheel wheel = Find<ToyFerrisWheel>("FerrisWheel");
+            FerrisWheelSeatBase[] seats = wheel.GetComponentsInChildren<FerrisWheelSeatBase>();
+            Spine.AnimationState art = wheel.animList.skeleton.AnimationState;
+            int spins = 0;
+            art.Complete += entry => spins += entry.Animation.Name == "wheel_spin" ? 1 : 0;
+            AudioSource beach = MusicController.instance.mainMusic.GetComponentsInChildren<AudioSource>(true).Single(a => a.name == "beachMusic");
+
+            Drop(animals[0], seats[0]);
+            Assert.True(Host.RunUntil(() => seats[0].HasAnimal, 5f));
+            Assert.Equal("wheel_idle", art.GetCurrent(0).Animation.Name);
+            Drop(animals[1], seats[1]);
+            Assert.True(Host.RunUntil(() => seats[1].HasAnimal, 5f));
+            Assert.Equal("wheel_spin", art.GetCurrent(0).Animation.Name);
+            Assert.Equal(0.3f, beach.volume);
+
+            // A second tap while a spin is queued adds none; once it has played, a tap queues another.
+            Vector3 hub = wheel.transform.Find("Hub").position;
+            Tap(hub);
+            Tap(hub);
+            Assert.True(Host.RunUntil(() => spins == 2, 3f));
+            Tap(hub);
+            Host.Run(1.5f);
+            Assert.Equal(3, spins);
+
+            Assert.True(Host.RunUntil(() => !seats[0].HasAnimal, 5f));
+            Assert.Equal("wheel_idle", art.GetCurrent(0).Animation.Name);
+            Assert.Equal(0.5f, beach.volume);
+            ComesOutWalking(animals[0], seats[0]);
+            ComesOutWalking(animals[1], seats[1]);
+        }
+
+        [Fact]
+        public void SeesawWithBothSeatsTakenThrowsTheRisingAnimalThenTheOtherAndATapQueuesATrick()
+        {
+            BaseAnimalBehaviour[] animals = Enter(10, 15.5f, 18.5f);
+            ToySeesaw seesaw = Find<ToySeesaw>("Seesaw");
+            Drop(animals[0], seesaw.seats[0]);
+            Drop(animals[1], seesaw.seats[1]);
+            Assert.True(Host.RunUntil(() => seesaw.seats.All(s => s.state == ToyState.Equipped), 5f));
+            Tap(seesaw.transform.Find("Board").position);
+
+            // The right seat rises first; each animal flies above its seat in turn, the first one turning.
+            float[] high = new float[2];
+            bool turned = false;
+            int first = -1;
+            Assert.True(Host.RunUntil(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    float h = animals[i].transform.position.y - seesaw.seats[i].transform.position.y - 0.6f;
+                    high[i] = Mathf.Max(high[i], h);
+                    first = first < 0 && h > 0.5f ? i : first;
+                    turned |= Mathf.Abs(Mathf.DeltaAngle(animals[i].transform.eulerAngles.z, 0f)) > 10f;
+                }
+                return high[0] > 1f && high[1] > 1f;
+            }, 6f));
+            Assert.Equal(1, first);
+            Assert.True(turned);
+            ComesOutWalking(animals[0], seesaw.seats[0]);
+            ComesOutWalking(animals[1], seesaw.seats[1]);
+        }
+
+        // Its balls are laid out in rows above it; inside, the animal walks, a tap on the pool makes it
+        // jump higher than its own jumps, a landing kicks the balls, and a ball that leaves comes back.
+        [Fact]
+        public void BallPitTheAnimalWalksAndJumpsInsideTapsMakeItJumpHighAndBallsComeBack()
+        {
+            SavedData.SetInt("SortedItemUnlocked2", 1);
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.StartGame();
+            ToyBallPit pit = ItemsDisplay.instance.sortedObjects[2].GetComponent<ToyBallPit>();
+            Assert.True(Host.RunUntil(() => pit.balls.Length == 16, 2f));
+            Assert.True(Vector3.Distance(pit.transform.position + new Vector3(0.2f - 1f, 2.4f, 0f), pit.balls[9].transform.position) < 0.05f);
+
+            BaseAnimalBehaviour animal = Enter(2, -8.5f)[0];
+            pit = Find<ToyBallPit>("BallPit");
+            Drop(animal, pit);
+            Assert.True(Host.RunUntil(() => pit.state == ToyState.Equipped, 5f));
+            Vector3 snap = pit.toySnapPosition.position;
+            float[] x = { float.MaxValue, float.MinValue };
+            float top = 0f;
+            Host.RunUntil(() =>
+            {
+                x[0] = Mathf.Min(x[0], animal.transform.position.x);
+                x[1] = Mathf.Max(x[1], animal.transform.position.x);
+                top = Mathf.Max(top, animal.transform.position.y - snap.y);
+                return false;
+            }, 3.5f);
+            Assert.True(x[1] - x[0] > 1f);
+            Assert.InRange(top, 0.3f, 0.9f);
+
+            Tap(pit.transform.Find("Seat").position);
+            bool high = false;
+            Assert.True(Host.RunUntil(() => (high |= animal.transform.position.y - snap.y > 1f) && animal.transform.position.y <= snap.y, 4f));
+            Host.Run(0.1f);
+            Assert.Contains(pit.balls, b => b.rb.velocity.y > 0.5f);
+
+            BallPitBall ball = pit.balls[0];
+            ball.transform.position = pit.transform.position + new Vector3(0f, 0f, -3f);
+            Host.Run(0.1f);
+            Assert.True(Vector3.Distance(ball.transform.position, pit.transform.position) < 3f);
+            ComesOutWalking(animal, pit);
+        }
+
+        [Fact]
+        public void SlideTheAnimalSlidesDownIntoThePoolAndPlaysThere()
+        {
+            BaseAnimalBehaviour animal = Enter(3, -4.5f)[0];
+            ToyBallPitSlide slide = Find<ToyBallPitSlide>("BallPitSlide");
+            Drop(animal, slide);
+            Assert.True(Host.RunUntil(() => slide.state == ToyState.Equipped, 5f));
+            Assert.True(slide.animator.GetCurrentAnimatorStateInfo(0).IsName("BallPitSlide"));
+            Assert.Equal(slide.toySnapPosition.position, animal.transform.position);
+
+            Vector3 pool = slide.poolSnapPos.position;
+            Assert.True(Host.RunUntil(() => Mathf.Abs(animal.transform.position.x - pool.x) < 0.9f && Mathf.Abs(animal.transform.position.y - pool.y) < 0.01f, 2f));
+            float top = 0f;
+            Host.RunUntil(() => (top = Mathf.Max(top, animal.transform.position.y - pool.y)) > 0.3f, 4f);
+            Assert.InRange(top, 0.3f, 0.9f);
+            ComesOutWalking(animal, slide);
         }
     }
 }
