@@ -167,7 +167,8 @@ namespace Example
             popup.SetActive(false);
         }
 
-        // The video box beside the coins, the toast that no video is ready, and the popups that World makes, in the order of Popups.
+        // The video box beside the coins (the toast that no video is ready is the room's, RoomRoom.cs), and the popups that World
+        // makes, in the order of Popups.
         static void BuildWatchAd(World world, Transform canvas)
         {
             GameObject box = Panel("VideoBox", world._coinsBar.transform);
@@ -176,10 +177,6 @@ namespace Example
             VideoBox videoBox = box.AddComponent<VideoBox>();
             videoBox.Tip = Panel("Tip", box.transform);
             world._coinsBar.addCoinsButton = box;
-            GameObject toast = new GameObject("GlobalMessage", typeof(RectTransform));
-            toast.AddComponent<Canvas>();
-            toast.AddComponent<GlobalMessage>();
-            ((RectTransform)Label("Text", toast.transform).transform).anchoredPosition = new Vector2(0f, 400f);
 
             world.prefabsPopup = new GameObject[Enum.GetNames(typeof(Popups)).Length];
             world.prefabsPopup[(int)Popups.AdToSkipMatching] = Popup(Popups.AdToSkipMatching);

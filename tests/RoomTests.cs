@@ -334,9 +334,9 @@ namespace Game.Tests
 
             bool[] playing = new bool[2];
             var starts = new System.Collections.Generic.List<float>();
-            for (int frame = 0; frame < 30 * 60; frame++)
+            for (int frame = 0; frame < 30 * 20; frame++)
             {
-                Host.Step();
+                Host.Step(0.05f);
                 for (int i = 0; i < 2; i++)
                 {
                     bool now = hints[i].GetCurrentAnimatorStateInfo(0).IsName("hint_tap");
