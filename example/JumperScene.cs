@@ -34,7 +34,6 @@ namespace Example
             jc.levelDistances = LevelDistances;
             jc.skyGradient = new Gradient();
             jc.matSky = new Material();
-            jc.clipCoin = AudioClip.Blank("coin");
             jc.clipGift = AudioClip.Blank("gift");
             jc.clipJump = GameScenes.Clips("jump", 2);
 
@@ -109,7 +108,6 @@ namespace Example
             GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
             canvas.AddComponent<Canvas>();
             jc.uiRaycaster = canvas.AddComponent<GraphicRaycaster>();
-            jc.canvas = canvas;
             jc.uiEventSystem = GameScenes.Make("EventSystem").AddComponent<EventSystem>();
             Transform t = canvas.transform;
 

@@ -7,9 +7,12 @@ namespace Game.Tests
 {
     public class JumperTests : GameTest
     {
-        // From the room, as the games list launches it.
+        const int Level = 4;
+
+        // From the room, as the games list launches it, a few levels in: the gift is 30 rows up.
         static JumperControllerV2 EnterJumper()
         {
+            SavedData.SetInt("MinigameLevel", Level);
             Random.InitState(7);
             Host.LoadScene(1);
             Host.Step();
@@ -105,11 +108,11 @@ namespace Game.Tests
             GiftData gift = Assert.Single(list.list);
             Assert.Equal(0, gift.giftIndex);
             Assert.Equal(1, SavedData.GetInt("ToyGiftIndex"));
-            Assert.Equal(1, SavedData.GetInt("MinigameLevel"));
+            Assert.Equal(Level + 1, SavedData.GetInt("MinigameLevel"));
             Assert.Equal(JumperState.WIN, jc.jumperState);
-            Assert.Equal(jc.levelDistances[0].ToString(), jc.winPopUp.score.text);
-            Assert.Equal(jc.levelDistances[0].ToString(), jc.winPopUp.highscore.text);
-            Assert.Equal(jc.levelDistances[0], SavedData.GetInt("JumperHighscoreV2"));
+            Assert.Equal(jc.levelDistances[Level].ToString(), jc.winPopUp.score.text);
+            Assert.Equal(jc.levelDistances[Level].ToString(), jc.winPopUp.highscore.text);
+            Assert.Equal(jc.levelDistances[Level], SavedData.GetInt("JumperHighscoreV2"));
             // The rows made past the gift hold no platforms.
             for (int y = jc.animalY + 1; y < jc.animalY + jc.gridHeight - 3; y++)
             {
