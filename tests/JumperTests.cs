@@ -51,7 +51,7 @@ namespace Game.Tests
         // Follows the path until the next row has an empty cell beside the animal, and hops into it.
         static void Fall(JumperControllerV2 jc)
         {
-            while (Cell(jc, jc.animalY + 1, jc.animalX - 1) != null && Cell(jc, jc.animalY + 1, jc.animalX + 1) != null)
+            while (jc.jumperState == JumperState.GAMEPLAY && Cell(jc, jc.animalY + 1, jc.animalX - 1) != null && Cell(jc, jc.animalY + 1, jc.animalX + 1) != null)
             {
                 Hop(jc, PathIsRight(jc));
             }
