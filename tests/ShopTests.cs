@@ -8,8 +8,17 @@ namespace Game.Tests
 {
     public class ShopTests : GameTest
     {
-        static World EnterRoom()
+        // Saves adults of these types, as a session leaves them (two adults have brought the machine's
+        // gift already), and enters the room.
+        static World EnterRoom(params UnicornTypes[] adults)
         {
+            SavedData.SetInt("MatchingMachineUnlocked", adults.Length >= 2 ? 1 : 0);
+            for (int i = 0; i < adults.Length; i++)
+            {
+                SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
+                SavedData.SetInt(adults[i] + "Number", i);
+                SavedData.SetString(adults[i] + "x", (i * 2f - 4f).ToString("0.00"));
+            }
             Host.LoadScene(1);
             Host.Step();
             World.instance.StartGame();
@@ -120,6 +129,111 @@ namespace Game.Tests
             Tap(world.watchAdToSpeedupPopup.transform.Find("Button"));
             Host.Step();
             Assert.InRange(PlayerPrefs.GetFloat("EggSkipMinutes0", 0f), 29.5f, 30f);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAffordableNewEggShowsTheBadgeUntilTheShopIsOpened()
+        {
+            SavedData.SetInt("Coins", 40);
+            World world = EnterRoom(UnicornTypes.SmallBlue);
+            NewItemNotification badge = world.shopController.newItemNotification;
+            Assert.True(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f, 0.1f));
+            Assert.Equal("egg_SmallPinky", badge.placeholder.sprite.name);
+
+            Tap(world.uiShopButton);
+            Host.Run(1f);
+            Assert.Equal(1, SavedData.GetInt("notif_egg_SmallPinky"));
+            Tap(world.uiShop.transform.Find("Close"));
+            Assert.False(world.uiShop.activeSelf);
+            Assert.False(Host.RunUntil(() => badge.state == NotificationState.Enabled, 61f, 0.1f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheGamesListUnlocksGamesByTheirAdultsAndLaunchesOne()
+        {
+            SavedData.SetInt("GamesUnlocked", 1);
+            World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
+            NewItemNotification badge = world.gamesManager.gamesNotification;
+            Assert.Equal(NotificationState.Enabled, badge.state);
+            Assert.Equal("game_Jumper", badge.placeholder.sprite.name);
+
+            Tap(world.uiGames.transform.Find("GamesButton"));
+            Host.Run(1f);
+            Transform list = world.uiGamesList.transform;
+            Assert.True(list.Find("Jumper/Animal").gameObject.activeSelf);
+            Assert.True(list.Find("Drawing/Animal").gameObject.activeSelf);
+            Assert.False(list.Find("Basketball/Animal").gameObject.activeSelf);
+            Assert.Equal(1, SavedData.GetInt("notif_game_Jumper"));
+
+            Tap(list.Find("Basketball/Locked"));
+            Assert.Equal(LerpState.Lerp, list.Find("Basketball").GetComponent<LerpScale>().lerpState);
+
+            Tap(list.Find("Jumper/Play"));
+            Assert.Equal(1, SavedData.GetInt("Jumper_isPlayed"));
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneIndex == (int)Scenes.Jumper, 2f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheTwoEggPackGivesNothingUnpaidAndBothBabiesOnceWhenPaid()
+        {
+            WJUtils.channelName = "HUAWEI";
+            World world = EnterRoom();
+            Assert.True(world.storeButton.activeInHierarchy);
+            Tap(world.storeButton.transform);
+            Assert.True(world.StorePopup.gameObject.activeSelf);
+            Assert.Equal("6.00 元", world.storePrice.text);
+
+            string eggs = StoreTemplate.Tem("Eggs").IapId;
+            Tap(world.storePrice);
+            Host.Run(1f);
+            Assert.Equal(new[] { eggs }, WJUtils.purchaseRequests);
+            Assert.Equal(0, Eggs(world, UnicornTypes.PegasieAmethyst) + Eggs(world, UnicornTypes.TallWavy));
+            Assert.Equal(0, PlayerPrefs.GetInt("ShopPegasieAmethyst"));
+
+            WJUtils.payPurchases = true;
+            Tap(world.storePrice);
+            Host.Run(1f);
+            Assert.False(world.StorePopup.gameObject.activeSelf);
+            Assert.Equal(1, Eggs(world, UnicornTypes.PegasieAmethyst));
+            Assert.Equal(1, Eggs(world, UnicornTypes.TallWavy));
+            Assert.Equal(1, PlayerPrefs.GetInt("ShopPegasieAmethyst"));
+            Assert.Equal(1, PlayerPrefs.GetInt("ShopTallWavy"));
+            Assert.False(world.storeButton.activeSelf);
+
+            world.Back();
+            Assert.True(Host.RunUntil(() => World.instance != null && World.instance.uiMenu.activeSelf && !World.inGame, 3f));
+            World.instance.StartGame();
+            Host.Run(2f);
+            Assert.Equal(1, World.instance.babyAnimals.Count(b => b.animalData.type == (int)UnicornTypes.PegasieAmethyst));
+            Assert.Equal(1, World.instance.babyAnimals.Count(b => b.animalData.type == (int)UnicornTypes.TallWavy));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheShopShowsAdultsOwnedItemsHalvedPricesAndPulsesWhatIsAffordable()
+        {
+            SavedData.SetInt("Coins", 50);
+            SavedData.SetInt("ShopTallPinky", 1);
+            World world = EnterRoom(UnicornTypes.SmallPinky);
+            world.noAds = true;
+            Tap(world.uiShopButton);
+            Host.Run(1f);
+            Transform shop = world.uiShop.transform;
+
+            Assert.Equal("adult_SmallPinky", shop.Find("SmallPinky/Picture/SmallPinky").GetComponent<Image>().overrideSprite.name);
+            Assert.False(shop.Find("SmallPinky/Price").gameObject.activeSelf);
+            Assert.Equal("40", shop.Find("SmallMint/Price/Text").GetComponent<Text>().text);
+            Assert.Equal(LerpState.Lerp, shop.Find("SmallMint/Price").GetComponent<LerpScale>().lerpState);
+            Assert.False(shop.Find("TallPinky/Price").gameObject.activeSelf);
+            Assert.Equal("egg_TallPinky", shop.Find("TallPinky/Picture/TallPinky").GetComponent<Image>().overrideSprite.name);
+
+            Tap(world.uiShop.transform.Find("Close"));
+            Tap(world.uiShopButton);
+            Host.Run(1f);
+            Assert.Equal("40", shop.Find("SmallMint/Price/Text").GetComponent<Text>().text);
             Assert.Empty(Host.Exceptions);
         }
     }
