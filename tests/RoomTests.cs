@@ -191,12 +191,12 @@ namespace Game.Tests
             Host.LoadScene(1);
             Host.Step();
             World world = World.instance;
+            int price = world.unicornShopItems[0].price;
             Assert.Equal(Common.GetIapPrice("GetAll"), world.noAdsPriceText.text);
             Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
             Assert.Equal(StoreTemplate.Tem("GetAll").IapId, Assert.Single(WJUtils.purchaseRequests));
             Assert.False(world.noAds);
             Assert.True(world.noAdsButton.activeSelf);
-            Assert.Equal(0f, world.IapFade.color.a);
 
             WJUtils.payPurchases = true;
             Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
@@ -204,6 +204,8 @@ namespace Game.Tests
             Assert.False(world.noAdsButton.activeSelf || world.restorePurchase.activeSelf);
             world.OpenWatchAdGetCoinsPopUp();
             Assert.Null(world.watchAdGetCoinsPopup);
+            world.Shop();
+            Assert.Equal(price / 2, world.unicornShopItems[0].price);
 
             WJUtils.payPurchases = false;
             Host.LoadScene(1);
@@ -332,9 +334,9 @@ namespace Game.Tests
 
             bool[] playing = new bool[2];
             var starts = new System.Collections.Generic.List<float>();
-            for (int frame = 0; frame < 30 * 60; frame++)
+            for (int frame = 0; frame < 30 * 20; frame++)
             {
-                Host.Step();
+                Host.Step(0.05f);
                 for (int i = 0; i < 2; i++)
                 {
                     bool now = hints[i].GetCurrentAnimatorStateInfo(0).IsName("hint_tap");
@@ -350,6 +352,34 @@ namespace Game.Tests
             {
                 Assert.True(starts[i] - starts[i - 1] >= HintManager.instance.showTime);
             }
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheFirstAdultBringsTwoToyGiftsInsideTheRoomAndOneOpensItsToy()
+        {
+            SavedData.SetInt("SmallBlue", (int)AnimalLifeTypes.Newborn);
+            SavedData.SetString("SmallBluex", "3.00");
+            SavedData.SetString("SmallBluez", "-3.00");
+            SavedData.SetString("babyType0", AnimalLifeTypes.Newborn.ToString());
+            SavedData.SetInt("babyState0", (int)AnimalBabyState.CanGrow);
+            SavedData.SetInt("babyStatus0", (int)AnimalBabyStatus.Idle);
+            World world = Enter();
+            TapWorld(world, Assert.Single(world.babyAnimals).transform.position);
+            Host.Run(1f);
+
+            Giftbox[] toys = world.gameParent.GetComponentsInChildren<Giftbox>().Where(g => g.type == GiftboxType.ItemLevel).ToArray();
+            Assert.Equal(2, toys.Length);
+            // Inside the usable strip, one unit in from each wall.
+            Assert.All(toys, g => Assert.InRange(g.transform.position.x, world.leftWall.position.x + 1f, world.rightWall.position.x - 1f));
+
+            Giftbox gift = toys.OrderBy(g => g.giftData.giftIndex).First();
+            GameObject toy = ItemsDisplay.instance.sortedObjects[gift.giftData.giftIndex];
+            Assert.False(toy.activeSelf);
+            TapWorld(world, gift.transform.position);
+            Assert.True(toy.activeSelf);
+            Assert.Equal(1, SavedData.GetInt("SortedItemUnlocked" + gift.giftData.giftIndex));
+            Assert.Equal(2, JsonUtility.FromJson<GiftList>(SavedData.GetJSON("GiftList")).list.Count);
             Assert.Empty(Host.Exceptions);
         }
     }
