@@ -1,7 +1,8 @@
 // Part of the stand-in engine (not a Unity type): the plain physics behind Physics and Physics2D. On each
 // fixed step it moves the dynamic rigidbodies, pushes them out of the solid colliders they enter (velocity
 // into the surface removed or bounced), and sends OnTrigger*/OnCollision* Enter, Stay and Exit to both
-// sides. Shapes are world-space spheres/circles, axis-aligned boxes and 2D edge segments.
+// sides. Shapes are world-space spheres/circles, boxes (axis-aligned, but turned where a sphere meets one)
+// and 2D edge segments.
 using System;
 using System.Collections.Generic;
 
