@@ -8,7 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Each test starts from a fresh host: no objects, no saved data, statics at their first values.
+    // Each test starts from a fresh host: no objects, no saved data, statics at their first values, and
+    // a fixed random seed, so that a run repeats.
     public abstract class GameTest
     {
         protected GameTest()
@@ -16,6 +17,7 @@ namespace Game.Tests
             GameScenes.Setup();
             Host.PersistentDataPath = Path.Combine(AppContext.BaseDirectory, "GameTests");
             Host.Reset();
+            UnityEngine.Random.InitState(0);
         }
 
         protected static T Find<T>(string name) where T : Component
