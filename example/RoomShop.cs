@@ -34,7 +34,8 @@ namespace Example
             (UnicornTypes.SmallMint, UnicornTypes.TallPinky, UnicornTypes.PegasieAngel),
             (UnicornTypes.SmallRainbow, UnicornTypes.PegasieAngel, UnicornTypes.PegasieSparky),
         };
-        const float ShopItemSpacing = 300f;
+        const float ItemSpacing = 200f;
+        static readonly Vector2 ClosePosition = new Vector2(450f, 250f);
 
         static void BuildShop(World world, Transform canvas)
         {
@@ -71,19 +72,19 @@ namespace Example
         // price button with the price as the button's last child.
         static void BuildShopPanel(World world, Transform canvas)
         {
-            world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-800f, 400f), world.Shop).transform;
+            world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-350f, 250f), world.Shop).transform;
             PopupController panel = world.uiShop.AddComponent<PopupController>();
             panel.popupType = Popups.Shop;
-            MakeButton("Close", world.uiShop.transform, new Vector2(400f, 300f), panel.Close);
+            MakeButton("Close", world.uiShop.transform, ClosePosition, panel.Close);
 
             world.unicornShopItems = new ShopItemData[ShopEggs.Length];
             for (int i = 0; i < ShopEggs.Length; i++)
             {
                 string name = ShopEggs[i].type.ToString();
                 GameObject ui = Panel(name, world.uiShop.transform);
-                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 2) * ShopItemSpacing, 0f);
+                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 2) * ItemSpacing, 0f);
                 Panel(name, Panel("Picture", ui.transform).transform).AddComponent<Image>();
-                Button price = MakeButton("Price", ui.transform, new Vector2(0f, -200f), () => world.shopController.Buy(name));
+                Button price = MakeButton("Price", ui.transform, new Vector2(0f, -150f), () => world.shopController.Buy(name));
                 price.gameObject.AddComponent<LerpScale>();
                 Label("Text", price.transform);
 
@@ -112,10 +113,10 @@ namespace Example
         // locked cover whose tap pulses it.
         static void BuildGamesList(World world, Transform canvas)
         {
-            MakeButton("GamesButton", world.uiGames.transform, new Vector2(-800f, 250f), world.GamesOpen);
+            MakeButton("GamesButton", world.uiGames.transform, new Vector2(-230f, 250f), world.GamesOpen);
             PopupController panel = world.uiGamesList.AddComponent<PopupController>();
             panel.popupType = Popups.Games;
-            MakeButton("Close", world.uiGamesList.transform, new Vector2(400f, 300f), panel.Close);
+            MakeButton("Close", world.uiGamesList.transform, ClosePosition, panel.Close);
 
             GamesManager manager = world.gamesManager;
             manager.lockData = new LockedGames[Games.Length];
@@ -123,7 +124,7 @@ namespace Example
             {
                 var (game, lockItem, play) = Games[i];
                 GameObject ui = Panel(game.ToString(), world.uiGamesList.transform);
-                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 1.5f) * ShopItemSpacing, 0f);
+                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 1.5f) * ItemSpacing, 0f);
                 GameListGame entry = ui.AddComponent<GameListGame>();
                 entry.background = Group("Background", ui.transform);
                 entry.animal = Group("Animal", ui.transform);
@@ -154,7 +155,7 @@ namespace Example
         // The two-unicorn pack: the store button opens its popup, whose button buys it and shows the price.
         static void BuildStore(World world, Transform canvas)
         {
-            ((RectTransform)world.storeButton.transform).anchoredPosition = new Vector2(-800f, -50f);
+            ((RectTransform)world.storeButton.transform).anchoredPosition = new Vector2(-180f, -230f);
             world.storeButton.AddComponent<Image>();
             world.storeButton.AddComponent<Button>().onClick.AddListener(world.OnStoreButtonClicked);
             GameObject popup = Panel("StorePopup", canvas);
@@ -163,23 +164,19 @@ namespace Example
             world.StorePopup.animateIn = false;
             Button buy = MakeButton("Buy", popup.transform, Vector2.zero, world.StorePopup.ButtonPress);
             world.storePrice = Label("Price", buy.transform);
-            MakeButton("Close", popup.transform, new Vector2(300f, 200f), world.StorePopup.Close);
+            MakeButton("Close", popup.transform, ClosePosition, world.StorePopup.Close);
             popup.SetActive(false);
         }
 
-        // The video box beside the coins, the toast that no video is ready, and the popups that World makes, in the order of Popups.
+        // The video box beside the coins, and the popups that World makes, in the order of Popups.
         static void BuildWatchAd(World world, Transform canvas)
         {
             GameObject box = Panel("VideoBox", world._coinsBar.transform);
-            ((RectTransform)box.transform).anchoredPosition = new Vector2(800f, 400f);
+            ((RectTransform)box.transform).anchoredPosition = new Vector2(120f, 0f);
             box.AddComponent<SkeletonGraphic>();
             VideoBox videoBox = box.AddComponent<VideoBox>();
             videoBox.Tip = Panel("Tip", box.transform);
             world._coinsBar.addCoinsButton = box;
-            GameObject toast = new GameObject("GlobalMessage", typeof(RectTransform));
-            toast.AddComponent<Canvas>();
-            toast.AddComponent<GlobalMessage>();
-            ((RectTransform)Label("Text", toast.transform).transform).anchoredPosition = new Vector2(0f, 400f);
 
             world.prefabsPopup = new GameObject[Enum.GetNames(typeof(Popups)).Length];
             world.prefabsPopup[(int)Popups.AdToSkipMatching] = Popup(Popups.AdToSkipMatching);
@@ -208,7 +205,7 @@ namespace Example
             PopupController popup = go.AddComponent<PopupController>();
             popup.popupType = type;
             PrefabButton("Button", go.transform, Vector2.zero, popup.ButtonPress);
-            PrefabButton("Close", go.transform, new Vector2(300f, 200f), popup.Close);
+            PrefabButton("Close", go.transform, ClosePosition, popup.Close);
             return go;
         }
 
@@ -231,8 +228,8 @@ namespace Example
             GameObject chart = Panel("MatchingSchemePopup", canvas);
             world.machineSchemePopup = chart.AddComponent<PopupMatchingScheme>();
             world.machineSchemePopup.items = new DisplayMatchingSchemeListItem[Combinations.Length];
-            MakeButton("Close", chart.transform, new Vector2(400f, 300f), world.machineSchemePopup.Hide);
-            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-800f, 100f), world.machineSchemePopup.Init);
+            MakeButton("Close", chart.transform, ClosePosition, world.machineSchemePopup.Hide);
+            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-300f, -230f), world.machineSchemePopup.Init);
             open.onClick.AddListener(world.machineSchemePopup.Show);
 
             for (int i = 0; i < Combinations.Length; i++)
