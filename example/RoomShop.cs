@@ -35,6 +35,7 @@ namespace Example
             (UnicornTypes.SmallRainbow, UnicornTypes.PegasieAngel, UnicornTypes.PegasieSparky),
         };
         const float ItemSpacing = 200f;
+        const float DemaskingMachineX = -4.5f;
         static readonly Vector2 ClosePosition = new Vector2(450f, 250f);
 
         static void BuildShop(World world, Transform canvas)
@@ -310,7 +311,7 @@ namespace Example
         static void BuildDemaskingMachine(World world)
         {
             GameObject go = GameScenes.Make("DemaskingMachine", world.gameParent);
-            go.transform.position = new Vector3(-9f, World.GetYFromZ(1f), 1f);
+            go.transform.position = new Vector3(DemaskingMachineX, World.GetYFromZ(1f), 1f);
             GameObject hat = GameScenes.Make("Hat", go.transform);
             hat.transform.localPosition = new Vector3(0f, 2f, 0f);
             hat.SetActive(false);

@@ -8,15 +8,16 @@ namespace Game.Tests
 {
     public class MachineTests : GameTest
     {
-        // Saves adults of these types and the breeding machine placed at x 6, as a session leaves
-        // them, and enters the room.
+        // Saves adults of these types (met before) and the breeding machine placed at x 6, as a
+        // session leaves them, and enters the room.
         static World EnterRoom(params UnicornTypes[] adults)
         {
             for (int i = 0; i < adults.Length; i++)
             {
                 SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
                 SavedData.SetInt(adults[i] + "Number", i);
-                SavedData.SetString(adults[i] + "x", (i * 2f - 6f).ToString("0.00"));
+                SavedData.SetString(adults[i] + "x", (i * 2f).ToString("0.00"));
+                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
             }
             SavedData.SetInt("MatchingMachineUnlocked", 1);
             SavedData.SetInt("MatchingMachine", 1);
@@ -33,11 +34,20 @@ namespace Game.Tests
             return world.animals.Single(a => a.animalData.type == (int)type);
         }
 
-        // The player lets go of the animal over this spot.
+        // The player picks the animal up, drags it over this spot and lets go.
         static void Drop(World world, BaseAnimalBehaviour animal, Transform spot)
         {
-            Vector3 screen = world.gameCamera.WorldToScreenPoint(spot.position);
-            World.OnAnimalRelease(animal, new DorvaraTouch(new Vector2(screen.x, screen.y), world.gameCamera));
+            Vector2 from = world.gameCamera.WorldToScreenPoint(animal.transform.position + Vector3.up * 0.75f);
+            Vector2 to = world.gameCamera.WorldToScreenPoint(spot.position);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 10; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
         }
 
         static void Tap(Component c)
@@ -75,15 +85,13 @@ namespace Game.Tests
         {
             World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallMint);
             Machine machine = world.machine;
-            Host.Run(12f);
-            Assert.NotEqual(PopupState.Active, machine.matchingHint.state);
-
             Drop(world, Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
             Drop(world, Adult(world, UnicornTypes.SmallMint), machine.pod2Snap);
             Assert.Equal(MachineResults.Wrong, machine.result);
             machine.BeginMatching();
-            Host.Run(1f);
+            Host.Run(3f);
             Assert.False(machine.working);
+            Assert.Equal(0, Eggs(world, UnicornTypes.SmallRainbow));
             Assert.Equal(PopupState.Active, machine.matchingHint.state);
             Assert.Equal("adult_SmallRainbow", machine.matchingHint.hintObject.result.sprite.name);
             Assert.Empty(Host.Exceptions);

@@ -95,7 +95,7 @@ namespace Game.Tests
         {
             World world = EnterRoom();
             BaseBabyBehaviour egg = Assert.Single(world.babyAnimals);
-            egg.OnTouch(null);
+            Host.Tap(world.gameCamera.WorldToScreenPoint(egg.transform.position));
             Host.Run(1f);
             PopupController popup = world.watchAdToSpeedupPopup;
             Assert.NotNull(popup);
@@ -123,7 +123,7 @@ namespace Game.Tests
             SavedData.SetString("EggStart0", System.DateTime.Now.ToString());
             SavedData.SetString("Egg0", System.DateTime.Now.AddMinutes(100).ToString());
             World world = EnterRoom();
-            Assert.Single(world.babyAnimals).OnTouch(null);
+            Host.Tap(world.gameCamera.WorldToScreenPoint(Assert.Single(world.babyAnimals).transform.position));
             Host.Run(1f);
             WJUtils.rewardVideoReady = true;
             Tap(world.watchAdToSpeedupPopup.transform.Find("Button"));
