@@ -169,7 +169,8 @@ namespace Example
             popup.SetActive(false);
         }
 
-        // The video box beside the coins, and the popups that World makes, in the order of Popups.
+        // The video box beside the coins (the toast that no video is ready is the room's, RoomRoom.cs), and the popups that World
+        // makes, in the order of Popups.
         static void BuildWatchAd(World world, Transform canvas)
         {
             GameObject box = Panel("VideoBox", world._coinsBar.transform);

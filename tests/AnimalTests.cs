@@ -49,6 +49,21 @@ namespace Game.Tests
             Host.Step();
         }
 
+        // The finger takes an item from the bar and follows the animal's middle for half a second, then lets go.
+        static void DragItemOnto(Component item, Component target, float up = 0.75f)
+        {
+            Vector2 from = UnityEngine.UI.UIRaycast.ScreenCenter(item);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 30; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, Screen(target.transform.position + Vector3.up * up), i / 30f), TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(Screen(target.transform.position + Vector3.up * up), TouchPhase.Ended);
+            Host.Step();
+        }
+
         // Frames run while the wall clock, which the game's timers read, goes on.
         static bool RunUntilClock(Func<bool> condition, double seconds)
         {
@@ -115,6 +130,32 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => a.State != AnimalState.Talking && b.State != AnimalState.Talking, 25f));
             Assert.Contains(a.State, new[] { AnimalState.Walking, AnimalState.Waiting });
             Assert.Contains(b.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void FourUnicornsTogetherJumpToAFormationDanceAndGoBack()
+        {
+            UnicornTypes[] types = { UnicornTypes.SmallStary, UnicornTypes.TallFluffy, UnicornTypes.TallOrange, UnicornTypes.PegasieSwirly };
+            for (int i = 0; i < types.Length; i++)
+            {
+                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
+            }
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults(types.Select((t, i) => (t, i * 3f - 4f, 0f)).ToArray());
+            Host.Run(7f);
+
+            // Once all four are free, they are set down close together.
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Walking || a.State == AnimalState.Waiting), 25f));
+            Vector3[] spots = new Vector3[4];
+            for (int i = 0; i < 4; i++)
+            {
+                spots[i] = new Vector3(i % 2 * 1.2f, World.GetYFromZ(i / 2 * 1.2f), i / 2 * 1.2f);
+                adults[i].transform.position = spots[i];
+            }
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Dancing), 5f));
+            Assert.All(adults, a => Assert.True(Vector3.Distance(a.transform.position, spots[Array.IndexOf(adults, a)]) > 0.5f));
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Walking || a.State == AnimalState.Waiting), 8f));
             Assert.Empty(Host.Exceptions);
         }
 
@@ -188,6 +229,65 @@ namespace Game.Tests
             TrashBehaviour coin = Assert.Single(World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>(), t => t.trashData.type == (byte)TrashType.Coin);
             Assert.Equal(5, coin.trashData.amount);
             Assert.True(OnFloor(a));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AHungryAdultFedWithTheFoodBoxEatsAndWalksAndLeavesAPileAfterItsThirdMeal()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPear, 0f, 0f)));
+            ItemBehaviour food = World.instance.uiFoodBox;
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.WaitingForFood, 200f));
+            Assert.True(animal.mindBubble.IsShowing());
+
+            Func<int> piles = () => World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>().Count(t => t.trashData.type == (byte)TrashType.Pile);
+            int before = 0;
+            for (int meal = 1; meal <= 3; meal++)
+            {
+                before = piles();
+                Assert.True(Host.RunUntil(() => animal.CanEat(), 20f));
+                DragItemOnto(food, animal);
+                Assert.Equal(AnimalState.Eating, animal.State);
+                Assert.True(Host.RunUntil(() => animal.State != AnimalState.Eating, 3f));
+                Assert.Equal(meal < 3 ? AnimalState.Walking : AnimalState.Pooping, animal.State);
+                Host.Run(1.5f);
+            }
+            Assert.Equal(before + 1, piles());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnEggCountsDownOffersTheSpeedUpJumpsWhenDoneAndHatchesAfterItsTaps()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.timersEggHatch = new[] { 10f };
+            World.instance.StartGame();
+            Host.Run(1f);
+            BaseBabyBehaviour egg = Assert.Single(World.instance.babyAnimals);
+            Assert.True(egg.timer.showing);
+            Assert.EndsWith("00:10", egg.timer.timerText.text);
+            Assert.True(SavedData.HasKey("Egg0") && SavedData.HasKey("EggStart0"));
+
+            Host.Tap(Screen(egg.transform.position));
+            PopupController popup = World.instance.watchAdToSpeedupPopup;
+            Assert.NotNull(popup);
+            popup.Close();
+            Host.Step();
+
+            Assert.True(RunUntilClock(() => !egg.timer.showing, 11));
+            Host.Run(0.5f);
+            Assert.Equal("egg_click_1", egg.spine.AnimationState.GetCurrent(0).Animation.Name);
+            for (int i = 0; i < egg.tapToHatchCount; i++)
+            {
+                Assert.Equal(AnimalLifeTypes.Egg, egg.animalData.lifeType);
+                Host.Tap(Screen(egg.transform.position));
+                Host.Run(0.6f);
+            }
+            Assert.Equal(AnimalLifeTypes.Newborn, egg.animalData.lifeType);
+            Assert.Equal(egg.tapToHatchCount, SavedData.GetInt("tapToHatchCounter0"));
+            Assert.Equal("Newborn", SavedData.GetString("babyType0"));
             Assert.Empty(Host.Exceptions);
         }
     }
