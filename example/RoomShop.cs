@@ -156,7 +156,7 @@ namespace Example
         // The two-unicorn pack: the store button opens its popup, whose button buys it and shows the price.
         static void BuildStore(World world, Transform canvas)
         {
-            ((RectTransform)world.storeButton.transform).anchoredPosition = new Vector2(-180f, -230f);
+            ((RectTransform)world.storeButton.transform).anchoredPosition = new Vector2(240f, 250f);
             world.storeButton.AddComponent<Image>();
             world.storeButton.AddComponent<Button>().onClick.AddListener(world.OnStoreButtonClicked);
             GameObject popup = Panel("StorePopup", canvas);
@@ -231,7 +231,7 @@ namespace Example
             world.machineSchemePopup = chart.AddComponent<PopupMatchingScheme>();
             world.machineSchemePopup.items = new DisplayMatchingSchemeListItem[Combinations.Length];
             MakeButton("Close", chart.transform, ClosePosition, world.machineSchemePopup.Hide);
-            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-300f, -230f), world.machineSchemePopup.Init);
+            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-110f, 250f), world.machineSchemePopup.Init);
             open.onClick.AddListener(world.machineSchemePopup.Show);
 
             for (int i = 0; i < Combinations.Length; i++)
