@@ -16,7 +16,7 @@ namespace Game.Tests
             {
                 SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
                 SavedData.SetInt(adults[i] + "Number", i);
-                SavedData.SetString(adults[i] + "x", (i * 2f).ToString("0.00"));
+                SavedData.SetString(adults[i] + "x", (i * 3f - 1f).ToString("0.00"));
                 SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
             }
             SavedData.SetInt("MatchingMachineUnlocked", 1);
