@@ -74,6 +74,7 @@ namespace Example
         static void BuildShopPanel(World world, Transform canvas)
         {
             world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-350f, 250f), world.Shop).transform;
+            Badge(world.shopController.newItemNotification, world.uiShopButton);
             PopupController panel = world.uiShop.AddComponent<PopupController>();
             panel.popupType = Popups.Shop;
             MakeButton("Close", world.uiShop.transform, ClosePosition, panel.Close);
@@ -114,7 +115,7 @@ namespace Example
         // locked cover whose tap pulses it.
         static void BuildGamesList(World world, Transform canvas)
         {
-            MakeButton("GamesButton", world.uiGames.transform, new Vector2(-230f, 250f), world.GamesOpen);
+            Badge(world.gamesManager.gamesNotification, MakeButton("GamesButton", world.uiGames.transform, new Vector2(-230f, 250f), world.GamesOpen).transform);
             PopupController panel = world.uiGamesList.AddComponent<PopupController>();
             panel.popupType = Popups.Games;
             MakeButton("Close", world.uiGamesList.transform, ClosePosition, panel.Close);
@@ -144,6 +145,13 @@ namespace Example
                     canBePlayed = true,
                 };
             }
+        }
+
+        // A new-item badge sits on the corner of its button.
+        static void Badge(NewItemNotification badge, Transform button)
+        {
+            badge.transform.SetParent(button, false);
+            badge.transform.localPosition = new Vector3(40f, 40f, 0f);
         }
 
         static CanvasGroup Group(string name, Transform parent)
