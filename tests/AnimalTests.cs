@@ -10,45 +10,6 @@ namespace Game.Tests
 {
     public class AnimalTests : GameTest
     {
-        // Saves an adult of this type at (x, z), as a session leaves it, and enters the room.
-        static BaseAnimalBehaviour[] EnterWithAdults(params (UnicornTypes type, float x, float z)[] adults)
-        {
-            for (int i = 0; i < adults.Length; i++)
-            {
-                string key = adults[i].type.ToString();
-                SavedData.SetInt(key, (int)AnimalLifeTypes.Adult);
-                SavedData.SetInt(key + "Number", i);
-                SavedData.SetString(key + "x", adults[i].x.ToString("0.00"));
-                SavedData.SetString(key + "z", adults[i].z.ToString("0.00"));
-            }
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.StartGame();
-            Host.Run(1f);
-            return World.instance.animals.ToArray();
-        }
-
-        static Vector2 Screen(Vector3 world)
-        {
-            return World.instance.gameCamera.WorldToScreenPoint(world);
-        }
-
-        // The finger goes down on the animal, moves to the point over half a second and is lifted.
-        static void DragTo(BaseAnimalBehaviour animal, Vector3 world, Action whileHeld = null)
-        {
-            Vector2 from = Screen(animal.transform.position + Vector3.up * 0.75f);
-            Host.Touch(from, TouchPhase.Began);
-            Host.Step();
-            for (int i = 1; i <= 30; i++)
-            {
-                Host.Touch(Vector2.Lerp(from, Screen(world), i / 30f), TouchPhase.Moved);
-                Host.Step();
-            }
-            whileHeld?.Invoke();
-            Host.Touch(Screen(world), TouchPhase.Ended);
-            Host.Step();
-        }
-
         // The finger takes an item from the bar and follows the animal's middle for half a second, then lets go.
         static void DragItemOnto(Component item, Component target, float up = 0.75f)
         {
@@ -57,10 +18,10 @@ namespace Game.Tests
             Host.Step();
             for (int i = 1; i <= 30; i++)
             {
-                Host.Touch(Vector2.Lerp(from, Screen(target.transform.position + Vector3.up * up), i / 30f), TouchPhase.Moved);
+                Host.Touch(Vector2.Lerp(from, ScreenPoint(target.transform.position + Vector3.up * up), i / 30f), TouchPhase.Moved);
                 Host.Step();
             }
-            Host.Touch(Screen(target.transform.position + Vector3.up * up), TouchPhase.Ended);
+            Host.Touch(ScreenPoint(target.transform.position + Vector3.up * up), TouchPhase.Ended);
             Host.Step();
         }
 
@@ -89,7 +50,7 @@ namespace Game.Tests
         [Fact]
         public void AnAdultInTheRoomWalksAwayAndStaysOnTheFloor()
         {
-            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.TallPinky, 2f, 0f)));
+            BaseAnimalBehaviour animal = Assert.Single(EnterRoom(false, (UnicornTypes.TallPinky, 2f, 0f)).animals);
             Assert.IsType<UnicornBehaviour>(animal);
             Assert.Equal(AnimalState.ShowAffection, animal.State);
             Assert.Equal(1, SavedData.GetInt("animalId 0_first_time_appear"));
@@ -109,11 +70,9 @@ namespace Game.Tests
         [Fact]
         public void TwoAdultsThatMeetSideBySideTalkAndWalkOn()
         {
-            SavedData.SetInt("animalId 0_first_time_appear", 1);
-            SavedData.SetInt("animalId 1_first_time_appear", 1);
             // The second adult's machine gift came in an earlier session.
             SavedData.SetInt("MatchingMachineUnlocked", 1);
-            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallMint, -1f, 0f), (UnicornTypes.PegasieCurly, 1f, 0f));
+            BaseAnimalBehaviour[] adults = EnterRoom(true, (UnicornTypes.SmallMint, -1f, 0f), (UnicornTypes.PegasieCurly, 1f, 0f)).animals.ToArray();
             BaseAnimalBehaviour a = adults[0], b = adults[1];
 
             // Whenever both walk, the second is set down just right of the first, touching it.
@@ -137,12 +96,8 @@ namespace Game.Tests
         public void FourUnicornsTogetherJumpToAFormationDanceAndGoBack()
         {
             UnicornTypes[] types = { UnicornTypes.SmallStary, UnicornTypes.TallFluffy, UnicornTypes.TallOrange, UnicornTypes.PegasieSwirly };
-            for (int i = 0; i < types.Length; i++)
-            {
-                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
-            }
             SavedData.SetInt("MatchingMachineUnlocked", 1);
-            BaseAnimalBehaviour[] adults = EnterWithAdults(types.Select((t, i) => (t, i * 3f - 4f, 0f)).ToArray());
+            BaseAnimalBehaviour[] adults = EnterRoom(true, types.Select((t, i) => (t, i * 3f - 4f, 0f)).ToArray()).animals.ToArray();
             Host.Run(7f);
 
             // Once all four are free, they are set down close together.
@@ -168,7 +123,7 @@ namespace Game.Tests
             World.recipientAnimal = (int)UnicornTypes.TallWavy;
             try
             {
-                BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.TallWavy, 0f, 0f)));
+                BaseAnimalBehaviour animal = Assert.Single(EnterRoom(false, (UnicornTypes.TallWavy, 0f, 0f)).animals);
                 Assert.True(animal.hat.activeSelf);
                 Texture hat = animal.hat.GetComponentInChildren<MeshRenderer>().sharedMaterial.mainTexture;
                 Assert.Equal(12, hat.width);
@@ -186,9 +141,8 @@ namespace Game.Tests
         [Fact]
         public void APickedUpAdultFollowsTheFingerLandsAndWalksOrGoesIntoWhatItIsDroppedOn()
         {
-            SavedData.SetInt("animalId 0_first_time_appear", 1);
             SavedData.SetInt("SortedItemUnlocked4", 1);
-            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPeach, 0f, 0f)));
+            BaseAnimalBehaviour animal = Assert.Single(EnterRoom(true, (UnicornTypes.SmallPeach, 0f, 0f)).animals);
             Vector3 air = new Vector3(3f, 2.5f, 0f);
             DragTo(animal, air, () =>
             {
@@ -212,10 +166,8 @@ namespace Game.Tests
         [Fact]
         public void AnAdultSleepsInABedSeatAndLeavesItsCoinsWhileASecondIsRefused()
         {
-            SavedData.SetInt("animalId 0_first_time_appear", 1);
-            SavedData.SetInt("animalId 1_first_time_appear", 1);
             SavedData.SetInt("MatchingMachineUnlocked", 1);
-            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallRosy, -2f, -1f), (UnicornTypes.TallLocks, 2f, -1f));
+            BaseAnimalBehaviour[] adults = EnterRoom(true, (UnicornTypes.SmallRosy, -2f, -1f), (UnicornTypes.TallLocks, 2f, -1f)).animals.ToArray();
             BaseAnimalBehaviour a = adults[0], b = adults[1];
             Vector3 bed = GameObject.Find("Bed").transform.position + Vector3.up * 0.6f;
 
@@ -237,8 +189,7 @@ namespace Game.Tests
         [Fact]
         public void AHungryAdultFedWithTheFoodBoxEatsAndWalksAndLeavesAPileAfterItsThirdMeal()
         {
-            SavedData.SetInt("animalId 0_first_time_appear", 1);
-            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPear, 0f, 0f)));
+            BaseAnimalBehaviour animal = Assert.Single(EnterRoom(true, (UnicornTypes.SmallPear, 0f, 0f)).animals);
             ItemBehaviour food = World.instance.uiFoodBox;
             Assert.True(Host.RunUntil(() => animal.State == AnimalState.WaitingForFood, 200f));
             Assert.True(animal.mindBubble.IsShowing());
@@ -272,7 +223,7 @@ namespace Game.Tests
             Assert.EndsWith("00:10", egg.timer.timerText.text);
             Assert.True(SavedData.HasKey("Egg0") && SavedData.HasKey("EggStart0"));
 
-            Host.Tap(Screen(egg.transform.position));
+            Host.Tap(ScreenPoint(egg.transform.position));
             PopupController popup = World.instance.watchAdToSpeedupPopup;
             Assert.NotNull(popup);
             popup.Close();
@@ -284,7 +235,7 @@ namespace Game.Tests
             for (int i = 0; i < egg.tapToHatchCount; i++)
             {
                 Assert.Equal(AnimalLifeTypes.Egg, egg.animalData.lifeType);
-                Host.Tap(Screen(egg.transform.position));
+                Host.Tap(ScreenPoint(egg.transform.position));
                 Host.Run(0.6f);
             }
             Assert.Equal(AnimalLifeTypes.Newborn, egg.animalData.lifeType);
@@ -300,10 +251,7 @@ namespace Game.Tests
             SavedData.SetInt("SmallBlue", (int)AnimalLifeTypes.Newborn);
             SavedData.SetString("SmallBluex", "0.00");
             SavedData.SetString("SmallBluez", "-3.00");
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.StartGame();
-            Host.Run(1f);
+            EnterRoom(false);
             BaseBabyBehaviour baby = Assert.Single(World.instance.babyAnimals);
             ItemMilkBottle bottle = (ItemMilkBottle)World.instance.uiMilkBottle;
 
@@ -315,7 +263,7 @@ namespace Game.Tests
                 Assert.Equal(AnimalBabyStatus.Eat, baby.status);
             }
             Assert.True(Host.RunUntil(() => baby.mindBubble.IsShowing() && baby.mindBubble.CanGrowUp(), 30f));
-            Host.Tap(Screen(baby.transform.position));
+            Host.Tap(ScreenPoint(baby.transform.position));
             Host.Run(1f);
 
             BaseAnimalBehaviour adult = Assert.Single(World.instance.animals);

@@ -12,21 +12,10 @@ namespace Game.Tests
         // session leaves them, and enters the room.
         static World EnterRoom(params UnicornTypes[] adults)
         {
-            for (int i = 0; i < adults.Length; i++)
-            {
-                SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
-                SavedData.SetInt(adults[i] + "Number", i);
-                SavedData.SetString(adults[i] + "x", (i * 3f - 1f).ToString("0.00"));
-                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
-            }
             SavedData.SetInt("MatchingMachineUnlocked", 1);
             SavedData.SetInt("MatchingMachine", 1);
             SavedData.SetString("MatchingMachinex", "6.00");
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.StartGame();
-            Host.Run(1f);
-            return World.instance;
+            return EnterRoom(true, adults.Select((t, i) => (t, i * 3f - 1f, 0f)).ToArray());
         }
 
         static BaseAnimalBehaviour Adult(World world, UnicornTypes type)
@@ -35,29 +24,9 @@ namespace Game.Tests
         }
 
         // The player picks the animal up, drags it over this spot and lets go.
-        static void Drop(World world, BaseAnimalBehaviour animal, Transform spot)
+        static void Drop(BaseAnimalBehaviour animal, Transform spot)
         {
-            Vector2 from = world.gameCamera.WorldToScreenPoint(animal.transform.position + Vector3.up * 0.75f);
-            Vector2 to = world.gameCamera.WorldToScreenPoint(spot.position);
-            Host.Touch(from, TouchPhase.Began);
-            Host.Step();
-            for (int i = 1; i <= 10; i++)
-            {
-                Host.Touch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
-                Host.Step();
-            }
-            Host.Touch(to, TouchPhase.Ended);
-            Host.Step();
-        }
-
-        static void Tap(Component c)
-        {
-            Host.Tap(UnityEngine.UI.UIRaycast.ScreenCenter(c));
-        }
-
-        static int Eggs(World world, UnicornTypes type)
-        {
-            return world.babyAnimals.Count(b => b.animalData.type == (int)type && b.animalData.lifeType == AnimalLifeTypes.Egg);
+            DragTo(animal, spot.position, moves: 10);
         }
 
         [Fact]
@@ -65,8 +34,8 @@ namespace Game.Tests
         {
             World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
             Machine machine = world.machine;
-            Drop(world, Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
-            Drop(world, Adult(world, UnicornTypes.SmallPinky), machine.pod2Snap);
+            Drop(Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
+            Drop(Adult(world, UnicornTypes.SmallPinky), machine.pod2Snap);
             Assert.Equal(AnimalState.InPod, Adult(world, UnicornTypes.SmallBlue).State);
             Assert.Equal(MachineResults.Correct, machine.result);
 
@@ -85,8 +54,8 @@ namespace Game.Tests
         {
             World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallMint);
             Machine machine = world.machine;
-            Drop(world, Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
-            Drop(world, Adult(world, UnicornTypes.SmallMint), machine.pod2Snap);
+            Drop(Adult(world, UnicornTypes.SmallBlue), machine.pod1Snap);
+            Drop(Adult(world, UnicornTypes.SmallMint), machine.pod2Snap);
             Assert.Equal(MachineResults.Wrong, machine.result);
             machine.BeginMatching();
             Host.Run(3f);
@@ -101,8 +70,8 @@ namespace Game.Tests
         public void AMachineLeftWorkingFinishesAfterARestart()
         {
             World world = EnterRoom(UnicornTypes.SmallBlue, UnicornTypes.SmallPinky);
-            Drop(world, Adult(world, UnicornTypes.SmallBlue), world.machine.pod1Snap);
-            Drop(world, Adult(world, UnicornTypes.SmallPinky), world.machine.pod2Snap);
+            Drop(Adult(world, UnicornTypes.SmallBlue), world.machine.pod1Snap);
+            Drop(Adult(world, UnicornTypes.SmallPinky), world.machine.pod2Snap);
             world.machine.BeginMatching();
             Host.Step();
             world.Back();
@@ -157,7 +126,7 @@ namespace Game.Tests
             BaseAnimalBehaviour animal = Adult(world, UnicornTypes.SmallBlue);
             Assert.True(animal.hat.activeSelf);
 
-            Drop(world, animal, world.demaskingMachine.podSnap);
+            Drop(animal, world.demaskingMachine.podSnap);
             Assert.Equal(AnimalState.InPod, animal.State);
             Host.Run(3.1f);
             Assert.False(File.Exists(hat));

@@ -15,7 +15,7 @@ namespace Game.Tests
         {
             Host.LoadScene(1);
             Host.Step();
-            Host.Tap(UIRaycast.ScreenCenter(World.instance.transformPlayButton));
+            Tap(World.instance.transformPlayButton);
             Host.Run(1f);
 
             World world = World.instance;
@@ -31,10 +31,7 @@ namespace Game.Tests
         [Fact]
         public void BackToTheMenuAndPlayAgainLoadsTheSavedEggInsteadOfANewOne()
         {
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.StartGame();
-            Host.Run(1f);
+            EnterRoom(false);
             World.instance.Back();
             Assert.True(Host.RunUntil(() => !World.inGame && World.instance != null && World.instance.uiMenu.activeSelf, 3f));
 
@@ -62,14 +59,14 @@ namespace Game.Tests
         {
             Host.LoadScene(1);
             Host.Step();
-            Host.Tap(UIRaycast.ScreenCenter(World.instance.transformPlayButton));
+            Tap(World.instance.transformPlayButton);
             Host.Run(1.5f);
             Assert.True(World.inGame);
             Assert.True(MusicController.instance.mainMusic.gameObject.activeSelf);
             Assert.Equal(1, SavedData.GetInt("tracked ClickedPlay"));
 
             World room = World.instance;
-            Host.Tap(UIRaycast.ScreenCenter(room.uiGame.transform.Find("Back")));
+            Tap(room.uiGame.transform.Find("Back"));
             Assert.True(Host.RunUntil(() => room == null, 2f));
             Host.Step();
             Assert.False(World.inGame);
@@ -85,7 +82,7 @@ namespace Game.Tests
         {
             Host.LoadScene(1);
             Host.Step();
-            Host.Tap(UIRaycast.ScreenCenter(World.instance.toggleMusic));
+            Tap(World.instance.toggleMusic);
             Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
 
             Host.LoadScene(1);
@@ -177,10 +174,10 @@ namespace Game.Tests
             Assert.Equal(30, SavedData.GetInt("Coins"));
 
             World world = World.instance;
-            Host.Tap(UIRaycast.ScreenCenter(world.uiMenu.transform.Find("PrivacyPolicy")));
+            Tap(world.uiMenu.transform.Find("PrivacyPolicy"));
             Host.Run(1f);
             Assert.True(world.privacyPolicy.gameObject.activeSelf);
-            Host.Tap(UIRaycast.ScreenCenter(world.privacyPolicy.transform.Find("Link")));
+            Tap(world.privacyPolicy.transform.Find("Link"));
             Assert.Equal("https://www.privacy-notice.example/privacy_policy_zh.html", Assert.Single(WJUtils.openedURLs));
             Assert.Empty(Host.Exceptions);
         }
@@ -193,13 +190,13 @@ namespace Game.Tests
             World world = World.instance;
             int price = world.unicornShopItems[0].price;
             Assert.Equal(Common.GetIapPrice("GetAll"), world.noAdsPriceText.text);
-            Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
+            Tap(world.noAdsButton.transform);
             Assert.Equal(StoreTemplate.Tem("GetAll").IapId, Assert.Single(WJUtils.purchaseRequests));
             Assert.False(world.noAds);
             Assert.True(world.noAdsButton.activeSelf);
 
             WJUtils.payPurchases = true;
-            Host.Tap(UIRaycast.ScreenCenter(world.noAdsButton.transform));
+            Tap(world.noAdsButton.transform);
             Assert.True(world.noAds);
             Assert.False(world.noAdsButton.activeSelf || world.restorePurchase.activeSelf);
             world.OpenWatchAdGetCoinsPopUp();
@@ -214,21 +211,11 @@ namespace Game.Tests
             Assert.Empty(Host.Exceptions);
         }
 
-        // An adult of this type at (x, z), as a session leaves it.
-        static void SaveAdult(UnicornTypes type, float x, float z)
-        {
-            string key = type.ToString();
-            SavedData.SetInt(key, (int)AnimalLifeTypes.Adult);
-            SavedData.SetString(key + "x", x.ToString("0.00"));
-            SavedData.SetString(key + "z", z.ToString("0.00"));
-        }
-
         // The player scrolls to the point and taps it.
         static void TapWorld(World world, Vector3 pos)
         {
             world.camMovement.MovePosition(pos.x - world.gameCamera.transform.position.x);
-            Vector3 screen = world.gameCamera.WorldToScreenPoint(pos);
-            Host.Tap(new Vector2(screen.x, screen.y));
+            Host.Tap(ScreenPoint(pos));
         }
 
         static Vector2[] FloorTrash(World world)
@@ -240,7 +227,7 @@ namespace Game.Tests
         [Fact]
         public void TrashLeftWhileAwayIsCleanedByATapAndAFloorCoinIsPickedUp()
         {
-            SaveAdult(UnicornTypes.SmallBlue, -8f, 0f);
+            SaveAdults(false, (UnicornTypes.SmallBlue, -8f, 0f));
             SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-20).ToString());
             TrashList left = new TrashList();
             left.list.Add(new TrashData(2f, -2f, (byte)TrashType.Coin, 5) { y = World.GetYFromZ(-2f) });
@@ -286,7 +273,7 @@ namespace Game.Tests
         [Fact]
         public void TheRoomIsBackAsItWasLeft()
         {
-            SaveAdult(UnicornTypes.SmallBlue, -8f, 0f);
+            SaveAdults(false, (UnicornTypes.SmallBlue, -8f, 0f));
             SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-10).ToString());
             SavedData.SetInt("appExitTime", (int)DateTimeOffset.UtcNow.AddHours(-2).ToUnixTimeSeconds());
             World world = Enter();

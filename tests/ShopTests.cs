@@ -13,27 +13,7 @@ namespace Game.Tests
         static World EnterRoom(params UnicornTypes[] adults)
         {
             SavedData.SetInt("MatchingMachineUnlocked", adults.Length >= 2 ? 1 : 0);
-            for (int i = 0; i < adults.Length; i++)
-            {
-                SavedData.SetInt(adults[i].ToString(), (int)AnimalLifeTypes.Adult);
-                SavedData.SetInt(adults[i] + "Number", i);
-                SavedData.SetString(adults[i] + "x", (i * 2f - 4f).ToString("0.00"));
-            }
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.StartGame();
-            Host.Run(1f);
-            return World.instance;
-        }
-
-        static void Tap(Component c)
-        {
-            Host.Tap(UIRaycast.ScreenCenter(c));
-        }
-
-        static int Eggs(World world, UnicornTypes type)
-        {
-            return world.babyAnimals.Count(b => b.animalData.type == (int)type && b.animalData.lifeType == AnimalLifeTypes.Egg);
+            return EnterRoom(false, adults.Select((t, i) => (t, i * 2f - 4f, 0f)).ToArray());
         }
 
         [Fact]
@@ -95,7 +75,7 @@ namespace Game.Tests
         {
             World world = EnterRoom();
             BaseBabyBehaviour egg = Assert.Single(world.babyAnimals);
-            Host.Tap(world.gameCamera.WorldToScreenPoint(egg.transform.position));
+            Host.Tap(ScreenPoint(egg.transform.position));
             Host.Run(1f);
             PopupController popup = world.watchAdToSpeedupPopup;
             Assert.NotNull(popup);
@@ -123,7 +103,7 @@ namespace Game.Tests
             SavedData.SetString("EggStart0", System.DateTime.Now.ToString());
             SavedData.SetString("Egg0", System.DateTime.Now.AddMinutes(100).ToString());
             World world = EnterRoom();
-            Host.Tap(world.gameCamera.WorldToScreenPoint(Assert.Single(world.babyAnimals).transform.position));
+            Host.Tap(ScreenPoint(Assert.Single(world.babyAnimals).transform.position));
             Host.Run(1f);
             WJUtils.rewardVideoReady = true;
             Tap(world.watchAdToSpeedupPopup.transform.Find("Button"));
