@@ -89,9 +89,10 @@ namespace Example
             go.transform.position = new Vector3(x, 0.3f, 0f);
             ToyBox box = go.AddComponent<ToyBox>();
             box.rb = go.AddComponent<Rigidbody>();
-            box.rb.constraints = RigidbodyConstraints.FreezeRotation;
-            BoxCollider collider = go.AddComponent<BoxCollider>();
-            collider.size = new Vector3(0.6f, 0.6f, 0.6f);
+            box.rb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+            // A sphere for its body: the stand-in's physics meets the sloped floor with spheres.
+            SphereCollider collider = go.AddComponent<SphereCollider>();
+            collider.radius = 0.3f;
             box.toyBoxCollider = collider;
             go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
             box.jumpHeight = 1f;

@@ -32,15 +32,30 @@ namespace Game.Tests
             return World.instance.animals.ToArray();
         }
 
-        static Vector2 Screen(Vector3 world)
+        static Vector2 ScreenPoint(Vector3 world)
         {
             return World.instance.gameCamera.WorldToScreenPoint(world);
+        }
+
+        // The player drags the view with a finger on empty space to bring x to the middle, as far as
+        // the walls let it.
+        static void LookAt(float x)
+        {
+            Camera cam = World.instance.gameCamera;
+            Vector2 from = new Vector2(Screen.width / 2f, Screen.height - 5f);
+            Vector2 to = from + new Vector2((cam.transform.position.x - x) * Screen.height / (cam.orthographicSize * 2f), 0f);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            Host.Touch(to, TouchPhase.Moved);
+            Host.Step();
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
         }
 
         // The player lets go of a dragged animal over this point.
         static void Drop(BaseAnimalBehaviour animal, Vector3 at)
         {
-            World.OnAnimalRelease(animal, new DorvaraTouch(Screen(at), World.instance.gameCamera));
+            World.OnAnimalRelease(animal, new DorvaraTouch(ScreenPoint(at), World.instance.gameCamera));
         }
 
         static void Drop(BaseAnimalBehaviour animal, ToyBase toy)
@@ -52,7 +67,7 @@ namespace Game.Tests
 
         static void Tap(Vector3 at)
         {
-            Host.Tap(Screen(at));
+            Host.Tap(ScreenPoint(at));
         }
 
         static int Played(string clip)
@@ -320,6 +335,85 @@ namespace Game.Tests
             Host.RunUntil(() => (top = Mathf.Max(top, animal.transform.position.y - pool.y)) > 0.3f, 4f);
             Assert.InRange(top, 0.3f, 0.9f);
             ComesOutWalking(animal, slide);
+        }
+
+        // The finger drags the ball and lets it go: it is thrown, falls and bounces on the floor, and
+        // the animal near it runs after it and pushes it.
+        [Fact]
+        public void BallThrownWithTheFingerBouncesAndTheAnimalChasesAndPushesIt()
+        {
+            BaseAnimalBehaviour animal = Enter(0, -15f)[0];
+            ToyBall ball = Find<ToyBall>("Ball");
+            LookAt(ball.transform.position.x);
+            Assert.Same(ball, World.instance.ball);
+            Vector2 at = ScreenPoint(ball.transform.position);
+            Host.Touch(at, TouchPhase.Began);
+            Host.Step();
+            for (int i = 0; i < 10; i++)
+            {
+                at += new Vector2(5f, 5f);
+                Host.Touch(at, TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(at, TouchPhase.Ended);
+            Host.Step();
+            Assert.InRange(ball.rb.velocity.magnitude, 1f, ball.maxThrowVelocity + 0.5f);
+            Assert.True(ball.rb.useGravity);
+
+            float vy = 0f;
+            bool bounced = false;
+            Assert.True(Host.RunUntil(() =>
+            {
+                bounced |= vy < -1f && ball.rb.velocity.y > 0.5f;
+                vy = ball.rb.velocity.y;
+                return bounced;
+            }, 5f));
+            Assert.True(Host.RunUntil(() => animal.interestedInBall, 3f));
+            Vector3 spot = ball.transform.position;
+            Assert.True(Host.RunUntil(() => Mathf.Abs(ball.transform.position.x - spot.x) > 0.3f, 5f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        // A box dropped on a walking animal rides on it upside down, a tap makes the animal run, and
+        // after five seconds the box drops off; the animal takes it again only after a minute.
+        [Fact]
+        public void ToyBoxDroppedOnAWalkingAnimalRidesItThenDropsOff()
+        {
+            BaseAnimalBehaviour animal = Enter(1, -13f)[0];
+            ToyBox box = Find<ToyBox>("ToyBox");
+            LookAt(box.transform.position.x);
+            // The finger carries the box over the animal while it walks across the box's lane and lets
+            // go just above it; the animal may turn away, so the player tries again.
+            Rigidbody body = animal.GetComponent<Rigidbody>();
+            for (int attempt = 0; attempt < 5 && box.animal != animal; attempt++)
+            {
+                Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking && body.velocity.magnitude > 0.5f && Mathf.Abs(animal.transform.position.z - box.transform.position.z) < 0.2f, 60f));
+                Host.Touch(ScreenPoint(box.transform.position), TouchPhase.Began);
+                Host.Step();
+                Vector3 above = box.transform.position;
+                for (int i = 0; i < 120 && (i < 5 || Vector3.Distance(box.transform.position, above) > 0.15f); i++)
+                {
+                    above = animal.transform.position + Vector3.up * 1.4f;
+                    Host.Touch(ScreenPoint(above), TouchPhase.Moved);
+                    Host.Step();
+                }
+                Host.Touch(ScreenPoint(above), TouchPhase.Ended);
+                Host.Step();
+                Host.RunUntil(() => box.animal == animal, 1.5f);
+            }
+            Assert.Same(animal, box.animal);
+            Assert.Same(box.gameObject, animal.coolDownTimer.timerObject);
+            // It hops on, turning upside down, and rides there.
+            Assert.True(Host.RunUntil(() => Mathf.Abs(Mathf.DeltaAngle(box.transform.eulerAngles.z, 180f)) < 0.1f && Vector2.Distance(animal.transform.position + box.offset, box.transform.position) < 0.2f && Mathf.Abs(animal.transform.position.y + box.offset.y - box.transform.position.y) < 0.05f, 3f));
+            Tap(box.transform.position + Vector3.up * 0.2f);
+            Assert.True(animal.runForce >= animal.moveForce * 1.5f);
+
+            Assert.True(Host.RunUntil(() => box.transform.rotation == Quaternion.identity, 6f));
+            Host.Run(0.5f);
+            Assert.True(Mathf.Abs(box.transform.position.y - 0.3f - World.GetYFromZ(box.transform.position.z)) < 0.05f);
+            Assert.Contains(animal.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Assert.False(animal.CanUseObject(box.gameObject));
+            Assert.Empty(Host.Exceptions);
         }
     }
 }
