@@ -92,6 +92,7 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour animal = Enter(6, 6.5f)[0];
             ToyDrums drums = Find<ToyDrums>("Drums");
+            LookAt(drums.transform.position.x);
             Drop(animal, drums);
             Assert.True(Host.RunUntil(() => drums.state == ToyState.Equipped, 5f));
             Assert.InRange(drums.jumpSequence.Count, drums.minJumps, drums.maxJumps - 1);
@@ -110,6 +111,7 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour animal = Enter(7, 9.5f)[0];
             ToyPiano piano = Find<ToyPiano>("Piano");
+            LookAt(piano.transform.position.x);
             Drop(animal, piano);
             Assert.True(Host.RunUntil(() => piano.state == ToyState.Equipped, 5f));
 
@@ -189,6 +191,7 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour animal = Enter(5, 3.5f)[0];
             ToyBubbleMachine machine = Find<ToyBubbleMachine>("BubbleMachine");
+            LookAt(machine.transform.position.x - 5f);
             Drop(animal, machine);
             Assert.True(Host.RunUntil(() => machine.state == ToyState.Equipped, 5f));
             Host.Run(1.2f);
@@ -215,6 +218,7 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour[] animals = Enter(9, 12.5f, 15.5f);
             ToyFerrisWheel wheel = Find<ToyFerrisWheel>("FerrisWheel");
+            LookAt(wheel.transform.position.x);
             FerrisWheelSeatBase[] seats = wheel.GetComponentsInChildren<FerrisWheelSeatBase>();
             Spine.AnimationState art = wheel.animList.skeleton.AnimationState;
             int spins = 0;
@@ -250,6 +254,7 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour[] animals = Enter(10, 15.5f, 18.5f);
             ToySeesaw seesaw = Find<ToySeesaw>("Seesaw");
+            LookAt(seesaw.transform.position.x);
             Drop(animals[0], seesaw.seats[0]);
             Drop(animals[1], seesaw.seats[1]);
             Assert.True(Host.RunUntil(() => seesaw.seats.All(s => s.state == ToyState.Equipped), 5f));
@@ -291,6 +296,7 @@ namespace Game.Tests
 
             BaseAnimalBehaviour animal = Enter(2, -8.5f)[0];
             pit = Find<ToyBallPit>("BallPit");
+            LookAt(pit.transform.position.x);
             Drop(animal, pit);
             Assert.True(Host.RunUntil(() => pit.state == ToyState.Equipped, 5f));
             Vector3 snap = pit.toySnapPosition.position;
@@ -405,6 +411,7 @@ namespace Game.Tests
             Assert.Same(box.gameObject, animal.coolDownTimer.timerObject);
             // It hops on, turning upside down, and rides there.
             Assert.True(Host.RunUntil(() => Mathf.Abs(Mathf.DeltaAngle(box.transform.eulerAngles.z, 180f)) < 0.1f && Vector2.Distance(animal.transform.position + box.offset, box.transform.position) < 0.2f && Mathf.Abs(animal.transform.position.y + box.offset.y - box.transform.position.y) < 0.05f, 3f));
+            LookAt(box.transform.position.x + (box.transform.position.x < 0f ? 5f : -5f));
             Tap(box.transform.position + Vector3.up * 0.2f);
             Assert.True(animal.runForce >= animal.moveForce * 1.5f);
 
