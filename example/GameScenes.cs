@@ -15,6 +15,12 @@ namespace Example
             Host.RegisterScene((int)Scenes.Jumper, "Jumper", JumperScene.Build);
             Host.RegisterScene((int)Scenes.Basketball, "Basketball", BasketballScene.Build);
             Host.RegisterScene((int)Scenes.Drawing, "Drawing", DrawingScene.Build);
+            Host.RegisterScene((int)Scenes.PostCard, "PostCard", PostcardScene.Build);
+            Host.RegisterScene(6, "Sequence", SequenceScene.Build);
+            Host.RegisterScene(7, "PrototypeMenu", PrototypeMenuScene.Build);
+            Host.RegisterScene(8, "DancingPrototype", DancingScene.Build);
+            Host.RegisterScene(9, "FlyingPrototype", FlyingScene.Build);
+            Host.RegisterScene(10, "Runner", RunnerScene.Build);
         }
 
         public static GameObject Make(string name, Transform parent = null)

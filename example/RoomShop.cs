@@ -34,7 +34,9 @@ namespace Example
             (UnicornTypes.SmallMint, UnicornTypes.TallPinky, UnicornTypes.PegasieAngel),
             (UnicornTypes.SmallRainbow, UnicornTypes.PegasieAngel, UnicornTypes.PegasieSparky),
         };
-        const float ShopItemSpacing = 300f;
+        const float ItemSpacing = 200f;
+        const float DemaskingMachineX = -4.5f;
+        static readonly Vector2 ClosePosition = new Vector2(450f, 250f);
 
         static void BuildShop(World world, Transform canvas)
         {
@@ -71,19 +73,20 @@ namespace Example
         // price button with the price as the button's last child.
         static void BuildShopPanel(World world, Transform canvas)
         {
-            world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-400f, 300f), world.Shop).transform;
+            world.uiShopButton = MakeButton("ShopButton", world.uiNoDecorate.transform, new Vector2(-350f, 250f), world.Shop).transform;
+            Badge(world.shopController.newItemNotification, world.uiShopButton);
             PopupController panel = world.uiShop.AddComponent<PopupController>();
             panel.popupType = Popups.Shop;
-            MakeButton("Close", world.uiShop.transform, new Vector2(400f, 300f), panel.Close);
+            MakeButton("Close", world.uiShop.transform, ClosePosition, panel.Close);
 
             world.unicornShopItems = new ShopItemData[ShopEggs.Length];
             for (int i = 0; i < ShopEggs.Length; i++)
             {
                 string name = ShopEggs[i].type.ToString();
                 GameObject ui = Panel(name, world.uiShop.transform);
-                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 2) * ShopItemSpacing, 0f);
+                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 2) * ItemSpacing, 0f);
                 Panel(name, Panel("Picture", ui.transform).transform).AddComponent<Image>();
-                Button price = MakeButton("Price", ui.transform, new Vector2(0f, -200f), () => world.shopController.Buy(name));
+                Button price = MakeButton("Price", ui.transform, new Vector2(0f, -150f), () => world.shopController.Buy(name));
                 price.gameObject.AddComponent<LerpScale>();
                 Label("Text", price.transform);
 
@@ -112,10 +115,10 @@ namespace Example
         // locked cover whose tap pulses it.
         static void BuildGamesList(World world, Transform canvas)
         {
-            MakeButton("GamesButton", world.uiGames.transform, Vector2.zero, world.GamesOpen);
+            Badge(world.gamesManager.gamesNotification, MakeButton("GamesButton", world.uiGames.transform, new Vector2(-230f, 250f), world.GamesOpen).transform);
             PopupController panel = world.uiGamesList.AddComponent<PopupController>();
             panel.popupType = Popups.Games;
-            MakeButton("Close", world.uiGamesList.transform, new Vector2(400f, 300f), panel.Close);
+            MakeButton("Close", world.uiGamesList.transform, ClosePosition, panel.Close);
 
             GamesManager manager = world.gamesManager;
             manager.lockData = new LockedGames[Games.Length];
@@ -123,7 +126,7 @@ namespace Example
             {
                 var (game, lockItem, play) = Games[i];
                 GameObject ui = Panel(game.ToString(), world.uiGamesList.transform);
-                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 1.5f) * ShopItemSpacing, 0f);
+                ((RectTransform)ui.transform).anchoredPosition = new Vector2((i - 1.5f) * ItemSpacing, 0f);
                 GameListGame entry = ui.AddComponent<GameListGame>();
                 entry.background = Group("Background", ui.transform);
                 entry.animal = Group("Animal", ui.transform);
@@ -144,6 +147,13 @@ namespace Example
             }
         }
 
+        // A new-item badge sits on the corner of its button.
+        static void Badge(NewItemNotification badge, Transform button)
+        {
+            badge.transform.SetParent(button, false);
+            badge.transform.localPosition = new Vector3(40f, 40f, 0f);
+        }
+
         static CanvasGroup Group(string name, Transform parent)
         {
             GameObject go = Panel(name, parent);
@@ -154,6 +164,7 @@ namespace Example
         // The two-unicorn pack: the store button opens its popup, whose button buys it and shows the price.
         static void BuildStore(World world, Transform canvas)
         {
+            ((RectTransform)world.storeButton.transform).anchoredPosition = new Vector2(240f, 250f);
             world.storeButton.AddComponent<Image>();
             world.storeButton.AddComponent<Button>().onClick.AddListener(world.OnStoreButtonClicked);
             GameObject popup = Panel("StorePopup", canvas);
@@ -162,15 +173,16 @@ namespace Example
             world.StorePopup.animateIn = false;
             Button buy = MakeButton("Buy", popup.transform, Vector2.zero, world.StorePopup.ButtonPress);
             world.storePrice = Label("Price", buy.transform);
-            MakeButton("Close", popup.transform, new Vector2(300f, 200f), world.StorePopup.Close);
+            MakeButton("Close", popup.transform, ClosePosition, world.StorePopup.Close);
             popup.SetActive(false);
         }
 
-        // The video box beside the coins, and the popups that World makes, in the order of Popups.
+        // The video box beside the coins (the toast that no video is ready is the room's, RoomRoom.cs), and the popups that World
+        // makes, in the order of Popups.
         static void BuildWatchAd(World world, Transform canvas)
         {
             GameObject box = Panel("VideoBox", world._coinsBar.transform);
-            ((RectTransform)box.transform).anchoredPosition = new Vector2(150f, 0f);
+            ((RectTransform)box.transform).anchoredPosition = new Vector2(120f, 0f);
             box.AddComponent<SkeletonGraphic>();
             VideoBox videoBox = box.AddComponent<VideoBox>();
             videoBox.Tip = Panel("Tip", box.transform);
@@ -181,6 +193,7 @@ namespace Example
 
             PopupController egg = Popup(Popups.AdSkipEggHatching).GetComponent<PopupController>();
             egg.speedUp = Panel("SpeedUp", egg.transform).AddComponent<SpeedUpTimer>();
+            ((RectTransform)egg.speedUp.transform).anchoredPosition = new Vector2(0f, 150f);
             egg.speedUp.timer = TimerCanvas("Now", egg.speedUp.transform);
             egg.speedUp.timerSpeedUp = TimerCanvas("After", egg.speedUp.transform);
             egg.discount = Panel("Discount", egg.transform);
@@ -202,7 +215,7 @@ namespace Example
             PopupController popup = go.AddComponent<PopupController>();
             popup.popupType = type;
             PrefabButton("Button", go.transform, Vector2.zero, popup.ButtonPress);
-            PrefabButton("Close", go.transform, new Vector2(300f, 200f), popup.Close);
+            PrefabButton("Close", go.transform, ClosePosition, popup.Close);
             return go;
         }
 
@@ -225,8 +238,8 @@ namespace Example
             GameObject chart = Panel("MatchingSchemePopup", canvas);
             world.machineSchemePopup = chart.AddComponent<PopupMatchingScheme>();
             world.machineSchemePopup.items = new DisplayMatchingSchemeListItem[Combinations.Length];
-            MakeButton("Close", chart.transform, new Vector2(400f, 300f), world.machineSchemePopup.Hide);
-            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-400f, 150f), world.machineSchemePopup.Init);
+            MakeButton("Close", chart.transform, ClosePosition, world.machineSchemePopup.Hide);
+            Button open = MakeButton("ChartButton", world.uiNoDecorate.transform, new Vector2(-110f, 250f), world.machineSchemePopup.Init);
             open.onClick.AddListener(world.machineSchemePopup.Show);
 
             for (int i = 0; i < Combinations.Length; i++)
@@ -307,7 +320,7 @@ namespace Example
         static void BuildDemaskingMachine(World world)
         {
             GameObject go = GameScenes.Make("DemaskingMachine", world.gameParent);
-            go.transform.position = new Vector3(-9f, World.GetYFromZ(1f), 1f);
+            go.transform.position = new Vector3(DemaskingMachineX, World.GetYFromZ(1f), 1f);
             GameObject hat = GameScenes.Make("Hat", go.transform);
             hat.transform.localPosition = new Vector3(0f, 2f, 0f);
             hat.SetActive(false);

@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using CalneNor;
 using UnityEngine;
 using Xunit;
@@ -24,6 +28,58 @@ namespace Game.Tests
             return World.instance.animals.ToArray();
         }
 
+        static Vector2 Screen(Vector3 world)
+        {
+            return World.instance.gameCamera.WorldToScreenPoint(world);
+        }
+
+        // The finger goes down on the animal, moves to the point over half a second and is lifted.
+        static void DragTo(BaseAnimalBehaviour animal, Vector3 world, Action whileHeld = null)
+        {
+            Vector2 from = Screen(animal.transform.position + Vector3.up * 0.75f);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 30; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, Screen(world), i / 30f), TouchPhase.Moved);
+                Host.Step();
+            }
+            whileHeld?.Invoke();
+            Host.Touch(Screen(world), TouchPhase.Ended);
+            Host.Step();
+        }
+
+        // The finger takes an item from the bar and follows the animal's middle for half a second, then lets go.
+        static void DragItemOnto(Component item, Component target, float up = 0.75f)
+        {
+            Vector2 from = UnityEngine.UI.UIRaycast.ScreenCenter(item);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 30; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, Screen(target.transform.position + Vector3.up * up), i / 30f), TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(Screen(target.transform.position + Vector3.up * up), TouchPhase.Ended);
+            Host.Step();
+        }
+
+        // Frames run while the wall clock, which the game's timers read, goes on.
+        static bool RunUntilClock(Func<bool> condition, double seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now >= end)
+                {
+                    return false;
+                }
+                Host.Step();
+                Thread.Sleep(5);
+            }
+            return true;
+        }
+
         static bool OnFloor(BaseAnimalBehaviour animal)
         {
             Vector3 p = animal.transform.position;
@@ -47,6 +103,231 @@ namespace Game.Tests
             }, 10f));
             Host.Run(3f);
             Assert.True(floor && OnFloor(animal));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TwoAdultsThatMeetSideBySideTalkAndWalkOn()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("animalId 1_first_time_appear", 1);
+            // The second adult's machine gift came in an earlier session.
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallMint, -1f, 0f), (UnicornTypes.PegasieCurly, 1f, 0f));
+            BaseAnimalBehaviour a = adults[0], b = adults[1];
+
+            // Whenever both walk, the second is set down just right of the first, touching it.
+            float next = 0f;
+            Assert.True(Host.RunUntil(() =>
+            {
+                if (a.State == AnimalState.Walking && b.State == AnimalState.Walking && Time.time >= next)
+                {
+                    next = Time.time + 0.5f;
+                    b.transform.position = a.transform.position + Vector3.right * 0.95f;
+                }
+                return a.State == AnimalState.Talking && b.State == AnimalState.Talking;
+            }, 30f));
+            Assert.True(Host.RunUntil(() => a.State != AnimalState.Talking && b.State != AnimalState.Talking, 25f));
+            Assert.Contains(a.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Assert.Contains(b.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void FourUnicornsTogetherJumpToAFormationDanceAndGoBack()
+        {
+            UnicornTypes[] types = { UnicornTypes.SmallStary, UnicornTypes.TallFluffy, UnicornTypes.TallOrange, UnicornTypes.PegasieSwirly };
+            for (int i = 0; i < types.Length; i++)
+            {
+                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
+            }
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults(types.Select((t, i) => (t, i * 3f - 4f, 0f)).ToArray());
+            Host.Run(7f);
+
+            // Once all four are free, they are set down close together.
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Walking || a.State == AnimalState.Waiting), 25f));
+            Vector3[] spots = new Vector3[4];
+            for (int i = 0; i < 4; i++)
+            {
+                spots[i] = new Vector3(i % 2 * 1.2f, World.GetYFromZ(i / 2 * 1.2f), i / 2 * 1.2f);
+                adults[i].transform.position = spots[i];
+            }
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Dancing), 5f));
+            Assert.All(adults, a => Assert.True(Vector3.Distance(a.transform.position, spots[Array.IndexOf(adults, a)]) > 0.5f));
+            Assert.True(Host.RunUntil(() => adults.All(a => a.State == AnimalState.Walking || a.State == AnimalState.Waiting), 8f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAdultWearsTheHatSavedForItsType()
+        {
+            string path = Path.Combine(Application.persistentDataPath, "HatTallWavy.png");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllBytes(path, new Texture2D(12, 8).EncodeToPNG());
+            World.recipientAnimal = (int)UnicornTypes.TallWavy;
+            try
+            {
+                BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.TallWavy, 0f, 0f)));
+                Assert.True(animal.hat.activeSelf);
+                Texture hat = animal.hat.GetComponentInChildren<MeshRenderer>().sharedMaterial.mainTexture;
+                Assert.Equal(12, hat.width);
+                Assert.Equal(8, hat.height);
+                Assert.True(animal.receiveHatFX.activeSelf);
+                Assert.Equal(-1, World.recipientAnimal);
+                Assert.Empty(Host.Exceptions);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void APickedUpAdultFollowsTheFingerLandsAndWalksOrGoesIntoWhatItIsDroppedOn()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("SortedItemUnlocked4", 1);
+            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPeach, 0f, 0f)));
+            Vector3 air = new Vector3(3f, 2.5f, 0f);
+            DragTo(animal, air, () =>
+            {
+                Assert.Equal(AnimalState.Dragging, animal.State);
+                Assert.True(Vector2.Distance(animal.transform.position, air + Vector3.down * 0.5f) < 0.5f);
+            });
+            Assert.Equal(AnimalState.GetBackUp, animal.State);
+            Assert.True(animal.rb.velocity.magnitude <= 12.001f);
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 3f));
+            Host.Run(1f);
+            Assert.True(OnFloor(animal));
+
+            ToyBase tub = GameObject.Find("Bathtub").GetComponent<ToyBase>();
+            Host.RunUntil(() => animal.State == AnimalState.Walking || animal.State == AnimalState.Waiting, 3f);
+            DragTo(animal, tub.transform.position + Vector3.up);
+            Assert.Equal(AnimalState.InToy, animal.State);
+            Assert.Same(tub, animal.toy);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAdultSleepsInABedSeatAndLeavesItsCoinsWhileASecondIsRefused()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            SavedData.SetInt("animalId 1_first_time_appear", 1);
+            SavedData.SetInt("MatchingMachineUnlocked", 1);
+            BaseAnimalBehaviour[] adults = EnterWithAdults((UnicornTypes.SmallRosy, -2f, -1f), (UnicornTypes.TallLocks, 2f, -1f));
+            BaseAnimalBehaviour a = adults[0], b = adults[1];
+            Vector3 bed = GameObject.Find("Bed").transform.position + Vector3.up * 0.6f;
+
+            DragTo(a, bed);
+            Assert.True(Host.RunUntil(() => a.State == AnimalState.Sleeping, 2f));
+            DragTo(b, bed);
+            Assert.NotEqual(AnimalState.InBed, b.State);
+            Assert.True(Host.RunUntil(() => b.State == AnimalState.Walking, 3f));
+
+            Assert.True(RunUntilClock(() => a.State != AnimalState.Sleeping, 8));
+            Assert.Contains(a.State, new[] { AnimalState.Walking, AnimalState.Waiting });
+            Host.Run(1.5f);
+            TrashBehaviour coin = Assert.Single(World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>(), t => t.trashData.type == (byte)TrashType.Coin);
+            Assert.Equal(5, coin.trashData.amount);
+            Assert.True(OnFloor(a));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AHungryAdultFedWithTheFoodBoxEatsAndWalksAndLeavesAPileAfterItsThirdMeal()
+        {
+            SavedData.SetInt("animalId 0_first_time_appear", 1);
+            BaseAnimalBehaviour animal = Assert.Single(EnterWithAdults((UnicornTypes.SmallPear, 0f, 0f)));
+            ItemBehaviour food = World.instance.uiFoodBox;
+            Assert.True(Host.RunUntil(() => animal.State == AnimalState.WaitingForFood, 200f));
+            Assert.True(animal.mindBubble.IsShowing());
+
+            Func<int> piles = () => World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>().Count(t => t.trashData.type == (byte)TrashType.Pile);
+            int before = 0;
+            for (int meal = 1; meal <= 3; meal++)
+            {
+                before = piles();
+                Assert.True(Host.RunUntil(() => animal.CanEat(), 20f));
+                DragItemOnto(food, animal);
+                Assert.Equal(AnimalState.Eating, animal.State);
+                Assert.True(Host.RunUntil(() => animal.State != AnimalState.Eating, 3f));
+                Assert.Equal(meal < 3 ? AnimalState.Walking : AnimalState.Pooping, animal.State);
+                Host.Run(1.5f);
+            }
+            Assert.Equal(before + 1, piles());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnEggCountsDownOffersTheSpeedUpJumpsWhenDoneAndHatchesAfterItsTaps()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.timersEggHatch = new[] { 10f };
+            World.instance.StartGame();
+            Host.Run(1f);
+            BaseBabyBehaviour egg = Assert.Single(World.instance.babyAnimals);
+            Assert.True(egg.timer.showing);
+            Assert.EndsWith("00:10", egg.timer.timerText.text);
+            Assert.True(SavedData.HasKey("Egg0") && SavedData.HasKey("EggStart0"));
+
+            Host.Tap(Screen(egg.transform.position));
+            PopupController popup = World.instance.watchAdToSpeedupPopup;
+            Assert.NotNull(popup);
+            popup.Close();
+            Host.Step();
+
+            Assert.True(RunUntilClock(() => !egg.timer.showing, 11));
+            Host.Run(0.5f);
+            Assert.Equal("egg_click_1", egg.spine.AnimationState.GetCurrent(0).Animation.Name);
+            for (int i = 0; i < egg.tapToHatchCount; i++)
+            {
+                Assert.Equal(AnimalLifeTypes.Egg, egg.animalData.lifeType);
+                Host.Tap(Screen(egg.transform.position));
+                Host.Run(0.6f);
+            }
+            Assert.Equal(AnimalLifeTypes.Newborn, egg.animalData.lifeType);
+            Assert.Equal(egg.tapToHatchCount, SavedData.GetInt("tapToHatchCounter0"));
+            Assert.Equal("Newborn", SavedData.GetString("babyType0"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ANewbornFedItsFeedCountGrowsIntoAnAdultWithATap()
+        {
+            SavedData.SetInt("tutorialMode", 1);
+            SavedData.SetInt("SmallBlue", (int)AnimalLifeTypes.Newborn);
+            SavedData.SetString("SmallBluex", "0.00");
+            SavedData.SetString("SmallBluez", "-3.00");
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.StartGame();
+            Host.Run(1f);
+            BaseBabyBehaviour baby = Assert.Single(World.instance.babyAnimals);
+            ItemMilkBottle bottle = (ItemMilkBottle)World.instance.uiMilkBottle;
+
+            for (int feed = 0; feed < baby.feedToGrowCount; feed++)
+            {
+                Assert.True(Host.RunUntil(() => baby.status == AnimalBabyStatus.Hungry && bottle.image.enabled && bottle.state == ItemState.None, 30f));
+                Assert.True(baby.mindBubble.IsShowing());
+                DragItemOnto(bottle, baby, 0.3f);
+                Assert.Equal(AnimalBabyStatus.Eat, baby.status);
+            }
+            Assert.True(Host.RunUntil(() => baby.mindBubble.IsShowing() && baby.mindBubble.CanGrowUp(), 30f));
+            Host.Tap(Screen(baby.transform.position));
+            Host.Run(1f);
+
+            BaseAnimalBehaviour adult = Assert.Single(World.instance.animals);
+            Assert.Equal((int)UnicornTypes.SmallBlue, adult.animalData.type);
+            Assert.Equal(AnimalLifeTypes.Adult, adult.animalData.lifeType);
+            Assert.Empty(World.instance.babyAnimals);
+            Assert.Equal((int)AnimalLifeTypes.Adult, SavedData.GetInt("SmallBlue"));
+            Assert.Equal(1, SavedData.GetInt("GamesUnlocked"));
+            Assert.Equal(2, World.instance.listGifts.list.Count(g => g.type == (byte)GiftboxType.ItemLevel && g.go != null));
+            GiftData coins = Assert.Single(World.instance.listGifts.list, g => g.type == (byte)GiftboxType.Coins);
+            Assert.Equal(15, coins.coinAmount);
+            Assert.Equal(1, SavedData.GetInt("FirstGiftCoins"));
             Assert.Empty(Host.Exceptions);
         }
     }

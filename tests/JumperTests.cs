@@ -7,9 +7,12 @@ namespace Game.Tests
 {
     public class JumperTests : GameTest
     {
-        // From the room, as the games list launches it.
+        const int Level = 4;
+
+        // From the room, as the games list launches it, a few levels in: the gift is 30 rows up.
         static JumperControllerV2 EnterJumper()
         {
+            SavedData.SetInt("MinigameLevel", Level);
             Random.InitState(7);
             Host.LoadScene(1);
             Host.Step();
@@ -48,12 +51,23 @@ namespace Game.Tests
         // Follows the path until the next row has an empty cell beside the animal, and hops into it.
         static void Fall(JumperControllerV2 jc)
         {
-            while (Cell(jc, jc.animalY + 1, jc.animalX - 1) != null && Cell(jc, jc.animalY + 1, jc.animalX + 1) != null)
+            while (jc.jumperState == JumperState.GAMEPLAY && Cell(jc, jc.animalY + 1, jc.animalX - 1) != null && Cell(jc, jc.animalY + 1, jc.animalX + 1) != null)
             {
                 Hop(jc, PathIsRight(jc));
             }
             Hop(jc, Cell(jc, jc.animalY + 1, jc.animalX + 1) == null);
             Assert.True(Host.RunUntil(() => jc.watchAdPopUp.gameObject.activeSelf, 3f));
+            Host.Run(0.5f);
+        }
+
+        // Follows the path up to the gift, and the win popup opens.
+        static void Win(JumperControllerV2 jc)
+        {
+            for (int i = 0; i < 100 && jc.jumperState == JumperState.GAMEPLAY; i++)
+            {
+                Hop(jc, PathIsRight(jc));
+            }
+            Assert.True(Host.RunUntil(() => jc.winPopUp.gameObject.activeSelf, 3f));
             Host.Run(0.5f);
         }
 
@@ -79,6 +93,84 @@ namespace Game.Tests
             Assert.Equal(coins + 1, SavedData.GetInt("Coins"));
             Assert.Equal((coins + 1).ToString(), jc.coinsBar.text.text);
             Assert.Equal(JumperState.GAMEPLAY, jc.jumperState);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ReachingTheGiftAddsItToTheRoomAndShowsTheWinPopup()
+        {
+            // The room has saved its gift list (a gift is only added to a stored list).
+            SavedData.SetJSON("GiftList", JsonUtility.ToJson(new GiftList()));
+            JumperControllerV2 jc = EnterJumper();
+            Win(jc);
+
+            GiftList list = JsonUtility.FromJson<GiftList>(SavedData.GetJSON("GiftList"));
+            GiftData gift = Assert.Single(list.list);
+            Assert.Equal(0, gift.giftIndex);
+            Assert.Equal(1, SavedData.GetInt("ToyGiftIndex"));
+            Assert.Equal(Level + 1, SavedData.GetInt("MinigameLevel"));
+            Assert.Equal(JumperState.WIN, jc.jumperState);
+            Assert.Equal(jc.levelDistances[Level].ToString(), jc.winPopUp.score.text);
+            Assert.Equal(jc.levelDistances[Level].ToString(), jc.winPopUp.highscore.text);
+            Assert.Equal(jc.levelDistances[Level], SavedData.GetInt("JumperHighscoreV2"));
+            // The rows made past the gift hold no platforms.
+            for (int y = jc.animalY + 1; y < jc.animalY + jc.gridHeight - 3; y++)
+            {
+                Assert.All(jc.gridPlatforms[Row(jc, y)], cell => Assert.Null(cell));
+            }
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void HomeOnTheWinPopupLoadsTheRoom()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Win(jc);
+            Host.Tap(UIRaycast.ScreenCenter(jc.winPopUp.transform.Find("Home")));
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneIndex == 1, 3f));
+            Assert.NotNull(World.instance);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AFallWithNoVideoShowsTheToastAndRefusingShowsTheLosePopup()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Fall(jc);
+            Host.Tap(UIRaycast.ScreenCenter(jc.watchAdPopUp.transform.Find("Watch")));
+            Assert.True(GlobalMessage.IsActive());
+            Assert.True(jc.watchAdPopUp.gameObject.activeSelf);
+
+            Host.Tap(UIRaycast.ScreenCenter(jc.watchAdPopUp.transform.Find("No")));
+            Assert.False(jc.watchAdPopUp.gameObject.activeSelf);
+            Assert.True(jc.losePopUp.gameObject.activeSelf);
+            Assert.Equal(JumperState.GAMEOVER, jc.jumperState);
+            Assert.Equal(jc.textScore.text, jc.losePopUp.score.text);
+
+            Host.Run(0.5f);
+            Host.Tap(UIRaycast.ScreenCenter(jc.losePopUp.transform.Find("Retry")));
+            Assert.True(Host.RunUntil(() => JumperControllerV2.instance != jc, 3f));
+            Assert.Equal(2, Host.ActiveSceneIndex);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void WatchingAVideoAfterAFallPutsTheAnimalBackOnTheFallRow()
+        {
+            JumperControllerV2 jc = EnterJumper();
+            Fall(jc);
+            int row = jc.animalY;
+            WJUtils.rewardVideoReady = true;
+            Host.Tap(UIRaycast.ScreenCenter(jc.watchAdPopUp.transform.Find("Watch")));
+            Assert.True(Host.RunUntil(() => jc.jumperState == JumperState.GAMEPLAY && !jc.jumping, 3f));
+
+            Assert.False(jc.watchAdPopUp.gameObject.activeSelf);
+            Assert.Equal(row, jc.animalY);
+            Assert.Same(Cell(jc, row, jc.animalX).GetComponent<JumperPlatformV2>(), jc.currentPlatform);
+            Assert.True(jc.currentPlatform.isCorrectPath);
+            string score = jc.textScore.text;
+            Hop(jc, PathIsRight(jc));
+            Assert.Equal((int.Parse(score) + 1).ToString(), jc.textScore.text);
             Assert.Empty(Host.Exceptions);
         }
     }
