@@ -6,8 +6,8 @@ namespace Example
 {
     // The room's toys, which ItemsDisplay shows when unlocked ("SortedItemUnlocked<i>", in this order):
     // ball, toy box, ball pit, slide into the ball pit, bathtub, bubble machine, drums, piano, jump rope,
-    // ferris wheel and seesaw. An animal dropped on a toy's hover collider (Collideable) uses it; touches
-    // reach the toys through the room's InputManager.
+    // ferris wheel and seesaw. An animal dropped on a toy's hover collider (Collideable) or walking into
+    // its trigger uses it; touches reach the toys through the room's InputManager.
     public static partial class RoomScene
     {
         // Designer values, plain.
@@ -50,6 +50,12 @@ namespace Example
             toy.toySnapPosition = GameScenes.Make("Snap", go.transform).transform;
             toy.toySnapPosition.localPosition = new Vector3(0f, 0.5f, 0f);
             toy.hoverFeedback = Hover(go.transform, toy, new Vector2(2f, 2f));
+            // An animal that walks into it uses it too.
+            BoxCollider trigger = go.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.center = new Vector3(0f, 0.5f, 0f);
+            trigger.size = new Vector3(1.5f, 1f, 1f);
+            toy.toyCollider = trigger;
             return toy;
         }
 

@@ -216,7 +216,7 @@ namespace Game.Tests
         [Fact]
         public void FerrisWheelSpinsWithEverySeatTakenTapsQueueOneMoreSpinEachAndAnEmptySeatStopsIt()
         {
-            BaseAnimalBehaviour[] animals = Enter(9, 12.5f, 15.5f);
+            BaseAnimalBehaviour[] animals = Enter(9, 10f, 18f);
             ToyFerrisWheel wheel = Find<ToyFerrisWheel>("FerrisWheel");
             LookAt(wheel.transform.position.x);
             FerrisWheelSeatBase[] seats = wheel.GetComponentsInChildren<FerrisWheelSeatBase>();
@@ -252,7 +252,7 @@ namespace Game.Tests
         [Fact]
         public void SeesawWithBothSeatsTakenThrowsTheRisingAnimalThenTheOtherAndATapQueuesATrick()
         {
-            BaseAnimalBehaviour[] animals = Enter(10, 15.5f, 18.5f);
+            BaseAnimalBehaviour[] animals = Enter(10, 12.5f, 13.5f);
             ToySeesaw seesaw = Find<ToySeesaw>("Seesaw");
             LookAt(seesaw.transform.position.x);
             Drop(animals[0], seesaw.seats[0]);
@@ -421,6 +421,21 @@ namespace Game.Tests
             Assert.Contains(animal.State, new[] { AnimalState.Walking, AnimalState.Waiting });
             Assert.False(animal.CanUseObject(box.gameObject));
             Assert.Empty(Host.Exceptions);
+        }
+
+        // An animal that walks into a toy uses it on its own; back in it during its cooldown, it doesn't.
+        [Fact]
+        public void AnAnimalThatWalksIntoAToyUsesItButNotAgainDuringItsCooldown()
+        {
+            BaseAnimalBehaviour animal = Enter(6, 5f)[0];
+            ToyDrums drums = Find<ToyDrums>("Drums");
+            Assert.Same(drums, animal.activeToy);
+            Assert.Equal(AnimalState.InToy, animal.State);
+            ComesOutWalking(animal, drums, 30f);
+            animal.transform.position = drums.transform.position;
+            Host.Run(1f);
+            Assert.Equal(ToyState.Empty, drums.state);
+            Assert.NotEqual(AnimalState.InToy, animal.State);
         }
     }
 }
