@@ -12,7 +12,6 @@ namespace Example
     {
         // Designer values, plain.
         const float ToyTime = 5f;
-        const float ToyCoolDown = 5f;
         const float BathTime = 3f;
         const float SeesawSpeed = 20f;
         const float SeesawTime = 8f;
@@ -38,7 +37,8 @@ namespace Example
             };
         }
 
-        // A toy an animal is dropped on: its snap point and the hover collider that takes the drop.
+        // A toy an animal is dropped on: its snap point and the hover collider that takes the drop and
+        // grows while a dragged animal is over it.
         static T Toy<T>(string name, ToyType type, float x, Transform parent = null) where T : ToyBase
         {
             GameObject go = GameScenes.Make(name, parent);
@@ -46,28 +46,21 @@ namespace Example
             T toy = go.AddComponent<T>();
             toy.toy_type = type;
             toy.timeInToy = ToyTime;
-            toy.coolDownTime = ToyCoolDown;
             toy.toySnapPosition = GameScenes.Make("Snap", go.transform).transform;
             toy.toySnapPosition.localPosition = new Vector3(0f, 0.5f, 0f);
-            toy.hoverFeedback = Hover(go.transform, toy, new Vector2(2f, 2f));
             // An animal that walks into it uses it too.
             BoxCollider trigger = go.AddComponent<BoxCollider>();
             trigger.isTrigger = true;
             trigger.center = new Vector3(0f, 0.5f, 0f);
             trigger.size = new Vector3(1.5f, 1f, 1f);
-            toy.toyCollider = trigger;
-            return toy;
-        }
 
-        static HoverFeedback Hover(Transform parent, ToyBase toy, Vector2 size)
-        {
-            GameObject go = GameScenes.Make("Hover", parent);
-            go.transform.localPosition = new Vector3(0f, size.y / 2f, 0f);
-            go.AddComponent<BoxCollider2D>().size = size;
-            go.AddComponent<Collideable>().toy = toy;
-            HoverFeedback hover = go.AddComponent<HoverFeedback>();
-            hover.scaleByZ = go.AddComponent<ScaleByZ>();
-            return hover;
+            GameObject hover = GameScenes.Make("Hover", go.transform);
+            hover.transform.localPosition = new Vector3(0f, 1f, 0f);
+            hover.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            hover.AddComponent<Collideable>().toy = toy;
+            toy.hoverFeedback = hover.AddComponent<HoverFeedback>();
+            toy.hoverFeedback.scaleByZ = hover.AddComponent<ScaleByZ>();
+            return toy;
         }
 
         static SkeletonAnimation Skeleton(Transform parent)
