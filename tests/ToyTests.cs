@@ -52,15 +52,21 @@ namespace Game.Tests
             Host.Step();
         }
 
-        // The player lets go of a dragged animal over this point.
-        static void Drop(BaseAnimalBehaviour animal, Vector3 at)
-        {
-            World.OnAnimalRelease(animal, new DorvaraTouch(ScreenPoint(at), World.instance.gameCamera));
-        }
-
+        // The player brings the toy into view, picks the animal up and lets it go over the toy.
         static void Drop(BaseAnimalBehaviour animal, ToyBase toy)
         {
-            Drop(animal, toy.hoverFeedback.transform.position);
+            LookAt(toy.transform.position.x);
+            Vector2 from = ScreenPoint(animal.transform.position + Vector3.up * 0.75f);
+            Vector2 to = ScreenPoint(toy.hoverFeedback.transform.position);
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            for (int i = 1; i <= 20; i++)
+            {
+                Host.Touch(Vector2.Lerp(from, to, i / 20f), TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
             Assert.Equal(ToyState.Equipping, toy.state);
             Assert.Equal(AnimalState.InToy, animal.State);
         }
@@ -92,7 +98,6 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour animal = Enter(6, 6.5f)[0];
             ToyDrums drums = Find<ToyDrums>("Drums");
-            LookAt(drums.transform.position.x);
             Drop(animal, drums);
             Assert.True(Host.RunUntil(() => drums.state == ToyState.Equipped, 5f));
             Assert.InRange(drums.jumpSequence.Count, drums.minJumps, drums.maxJumps - 1);
@@ -111,7 +116,6 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour animal = Enter(7, 9.5f)[0];
             ToyPiano piano = Find<ToyPiano>("Piano");
-            LookAt(piano.transform.position.x);
             Drop(animal, piano);
             Assert.True(Host.RunUntil(() => piano.state == ToyState.Equipped, 5f));
 
@@ -191,13 +195,14 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour animal = Enter(5, 3.5f)[0];
             ToyBubbleMachine machine = Find<ToyBubbleMachine>("BubbleMachine");
-            LookAt(machine.transform.position.x - 5f);
             Drop(animal, machine);
             Assert.True(Host.RunUntil(() => machine.state == ToyState.Equipped, 5f));
             Host.Run(1.2f);
             Transform bubble = machine.toySnapPosition.Cast<Transform>().Single(t => t != animal.transform);
             Assert.Equal(1f, bubble.localScale.x, 2);
 
+            // The player looks beside the coin bar's video box to tap the bubble.
+            LookAt(machine.transform.position.x - 5f);
             machine.animList.skeleton.AnimationState.RaiseEvent(0, "bubbleUp");
             float y = animal.transform.position.y;
             Host.Run(1f);
@@ -218,7 +223,6 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour[] animals = Enter(9, 10f, 18f);
             ToyFerrisWheel wheel = Find<ToyFerrisWheel>("FerrisWheel");
-            LookAt(wheel.transform.position.x);
             FerrisWheelSeatBase[] seats = wheel.GetComponentsInChildren<FerrisWheelSeatBase>();
             Spine.AnimationState art = wheel.animList.skeleton.AnimationState;
             int spins = 0;
@@ -254,7 +258,6 @@ namespace Game.Tests
         {
             BaseAnimalBehaviour[] animals = Enter(10, 12.5f, 13.5f);
             ToySeesaw seesaw = Find<ToySeesaw>("Seesaw");
-            LookAt(seesaw.transform.position.x);
             Drop(animals[0], seesaw.seats[0]);
             Drop(animals[1], seesaw.seats[1]);
             Assert.True(Host.RunUntil(() => seesaw.seats.All(s => s.state == ToyState.Equipped), 5f));
@@ -296,7 +299,6 @@ namespace Game.Tests
 
             BaseAnimalBehaviour animal = Enter(2, -8.5f)[0];
             pit = Find<ToyBallPit>("BallPit");
-            LookAt(pit.transform.position.x);
             Drop(animal, pit);
             Assert.True(Host.RunUntil(() => pit.state == ToyState.Equipped, 5f));
             Vector3 snap = pit.toySnapPosition.position;
