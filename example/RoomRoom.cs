@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
 {
-    // Scene 1's room around the animals: the camera's nav buttons, the back button,
+    // Scene 1's room around the animals: touch input and the camera's nav buttons, the back button,
     // trophies, gifts and their hints, the banner and the "no ad" toast,
     // the settings, links and parents' corner, the no-ads purchase and the debug panel.
     public static partial class RoomScene
@@ -17,6 +18,11 @@ namespace Example
 
         static void BuildRoom(World world, Transform canvas)
         {
+            canvas.gameObject.AddComponent<EventSystem>();
+            InputManager input = GameScenes.Make("InputManager").AddComponent<InputManager>();
+            input.canvas = canvas.gameObject;
+            input.gameCamera = world.gameCamera;
+            input.gameType = GameType.MainMap;
             GameScenes.Make("HintManager").AddComponent<HintManager>();
 
             Transform game = world.uiNoDecorate.transform;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Spine.Unity;
 
 namespace Example
@@ -22,11 +21,6 @@ namespace Example
         static void BuildToys(World world)
         {
             world.animationCurves = new[] { new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)) };
-            world.canvas.gameObject.AddComponent<EventSystem>();
-            InputManager input = GameScenes.Make("InputManager").AddComponent<InputManager>();
-            input.canvas = world.canvas.gameObject;
-            input.gameCamera = world.gameCamera;
-            input.gameType = GameType.MainMap;
 
             GameObject pitBall = PitBall();
             float[] x = ToyPositions;

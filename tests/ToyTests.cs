@@ -16,25 +16,8 @@ namespace Game.Tests
             SavedData.SetInt("SortedItemUnlocked" + toy, 1);
             // The breeding machine's gift for a second adult was given.
             SavedData.SetInt("MatchingMachineUnlocked", 1);
-            for (int i = 0; i < xs.Length; i++)
-            {
-                string key = Types[i].ToString();
-                SavedData.SetInt(key, (int)AnimalLifeTypes.Adult);
-                SavedData.SetInt(key + "Number", i);
-                SavedData.SetString(key + "x", xs[i].ToString("0.00"));
-                SavedData.SetString(key + "z", "0.00");
-                SavedData.SetInt("animalId " + i + "_first_time_appear", 1);
-            }
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.StartGame();
-            Host.Run(1f);
+            EnterRoom(true, xs.Select((x, i) => (Types[i], x, 0f)).ToArray());
             return World.instance.animals.ToArray();
-        }
-
-        static Vector2 ScreenPoint(Vector3 world)
-        {
-            return World.instance.gameCamera.WorldToScreenPoint(world);
         }
 
         // The player drags the view with a finger on empty space to bring x to the middle, as far as
@@ -56,17 +39,7 @@ namespace Game.Tests
         static void Drop(BaseAnimalBehaviour animal, ToyBase toy)
         {
             LookAt(toy.transform.position.x);
-            Vector2 from = ScreenPoint(animal.transform.position + Vector3.up * 0.75f);
-            Vector2 to = ScreenPoint(toy.hoverFeedback.transform.position);
-            Host.Touch(from, TouchPhase.Began);
-            Host.Step();
-            for (int i = 1; i <= 20; i++)
-            {
-                Host.Touch(Vector2.Lerp(from, to, i / 20f), TouchPhase.Moved);
-                Host.Step();
-            }
-            Host.Touch(to, TouchPhase.Ended);
-            Host.Step();
+            DragTo(animal, toy.hoverFeedback.transform.position, moves: 20);
             Assert.Equal(ToyState.Equipping, toy.state);
             Assert.Equal(AnimalState.InToy, animal.State);
         }
