@@ -45,17 +45,10 @@ namespace Example
 
             GameObject canvas = RoomScene.BuildCanvas();
             game.lengthText = RoomScene.Panel("Length", canvas.transform).AddComponent<TMPro.TextMeshProUGUI>();
-            game.hearts = new GameObject[3];
-            for (int i = 0; i < 3; i++)
-            {
-                game.hearts[i] = RoomScene.Panel("Heart" + i, canvas.transform);
-                game.hearts[i].AddComponent<Image>().raycastTarget = false;
-            }
-            GameObject panel = RoomScene.Panel("EndPanel", canvas.transform);
+            game.hearts = GameScenes.Hearts(canvas.transform);
+            GameObject panel = GameScenes.EndPanel(canvas.transform, game.GoBackPress, game.TryAgainPress);
             game.uiPanel = (RectTransform)panel.transform;
             game.gameEndText = RoomScene.Panel("EndText", panel.transform).AddComponent<TMPro.TextMeshProUGUI>();
-            RoomScene.MakeButton("Back", panel.transform, new Vector2(-100f, -150f), game.GoBackPress);
-            RoomScene.MakeButton("Retry", panel.transform, new Vector2(100f, -150f), game.TryAgainPress);
         }
 
         // A dancing unicorn: JumpingUnicorn with its animation list and Spine body.

@@ -43,6 +43,26 @@ namespace Example
             return Make(name, parent).AddComponent<AudioSource>();
         }
 
+        // The three hearts of a round and the end panel with its back and retry buttons.
+        public static GameObject[] Hearts(Transform canvas)
+        {
+            GameObject[] hearts = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                hearts[i] = RoomScene.Panel("Heart" + i, canvas);
+                hearts[i].AddComponent<UnityEngine.UI.Image>().raycastTarget = false;
+            }
+            return hearts;
+        }
+
+        public static GameObject EndPanel(Transform canvas, UnityEngine.Events.UnityAction back, UnityEngine.Events.UnityAction retry)
+        {
+            GameObject panel = RoomScene.Panel("EndPanel", canvas);
+            RoomScene.MakeButton("Back", panel.transform, new Vector2(-100f, -150f), back);
+            RoomScene.MakeButton("Retry", panel.transform, new Vector2(100f, -150f), retry);
+            return panel;
+        }
+
         // Sets a private [SerializeField] field, as the scene file does in Unity.
         public static void SetField(object target, string field, object value)
         {

@@ -58,17 +58,6 @@ namespace Example
             return Panel(name, parent).AddComponent<Text>();
         }
 
-        // A button of a prefab: its call is wired as the editor does, so that a clone calls its own component.
-        static Button PrefabButton(string name, Transform parent, Vector2 position, UnityAction onClick)
-        {
-            GameObject go = Panel(name, parent);
-            ((RectTransform)go.transform).anchoredPosition = position;
-            go.AddComponent<Image>();
-            Button button = go.AddComponent<Button>();
-            button.onClick.AddPersistentListener(onClick);
-            return button;
-        }
-
         // Each egg: its picture (the image named as the animal, inside the first child) and, last, its
         // price button with the price as the button's last child.
         static void BuildShopPanel(World world, Transform canvas)
@@ -214,8 +203,8 @@ namespace Example
             GameObject go = Host.Prefab(new GameObject(type.ToString(), typeof(RectTransform)));
             PopupController popup = go.AddComponent<PopupController>();
             popup.popupType = type;
-            PrefabButton("Button", go.transform, Vector2.zero, popup.ButtonPress);
-            PrefabButton("Close", go.transform, ClosePosition, popup.Close);
+            MakeButton("Button", go.transform, Vector2.zero, popup.ButtonPress, true);
+            MakeButton("Close", go.transform, ClosePosition, popup.Close, true);
             return go;
         }
 

@@ -31,12 +31,7 @@ namespace Game.Tests
             Vector3 aim = barrel.position + Quaternion.Euler(0, 0, angle) * Vector3.right * 3f;
             Vector2 from = Camera.main.WorldToScreenPoint(barrel.position);
             Vector2 to = Camera.main.WorldToScreenPoint(aim);
-            Host.Touch(from, TouchPhase.Began);
-            Host.Step();
-            Host.Touch(to, TouchPhase.Moved);
-            Host.Step();
-            Host.Touch(to, TouchPhase.Ended);
-            Host.Step();
+            Swipe(from, to);
         }
 
         // The angle whose arc from the cannon's mouth passes closest to the point.

@@ -71,6 +71,17 @@ namespace Game.Tests
             return world.babyAnimals.Count(b => b.animalData.type == (int)type && b.animalData.lifeType == AnimalLifeTypes.Egg);
         }
 
+        // The finger goes down at one point, moves to the other in a frame and is lifted.
+        protected static void Swipe(Vector2 from, Vector2 to)
+        {
+            Host.Touch(from, TouchPhase.Began);
+            Host.Step();
+            Host.Touch(to, TouchPhase.Moved);
+            Host.Step();
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
+        }
+
         // The finger goes down on the animal, moves to the point in these frames and is lifted.
         protected static void DragTo(BaseAnimalBehaviour animal, Vector3 world, Action whileHeld = null, int moves = 30)
         {

@@ -27,12 +27,7 @@ namespace Game.Tests
             Camera cam = World.instance.gameCamera;
             Vector2 from = new Vector2(Screen.width / 2f, Screen.height - 5f);
             Vector2 to = from + new Vector2((cam.transform.position.x - x) * Screen.height / (cam.orthographicSize * 2f), 0f);
-            Host.Touch(from, TouchPhase.Began);
-            Host.Step();
-            Host.Touch(to, TouchPhase.Moved);
-            Host.Step();
-            Host.Touch(to, TouchPhase.Ended);
-            Host.Step();
+            Swipe(from, to);
         }
 
         // The player brings the toy into view, picks the animal up and lets it go over the toy.
