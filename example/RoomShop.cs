@@ -270,15 +270,8 @@ namespace Example
             machine.machineWrong = new AnimationReferenceAsset("wrong");
             machine.machineProcessing = new AnimationReferenceAsset("processing");
 
-            GameObject timer = GameScenes.Make("Timer", GameScenes.Make("TimerHolder", machineObject.transform).transform);
-            machine.timer = timer.AddComponent<Timer>();
+            machine.timer = MakeTimer(machineObject.transform);
             machine.timer.matchingTimer = true;
-            machine.timer.box = GameScenes.Make("Box", timer.transform);
-            machine.timer.box.AddComponent<SpriteRenderer>();
-            GameObject text = GameScenes.Make("Text", timer.transform);
-            text.AddComponent<MeshRenderer>();
-            machine.timer.timerText = text.AddComponent<TMPro.TextMeshPro>();
-            machine.timer.progressBar = GameScenes.Make("Progress", GameScenes.Make("ProgressBar", timer.transform).transform).transform;
 
             GameObject tap = GameScenes.Make("TapHint", machineObject.transform);
             machine.tapHint = tap.AddComponent<Hint>();
