@@ -20,7 +20,7 @@ namespace Example
         const float DanceCooldownTime = 30f;
         const float DanceAreaRadius = 1.5f;
         const float BedSleepTime = 5f;
-        static readonly Vector3 BedPosition = new Vector3(-6f, 0f, 1.5f);
+        static readonly Vector3 BedPosition = new Vector3(-2.5f, 0f, 1.5f);
         static readonly Vector2 FoodBoxPosition = new Vector2(-430f, -220f);
         static readonly Vector2 MilkBottlePosition = new Vector2(-300f, -220f);
 

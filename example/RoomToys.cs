@@ -62,6 +62,15 @@ namespace Example
             return GameScenes.Make("Spine", parent).AddComponent<SkeletonAnimation>();
         }
 
+        // The art's events (name, time) on the first animation of the list.
+        static void Events(WeightedAsset[] refs, params (string name, float time)[] events)
+        {
+            foreach ((string name, float time) e in events)
+            {
+                refs[0].asset.Animation.Events.Add(new Spine.Event(e.time, new Spine.EventData(e.name)));
+            }
+        }
+
         static GameObject Ball(float x)
         {
             GameObject go = GameScenes.Make("Ball");
@@ -163,6 +172,7 @@ namespace Example
             list.idleRefs = Refs("bathtub_idle");
             list.activeRefs = Refs("bathtub_active");
             list.activeRefs[0].asset.Animation.Duration = BathTime;
+            Events(list.activeRefs, ("shampooParticleStart", 0.5f), ("waterParticleStart", 1f), ("shampooParticleEnd", 2f), ("waterParticleEnd", 2.5f));
             tub.animList = list;
             tub.waterParticles = Particles("Water");
             tub.shampooParticles = Particles("Shampoo");
@@ -185,6 +195,7 @@ namespace Example
             list.skeleton = Skeleton(machine.transform);
             list.idleRefs = Refs("bubble_idle");
             list.activeRefs = Refs("bubble_blow");
+            Events(list.activeRefs, ("bubbleUp", 0.9f));
             machine.animList = list;
             machine.bubbleObject = GameScenes.MakePrefab("Bubble");
             machine.bubbleEffect = Fx("BubblePop");
@@ -247,6 +258,7 @@ namespace Example
             list.skeleton = Skeleton(rope.transform);
             list.idleRefs = Refs("rope_idle");
             list.activeRefs = Refs("rope_active");
+            Events(list.activeRefs, ("ropeUp", 0.25f), ("ropeDown", 0.75f));
             list.idleEndRefs = Refs("rope_idle_end");
             list.activeEndRefs = Refs("rope_active_end");
             rope.animList = list;

@@ -35,6 +35,7 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
             audioSource = SoundController.instance.PlayLoopSound(Sounds.ToyCarousel, true, transform.position.x);
             MusicController.instance.mainMusic.DecreaseBeachMusicVolume();
             animController.PlayAnimation(animList.spins.RandomAnim(false), false, Direction.Neutral);
+            isQueued = false;
             // The seat timers are reset so that every animal's ride time counts from the moment
             // the wheel starts.
             ResetEquippedTimers();
@@ -64,6 +65,7 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
 
         }
         animController.PlayAnimation(animList.idles.RandomAnim(false), true, Direction.Neutral);
+        isQueued = false;
     }
 
     private void ResetEquippedTimers()
@@ -99,7 +101,8 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
 
     private void QueueUpOneMoreRound()
     {
-        // One extra round at a time: isQueued is cleared when the queued spin completes (Awake).
+        // One extra round at a time: isQueued is cleared when the queued spin completes (Awake), or
+        // when the wheel starts or stops and so drops it (SeatEquipped, StopSpinning).
         if(isQueued)
         {
             return;

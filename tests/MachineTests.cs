@@ -29,6 +29,20 @@ namespace Game.Tests
             DragTo(animal, spot.position, moves: 10);
         }
 
+        // A second adult brings the machine's gift; a tap on its middle places the machine where it stood.
+        [Fact]
+        public void TheMachineGiftOpensWithATapOnItsCentre()
+        {
+            World world = EnterRoom(true, (UnicornTypes.SmallBlue, 2f, 0f), (UnicornTypes.SmallPinky, 4f, 0f));
+            Giftbox gift = Assert.Single(world.gameParent.GetComponentsInChildren<Giftbox>(), g => g.type == GiftboxType.MatchingMachine);
+            Vector3 at = gift.transform.position;
+            Host.Tap(ScreenPoint(at));
+            Assert.True(world.machine != null);
+            Assert.Equal(at.x, world.machine.transform.position.x);
+            Assert.Equal(1, SavedData.GetInt("MatchingMachine"));
+            Assert.Empty(Host.Exceptions);
+        }
+
         [Fact]
         public void TheTwoParentsOfACombinationGiveAnEggOfItsResult()
         {

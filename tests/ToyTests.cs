@@ -101,18 +101,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void JumpRopeTheAnimalJumpsInPlaceAndTheRopeEventsPlayTheirSounds()
+        public void JumpRopeTheAnimalJumpsInPlaceAndTheRopePlaysItsSounds()
         {
             BaseAnimalBehaviour animal = Enter(8, 12.5f)[0];
             ToyJumpRope rope = Find<ToyJumpRope>("JumpRope");
             Drop(animal, rope);
             Assert.True(Host.RunUntil(() => rope.state == ToyState.Equipped, 5f));
-
-            Spine.AnimationState art = rope.animList.skeleton.AnimationState;
-            art.RaiseEvent(0, "ropeUp");
-            art.RaiseEvent(0, "ropeDown");
-            Assert.Equal(1, Played("ropeUp"));
-            Assert.Equal(1, Played("ropeDown"));
 
             Vector3 snap = rope.toySnapPosition.position;
             int jumps = 0;
@@ -127,11 +121,12 @@ namespace Game.Tests
                 return rope.state != ToyState.Equipped;
             }, 20f));
             Assert.InRange(jumps, rope.minJumps, rope.maxJumps);
+            Assert.True(Played("ropeUp") > 0 && Played("ropeDown") > 0);
             ComesOutWalking(animal, rope);
         }
 
         [Fact]
-        public void BathtubTheAnimalBathesForItsAnimationAndTheParticlesFollowItsEvents()
+        public void BathtubTheAnimalBathesForItsAnimationAndTheParticlesFollowIt()
         {
             BaseAnimalBehaviour animal = Enter(4, -0.5f)[0];
             ToyBathtub tub = Find<ToyBathtub>("Bathtub");
@@ -141,16 +136,14 @@ namespace Game.Tests
             Spine.AnimationState art = tub.animList.skeleton.AnimationState;
             Assert.Equal("bathtub_active", art.GetCurrent(0).Animation.Name);
 
-            art.RaiseEvent(0, "shampooParticleStart");
-            art.RaiseEvent(0, "waterParticleStart");
+            // The bath's animation starts the shampoo, then the water, and stops them in that order.
+            Assert.True(Host.RunUntil(() => tub.waterPivot.childCount > 0, 2f));
             ParticleSystem shampoo = tub.shampooPivot.GetChild(0).GetComponent<ParticleSystem>();
             ParticleSystem water = tub.waterPivot.GetChild(0).GetComponent<ParticleSystem>();
             Assert.True(shampoo.isPlaying && water.isPlaying);
-            art.RaiseEvent(0, "shampooParticleEnd");
-            Assert.False(shampoo.isPlaying);
+            Assert.True(Host.RunUntil(() => !shampoo.isPlaying, 2f));
             Assert.True(water.isPlaying);
-            art.RaiseEvent(0, "waterParticleEnd");
-            Assert.False(water.isPlaying);
+            Assert.True(Host.RunUntil(() => !water.isPlaying, 2f));
 
             ComesOutWalking(animal, tub);
             Assert.InRange(Time.time - start, 3f, 6f);
@@ -165,15 +158,15 @@ namespace Game.Tests
             ToyBubbleMachine machine = Find<ToyBubbleMachine>("BubbleMachine");
             Drop(animal, machine);
             Assert.True(Host.RunUntil(() => machine.state == ToyState.Equipped, 5f));
-            Host.Run(1.2f);
+            float y = animal.transform.position.y;
             Transform bubble = machine.toySnapPosition.Cast<Transform>().Single(t => t != animal.transform);
-            Assert.Equal(1f, bubble.localScale.x, 2);
+            Host.Run(0.8f);
+            Assert.Equal(y, animal.transform.position.y, 3);
 
             // The player looks beside the coin bar's video box to tap the bubble.
             LookAt(machine.transform.position.x - 5f);
-            machine.animList.skeleton.AnimationState.RaiseEvent(0, "bubbleUp");
-            float y = animal.transform.position.y;
             Host.Run(1f);
+            Assert.Equal(1f, bubble.localScale.x, 2);
             Assert.True(animal.transform.position.y > y + 0.5f);
             for (int i = 0; i < machine.popCount; i++)
             {
@@ -214,11 +207,22 @@ namespace Game.Tests
             Host.Run(1.5f);
             Assert.Equal(3, spins);
 
+            // A tap just before the ride ends: the seats empty during that spin and the wheel stops.
+            Assert.True(Host.RunUntil(() => seats[0].equipedTimer > seats[0].timeInToy - 0.5f, 5f));
+            Tap(hub);
             Assert.True(Host.RunUntil(() => !seats[0].HasAnimal, 5f));
             Assert.Equal("wheel_idle", art.GetCurrent(0).Animation.Name);
             Assert.Equal(0.5f, beach.volume);
             ComesOutWalking(animals[0], seats[0]);
             ComesOutWalking(animals[1], seats[1]);
+
+            // On the next ride, once the animals' cooldown is over, a tap still adds a spin.
+            Host.Run(animals[0].coolDownTimer.time);
+            Drop(animals[0], seats[0]);
+            Drop(animals[1], seats[1]);
+            Assert.True(Host.RunUntil(() => seats[1].HasAnimal, 5f));
+            Tap(hub);
+            Assert.True(Host.RunUntil(() => spins == 5, 3f));
         }
 
         [Fact]
@@ -347,6 +351,30 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => animal.interestedInBall, 3f));
             Vector3 spot = ball.transform.position;
             Assert.True(Host.RunUntil(() => Mathf.Abs(ball.transform.position.x - spot.x) > 0.3f, 5f));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        // The room's walls hold a ball flicked hard toward one.
+        [Fact]
+        public void ABallFlickedHardTowardAWallStaysBetweenTheWalls()
+        {
+            Enter(0);
+            ToyBall ball = Find<ToyBall>("Ball");
+            LookAt(ball.transform.position.x);
+            Vector2 at = ScreenPoint(ball.transform.position);
+            Host.Touch(at, TouchPhase.Began);
+            Host.Step();
+            for (int i = 0; i < 4; i++)
+            {
+                at += new Vector2(-40f, 10f);
+                Host.Touch(at, TouchPhase.Moved);
+                Host.Step();
+            }
+            Host.Touch(at, TouchPhase.Ended);
+            Host.Step();
+            Assert.True(ball.rb.velocity.x < -ball.maxThrowVelocity / 2f);
+            Host.Run(5f);
+            Assert.InRange(ball.transform.position.x, World.instance.leftWall.position.x, World.instance.rightWall.position.x);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Spine runtime (namespace Spine): AnimationState plays entries on tracks over time (queues,
 // empty animations, time scales, Complete events), Skeleton keeps its skin, attachments, scale and colour.
-// There is no art: an animation without data lasts one second (Duration) and sends no events of its own.
+// There is no art: an animation without data lasts one second (Duration) and holds the events (name and time) that a
+// scene builder gives it, as skeleton data does; AnimationState sends each one as a track's time passes it.
 using System.Collections.Generic;
 
 namespace Spine
@@ -15,6 +16,7 @@ namespace Spine
 
         public string Name { get; private set; }
         public float Duration { get; set; }
+        public List<Event> Events { get; } = new List<Event>();
     }
 
     public class EventData
@@ -222,12 +224,14 @@ namespace Spine
             return false;
         }
 
-        // Advances every track; entries that reach the end of their animation (each loop, for looping ones)
-        // send Complete after all tracks have moved, so handlers may set new animations.
+        // Advances every track; the events that an entry's time passes (again on each loop) and then the entries
+        // that reach the end of their animation (each loop, for looping ones) are sent after all tracks have moved,
+        // so handlers may set new animations.
         public void Update(float delta)
         {
             delta *= TimeScale;
             List<TrackEntry> completed = null;
+            List<KeyValuePair<TrackEntry, Event>> events = new List<KeyValuePair<TrackEntry, Event>>();
             for (int i = 0; i < tracks.Count; i++)
             {
                 TrackEntry current = tracks[i];
@@ -248,6 +252,7 @@ namespace Spine
                 }
                 float before = current.TrackTime;
                 current.TrackTime += d;
+                Passed(current, before, events);
                 float duration = current.Animation.Duration;
                 bool complete = current.Loop && duration > 0f
                     ? System.Math.Floor(current.TrackTime / duration) > System.Math.Floor(before / duration)
@@ -265,6 +270,7 @@ namespace Spine
                         float left = current.TimeScale == 0f ? 0f : (current.TrackTime - next.Delay) / current.TimeScale;
                         next.Delay = 0f;
                         next.TrackTime += left * next.TimeScale;
+                        Passed(next, 0f, events);
                         tracks[i] = next;
                     }
                 }
@@ -272,6 +278,10 @@ namespace Spine
                 {
                     tracks[i] = null;
                 }
+            }
+            foreach (KeyValuePair<TrackEntry, Event> e in events)
+            {
+                Event?.Invoke(e.Key, e.Value);
             }
             if (completed != null)
             {
@@ -282,11 +292,22 @@ namespace Spine
             }
         }
 
-        // Host hook: the art's events are missing, so the host raises one by name on a track's current entry.
-        public void RaiseEvent(int trackIndex, string eventName)
+        // The events of the entry's animation at times in [before, TrackTime), on every loop that range covers.
+        static void Passed(TrackEntry entry, float before, List<KeyValuePair<TrackEntry, Event>> events)
         {
-            TrackEntry entry = GetCurrent(trackIndex);
-            Event?.Invoke(entry, new Spine.Event(entry != null ? entry.TrackTime : 0f, new EventData(eventName)));
+            float duration = entry.Animation.Duration;
+            int loops = entry.Loop && duration > 0f ? (int)(entry.TrackTime / duration) : 0;
+            for (int loop = entry.Loop && duration > 0f ? (int)(before / duration) : 0; loop <= loops; loop++)
+            {
+                foreach (Event e in entry.Animation.Events)
+                {
+                    float t = loop * duration + e.Time;
+                    if (t >= before && t < entry.TrackTime)
+                    {
+                        events.Add(new KeyValuePair<TrackEntry, Event>(entry, e));
+                    }
+                }
+            }
         }
 
         TrackEntry NewEntry(int trackIndex, Animation animation, bool loop)
