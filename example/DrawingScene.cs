@@ -15,6 +15,7 @@ namespace Example
         static readonly float[] PartsX = { -1f, 0f, 1f };
         const int PartPixels = 100;
         const float DrawSize = 10f;
+        const float ColorSpacing = 20f;
         static readonly Color[] Colors =
         {
             new Color(1f, 0f, 0f), new Color(1f, 0.5f, 0f), new Color(1f, 1f, 0f), new Color(0f, 1f, 0f), new Color(0f, 1f, 1f),
@@ -71,6 +72,7 @@ namespace Example
             c.btnSave = Panel("Save", ui);
             c.colors = Panel("Colors", ui).transform;
             ((RectTransform)c.colors).anchoredPosition = new Vector2(0f, -450f);
+            c.colors.gameObject.AddComponent<HorizontalLayoutGroup>().spacing = ColorSpacing;
             c.paletteMark = Panel("PaletteMark", ui).transform;
             c.prefabColor = Host.Prefab(Panel("Color", null));
             c.prefabColor.AddComponent<Image>();

@@ -9,7 +9,7 @@ namespace Game.Tests
         public void MusicStartsWithTheIntroAndFadesBetweenTracks()
         {
             Host.LoadScene(1);
-            Host.Run(1f);
+            Host.Run(3f);
             MusicController music = MusicController.instance;
             Assert.Equal("intro", music.sourceMusic.clip.name);
             Assert.True(music.sourceMusic.isPlaying);

@@ -103,7 +103,7 @@ namespace Game.Tests
         {
             ColoringController c = OpenColoring();
             Host.Tap(UIRaycast.ScreenCenter(c.pictureButtons[1]));
-            Transform swatch = c.colors.GetChild(c.colors.childCount - 1);
+            Transform swatch = c.colors.GetChild(2);
             Host.Tap(UIRaycast.ScreenCenter(swatch));
             Host.Tap(UIRaycast.ScreenCenter(c.btnBucket));
             Assert.True(c.goBucket.activeSelf);

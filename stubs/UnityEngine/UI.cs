@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI: graphics (Text, Image) keep what the scripts set; Button and Toggle answer pointer clicks
-// (sent by UIRaycast) when interactable and not under a non-interactable CanvasGroup; GraphicRaycaster hits RectTransforms.
+// (sent by UIRaycast) when interactable and not under a non-interactable CanvasGroup; GraphicRaycaster hits RectTransforms;
+// HorizontalLayoutGroup places its children in a row.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -219,6 +220,33 @@ namespace UnityEngine.UI
         {
             get { return m_NormalizedPosition; }
             set { m_NormalizedPosition = value; }
+        }
+    }
+
+    // Places its active children in a row, centred on it, spacing apart (each as wide as its sizeDelta); UIRaycast lays
+    // it out with its canvas each frame.
+    public class HorizontalLayoutGroup : UIBehaviour
+    {
+        public float spacing;
+
+        internal void Arrange()
+        {
+            List<RectTransform> row = new List<RectTransform>();
+            float width = -spacing;
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                if (transform.GetChild(i) is RectTransform child && child.gameObject.activeSelf)
+                {
+                    row.Add(child);
+                    width += child.sizeDelta.x + spacing;
+                }
+            }
+            float x = -width / 2f;
+            foreach (RectTransform child in row)
+            {
+                child.anchoredPosition = new Vector2(x + child.sizeDelta.x / 2f, 0f);
+                x += child.sizeDelta.x + spacing;
+            }
         }
     }
 

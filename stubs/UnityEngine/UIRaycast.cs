@@ -1,8 +1,9 @@
 // Part of the stand-in engine (not a Unity type): the UI's input module and raycaster. Each frame, before Update, it lays out
 // the root canvases and turns the host's touches into pointer events on the UI, as Unity's EventSystem does.
-// Layout: every root Canvas is a screen-space overlay. Its RectTransform sits at the screen centre, unrotated, with scale s
-// and size Screen / s, where s = Screen.height / referenceResolution.y of an enabled CanvasScaler on it (the game's scripts
-// turn screen pixels into canvas units by height), else 1. So a RectTransform's world position is in screen pixels, an
+// Layout: every root Canvas is a screen-space overlay, and its active HorizontalLayoutGroups place their children.
+// Its RectTransform sits at the screen centre, unrotated, with scale s and size Screen / s, where s = Screen.height /
+// referenceResolution.y of an enabled CanvasScaler on it (the game's scripts turn screen pixels into canvas units by
+// height), else 1. So a RectTransform's world position is in screen pixels, an
 // anchoredPosition is in canvas units from its parent's centre, and its screen rectangle is sizeDelta * lossyScale.
 // Raycast: the enabled graphics with raycastTarget, on active objects under an active, enabled Canvas, whose rectangle holds
 // the point; topmost first (drawn later = on top: later in a depth-first walk of the hierarchy; a canvas made later lies
@@ -95,6 +96,13 @@ namespace UnityEngine.UI
             rt.rotation = Quaternion.identity;
             rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             rt.sizeDelta = new Vector2(Screen.width / s, Screen.height / s);
+            foreach (HorizontalLayoutGroup g in c.GetComponentsInChildren<HorizontalLayoutGroup>())
+            {
+                if (g.enabled)
+                {
+                    g.Arrange();
+                }
+            }
         }
 
         // Appends the canvas's graphics under the point, topmost first.
