@@ -231,7 +231,7 @@ namespace Spine
         {
             delta *= TimeScale;
             List<TrackEntry> completed = null;
-            List<KeyValuePair<TrackEntry, Event>> events = new List<KeyValuePair<TrackEntry, Event>>();
+            List<KeyValuePair<TrackEntry, Event>> events = null;
             for (int i = 0; i < tracks.Count; i++)
             {
                 TrackEntry current = tracks[i];
@@ -252,7 +252,7 @@ namespace Spine
                 }
                 float before = current.TrackTime;
                 current.TrackTime += d;
-                Passed(current, before, events);
+                Passed(current, before, ref events);
                 float duration = current.Animation.Duration;
                 bool complete = current.Loop && duration > 0f
                     ? System.Math.Floor(current.TrackTime / duration) > System.Math.Floor(before / duration)
@@ -270,7 +270,7 @@ namespace Spine
                         float left = current.TimeScale == 0f ? 0f : (current.TrackTime - next.Delay) / current.TimeScale;
                         next.Delay = 0f;
                         next.TrackTime += left * next.TimeScale;
-                        Passed(next, 0f, events);
+                        Passed(next, 0f, ref events);
                         tracks[i] = next;
                     }
                 }
@@ -279,9 +279,12 @@ namespace Spine
                     tracks[i] = null;
                 }
             }
-            foreach (KeyValuePair<TrackEntry, Event> e in events)
+            if (events != null)
             {
-                Event?.Invoke(e.Key, e.Value);
+                foreach (KeyValuePair<TrackEntry, Event> e in events)
+                {
+                    Event?.Invoke(e.Key, e.Value);
+                }
             }
             if (completed != null)
             {
@@ -293,7 +296,7 @@ namespace Spine
         }
 
         // The events of the entry's animation at times in [before, TrackTime), on every loop that range covers.
-        static void Passed(TrackEntry entry, float before, List<KeyValuePair<TrackEntry, Event>> events)
+        static void Passed(TrackEntry entry, float before, ref List<KeyValuePair<TrackEntry, Event>> events)
         {
             float duration = entry.Animation.Duration;
             int loops = entry.Loop && duration > 0f ? (int)(entry.TrackTime / duration) : 0;
@@ -304,7 +307,7 @@ namespace Spine
                     float t = loop * duration + e.Time;
                     if (t >= before && t < entry.TrackTime)
                     {
-                        events.Add(new KeyValuePair<TrackEntry, Event>(entry, e));
+                        (events = events ?? new List<KeyValuePair<TrackEntry, Event>>()).Add(new KeyValuePair<TrackEntry, Event>(entry, e));
                     }
                 }
             }

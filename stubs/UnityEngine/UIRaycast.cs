@@ -3,8 +3,8 @@
 // Layout: every root Canvas is a screen-space overlay, and its active HorizontalLayoutGroups place their children.
 // Its RectTransform sits at the screen centre, unrotated, with scale s and size Screen / s, where s = Screen.height /
 // referenceResolution.y of an enabled CanvasScaler on it (the game's scripts turn screen pixels into canvas units by
-// height), else 1. So a RectTransform's world position is in screen pixels, an
-// anchoredPosition is in canvas units from its parent's centre, and its screen rectangle is sizeDelta * lossyScale.
+// height), else 1. So a RectTransform's world position is in screen pixels, an anchoredPosition is in canvas units from
+// its parent's centre, and its screen rectangle is sizeDelta * lossyScale.
 // Raycast: the enabled graphics with raycastTarget, on active objects under an active, enabled Canvas, whose rectangle holds
 // the point; topmost first (drawn later = on top: later in a depth-first walk of the hierarchy; a canvas made later lies
 // above an earlier one). Colour and alpha don't matter, as in Unity; CanvasGroup gates clicks only (Selectable).
