@@ -9,7 +9,6 @@ namespace Example
     public static class FlyingScene
     {
         // Designer values, plain.
-        const float StartScrollingSpeed = 3f;
         const float BaseSpeedMultiplier = 3f;
         const float SpawningTimeStep = 2f;
         const float SpawnChance = 50f;
@@ -34,7 +33,6 @@ namespace Example
             GameScenes.Make("FlyingGameInputManager").AddComponent<FlyingGameInputManager>();
 
             FlyingGameManager game = GameScenes.Make("FlyingGameManager").AddComponent<FlyingGameManager>();
-            game.scrollingSpeed = StartScrollingSpeed;
             game.baseScrollingSpeedMultiplier = BaseSpeedMultiplier;
             game.spawningTimeStep = SpawningTimeStep;
             game.spawnOffset = SpawnOffset;

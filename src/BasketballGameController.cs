@@ -677,7 +677,7 @@ public class BasketballGameController : MonoBehaviour
     {
 
         /* Remove slingshoted animals */
-        for (int i = 0; i < gameplayBalls.Count; i++)
+        for (int i = gameplayBalls.Count - 1; i >= 0; i--)
         {
 
             if (gameplayBalls[i].state == BasketballAnimalState.RemoveFromScreen)

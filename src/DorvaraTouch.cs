@@ -67,9 +67,8 @@ public class DorvaraTouch
                     swipeDistance = Vector2.Distance(startPos, pos);
                     if (swipeDistance >= swipeDistanceThreshold)
                     {
-                        // Previous minus current, so the direction points opposite to finger
-                        // motion.
-                        swipeDirection = (prevPos - currentPos);
+                        // Current minus previous, so the direction follows the finger.
+                        swipeDirection = (currentPos - prevPos);
                         swipeDirection.Normalize();
                         gesture = TouchGesture.Swipe;
                     }

@@ -5,8 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Weighted entry for the random power-up pick; a weight of 0 is never picked unless the draw lands
-/// exactly on a running total.
+/// Weighted entry for the random power-up pick; a weight of 0 is never picked.
 /// </summary>
 [Serializable]
 public class PowerUp
@@ -89,13 +88,14 @@ public class FlyingGameManager : MonoBehaviour
         InitializeUnicorn();
         GetScreenEdgePositions();
         SetTopBottomColliders();
+        IncreaseScrollSpeedUpdate();
         SpawnCloudsGameStart();
     }
 
     private void SpawnCloudsGameStart()
     {
-        // scrollingSpeed is still 0 here unless set in the Inspector, because Update has not run
-        // yet; at 0 the loop bound is infinite or NaN.
+        // Start sets scrollingSpeed from the speed curve first, as Update does, so the bound is
+        // finite.
         for (int i = 0; i < screenWidth / scrollingSpeed; i++)
         {
             // Pre-fills the screen with clouds so the round does not start with an empty sky.
@@ -206,15 +206,14 @@ public class FlyingGameManager : MonoBehaviour
     {
         if(spawnChance >= UnityEngine.Random.Range(0, 100f))
         {
-            // The upper bound is exclusive; TotalValueOfPowerUps adds 1 so the last weight can be
-            // drawn. With weights 2 and 3 the draw is 0..5: 0-2 picks the first and 3-5 the
-            // second.
+            // The upper bound is exclusive. With weights 2 and 3 the draw is 0..4: 0-1 picks the
+            // first and 2-4 the second.
             int random = UnityEngine.Random.Range(0, TotalValueOfPowerUps());
             int total = 0;
             for (int i = 0; i < powerUps.Length; i++)
             {
                 total += powerUps[i].weight;
-                if(total >= random)
+                if(total > random)
                 {
                     Instantiate(powerUps[i].prefab, RandomizedOffsetSpawnPosition(), Quaternion.identity, transform).GetComponent<ScrollAcrossScript>().Init(0.7f, GetTimeToCrossTheScreen(0.7f));
                     break;
@@ -238,8 +237,7 @@ public class FlyingGameManager : MonoBehaviour
         {
             total += powerUps[i].weight;
         }
-        // The +1 offsets the exclusive upper bound of Random.Range(int,int).
-        return total + 1;
+        return total;
     }
 
     private void SpawnCoinUpdate()

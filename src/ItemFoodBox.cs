@@ -28,7 +28,16 @@ public class ItemFoodBox : ItemBehaviour
 
     public override void OnTouch(DorvaraTouch _touch)
     {
-        initialPos = transform.position;
+        // Locked while the fed animal eats.
+        if (state == ItemState.Hidden)
+        {
+            return;
+        }
+        // A grab on the way back keeps the home point.
+        if (state != ItemState.Returning)
+        {
+            initialPos = transform.position;
+        }
         // Keeps the grab point under the finger instead of snapping the item centre to it.
         touchOffset = transform.position - _touch.screenPos;
         base.OnTouch(_touch);

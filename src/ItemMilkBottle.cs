@@ -55,7 +55,11 @@ public class ItemMilkBottle : ItemBehaviour
         // A hidden bottle ignores touches.
         if (image.enabled == true)
         {
-            initialPos = transform.position;
+            // A grab on the way back keeps the home point.
+            if (state != ItemState.Returning)
+            {
+                initialPos = transform.position;
+            }
             // Stops the attention animation so the drag controls the position.
             animator.StopPlayback();
             animator.enabled = false;

@@ -94,9 +94,8 @@ public class WeightedAnimList
     public SpineAni RandomInToyOnlyAnim()
     {
         var temp = anims.Where(_a => _a.playInToy).ToList();
-        // The float Range includes both ends, so rounding 0 to Count-1 gives a valid index.
         // Weights are ignored here; only playInToy decides the pool.
-        int index = Mathf.RoundToInt(Random.Range(0.0f, temp.Count - 1));
+        int index = Random.Range(0, temp.Count);
         return temp[index].animation;
     }
 
@@ -107,14 +106,14 @@ public class WeightedAnimList
             return RandomInToyOnlyAnim();
         }
 
-        // The roll runs from 0 to the full sum of weights, because Random.Range excludes its int
-        // maximum and GetSumOfWeights adds 1. Weights 2 and 3 give a sum of 6, so rolls 0 to 5.
+        // Random.Range excludes its int maximum, so weights 2 and 3 give rolls 0 to 4: 0-1 picks
+        // the first and 2-4 the second.
         int randomWeight = Random.Range(0, GetSumOfWeights());
         int total = 0;
         for (int i = 0; i < anims.Count; i++)
         {
             total += anims[i].weight;
-            if (total >= randomWeight)
+            if (total > randomWeight)
             {
                 return anims[i].animation;
             }
@@ -130,8 +129,7 @@ public class WeightedAnimList
 
     private int GetSumOfWeights()
     {
-        // Starts at 1 so the exclusive maximum in RandomAnim still covers the full sum.
-        int total = 1;
+        int total = 0;
         foreach (WeightedAnim a in anims)
         {
             total += a.weight;

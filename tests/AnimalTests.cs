@@ -25,6 +25,25 @@ namespace Game.Tests
             Host.Step();
         }
 
+        // The finger takes the item up and lets go; on its way back the item is grabbed and let go
+        // again, and it still lands where it started.
+        static void ThrowAndCatch(ItemBehaviour item)
+        {
+            Vector3 home = item.transform.position;
+            Vector2 up = UnityEngine.UI.UIRaycast.ScreenCenter(item) + new Vector2(0f, 300f);
+            Host.Touch(UnityEngine.UI.UIRaycast.ScreenCenter(item), TouchPhase.Began);
+            Host.Step();
+            Host.Touch(up, TouchPhase.Moved);
+            Host.Step();
+            Host.Touch(up, TouchPhase.Ended);
+            Host.Step();
+            Host.Run(0.2f);
+            Assert.Equal(ItemState.Returning, item.state);
+            Host.Tap(UnityEngine.UI.UIRaycast.ScreenCenter(item));
+            Host.Run(1.5f);
+            Assert.Equal(home, item.transform.position);
+        }
+
         // Frames run while the wall clock, which the game's timers read, goes on.
         static bool RunUntilClock(Func<bool> condition, double seconds)
         {
@@ -45,6 +64,24 @@ namespace Game.Tests
         {
             Vector3 p = animal.transform.position;
             return Mathf.Abs(p.y - World.GetYFromZ(p.z)) < 0.1f;
+        }
+
+        // Weights 0, 2 and 3: the first is never picked, the second two times in five.
+        [Fact]
+        public void AWeightedAnimationIsPickedInProportionToItsWeight()
+        {
+            WeightedAnimList list = new WeightedAnimList();
+            SpineAni[] anims = { new SpineAni("None", 0), new SpineAni("Two", 0), new SpineAni("Three", 0) };
+            list.Add(anims[0], 0, true);
+            list.Add(anims[1], 2, true);
+            list.Add(anims[2], 3, true);
+            int[] counts = new int[3];
+            for (int i = 0; i < 5000; i++)
+            {
+                counts[Array.IndexOf(anims, list.RandomAnim())]++;
+            }
+            Assert.Equal(0, counts[0]);
+            Assert.InRange(counts[1], 1800, 2200);
         }
 
         [Fact]
@@ -193,6 +230,7 @@ namespace Game.Tests
             ItemBehaviour food = World.instance.uiFoodBox;
             Assert.True(Host.RunUntil(() => animal.State == AnimalState.WaitingForFood, 200f));
             Assert.True(animal.mindBubble.IsShowing());
+            ThrowAndCatch(food);
 
             Func<int> piles = () => World.instance.gameParent.GetComponentsInChildren<TrashBehaviour>().Count(t => t.trashData.type == (byte)TrashType.Pile);
             int before = 0;
@@ -259,6 +297,10 @@ namespace Game.Tests
             {
                 Assert.True(Host.RunUntil(() => baby.status == AnimalBabyStatus.Hungry && bottle.image.enabled && bottle.state == ItemState.None, 30f));
                 Assert.True(baby.mindBubble.IsShowing());
+                if (feed == 0)
+                {
+                    ThrowAndCatch(bottle);
+                }
                 DragItemOnto(bottle, baby, 0.3f);
                 Assert.Equal(AnimalBabyStatus.Eat, baby.status);
             }
