@@ -67,8 +67,7 @@ public class GoToTarget : MonoBehaviour
                 var targetValue = target.position;
                 if (targetToScreenSpace)
                 {
-                    // Screen-space mode converts the target for UI objects, but the completion
-                    // check below still compares world positions.
+                    // Screen-space mode converts the target for UI objects.
                     targetValue = Camera.main.WorldToScreenPoint(targetValue);
                 }
                 switch (goToType)
@@ -83,14 +82,14 @@ public class GoToTarget : MonoBehaviour
                         break;
                 }
 
-                Vector3 diff = target.position - this.transform.position;
+                Vector3 diff = targetValue - this.transform.position;
                 // Compared with squared distance, so the default 0.01 means within 0.1 units.
                 if (diff.sqrMagnitude < distanceThreshold)
                 {
                     completed = true;
 
                     if (snapToPosOnComplete)
-                        transform.position = target.position;
+                        transform.position = targetValue;
                     if (action != null)
                         action.Invoke();
                 }

@@ -38,8 +38,7 @@ public class SpineAnimationsController {
     SpineTrack track;
     if (!tracks.TryGetValue(ind, out track)) {
       track = new SpineTrack(ind);
-      // The empty animation is queued on track 0, not on ind.
-      track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(0, 0, 0));
+      track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(ind, 0, 0));
       tracks.Add(ind, track);
       return track;
     }

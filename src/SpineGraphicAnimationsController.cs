@@ -58,9 +58,8 @@ public class SpineGraphicAnimationsController
         else
         {
             track = new SpineTrack(ind);
-            // A new wrapper starts out holding an empty animation queued on track 0, whatever
-            // index was asked for.
-            track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(0, 0, 0));
+            // A new wrapper starts out holding an empty animation queued on its own track.
+            track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(ind, 0, 0));
             tracks.Add(ind, track);
             return track;
         }

@@ -56,10 +56,10 @@ public class ToyBathtub : ToyBase
     public override void BeginToyAnimation()
     {
         SoundController.instance.PlaySound(Sounds.Bathtub, 1, isSpatial: true, positionX: transform.position.x);
-        animController.PlayAnimation(animList.actives.RandomAnim(false), false, Direction.Neutral);
-        // A second RandomAnim call is made here, so the timer can come from a different active
-        // animation than the one just played when the list holds more than one.
-        timeInToy = animList.actives.RandomAnim(false).referenceAnimation.Animation.Duration;
+        SpineAni active = animList.actives.RandomAnim(false);
+        animController.PlayAnimation(active, false, Direction.Neutral);
+        // The time in the toy is the length of the animation just played.
+        timeInToy = active.referenceAnimation.Animation.Duration;
     }
 
     public override void EndRemove()

@@ -191,6 +191,14 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => animal.State == AnimalState.Walking, 3f));
             Host.Run(1f);
             Assert.True(OnFloor(animal));
+            // A touch that the system cancels lets the animal go as a lift does.
+            Vector2 held = ScreenPoint(animal.transform.position + Vector3.up * 0.75f);
+            Host.Touch(held, TouchPhase.Began);
+            Host.Step();
+            Assert.Equal(AnimalState.Dragging, animal.State);
+            Host.Touch(held + new Vector2(0f, 100f), TouchPhase.Canceled);
+            Host.Step();
+            Assert.Equal(AnimalState.GetBackUp, animal.State);
 
             ToyBase tub = GameObject.Find("Bathtub").GetComponent<ToyBase>();
             Host.RunUntil(() => animal.State == AnimalState.Walking || animal.State == AnimalState.Waiting, 3f);
