@@ -781,7 +781,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                 interestedInBall = true;
             }
         }
-        else if (World.instance.ball.interestTimer <= 0 ||
+        else if (World.instance.ball == null || World.instance.ball.interestTimer <= 0 ||
                 Vector3.Distance(World.instance.ball.transform.position, transform.position) >= 4f)
         {
             interestedInBall = false;
@@ -1087,7 +1087,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                 temp.x -= this.transform.position.x;
                 temp.z -= this.transform.position.z;
                 temp = temp.normalized;
-                lastPos = this.transform.position;
+                lastPos = new Vector2(this.transform.position.x, this.transform.position.z);
 
                 if (isGrounded)
                 {
@@ -1118,7 +1118,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                     transform.eulerAngles = new Vector3(0, 0, Mathf.SmoothDampAngle(transform.eulerAngles.z, 0, ref rotVal, 0.01f));
                     // Once the body is nearly still, the roll is damped to zero. Within 1 degree
                     // it snaps upright and walks again.
-                    if (Mathf.DeltaAngle(transform.eulerAngles.z, 0) < 1)
+                    if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, 0)) < 1)
                     {
                         DisableRotation();
                         transform.rotation = Quaternion.identity;
@@ -1131,7 +1131,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                 temp.x -= this.transform.position.x;
                 temp.z -= this.transform.position.z;
                 temp = temp.normalized;
-                lastPos = this.transform.position;
+                lastPos = new Vector2(this.transform.position.x, this.transform.position.z);
                 if (isGrounded)
                 {
                     rb.AddForce(temp * runForce, ForceMode.Force);

@@ -28,8 +28,8 @@ public class ColoringPalette : MonoBehaviour {
 		cb.normalColor = color;
 		cb.selectedColor = color;
 		// Button tints come from scaling the swatch colour, so each state stays close to the
-		// swatch.
-		cb.disabledColor = color * 0.8f;
+		// swatch; the disabled one keeps its alpha.
+		cb.disabledColor = new Color(color.r * 0.8f, color.g * 0.8f, color.b * 0.8f, color.a);
 		cb.highlightedColor = color * 1.1f;
 		cb.pressedColor = color * 0.9f;
 		btn.colors = cb;

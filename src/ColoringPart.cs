@@ -49,6 +49,12 @@ public class ColoringPart : MonoBehaviour {
 		RenderTexture.active = null;
 	}
 
+	void OnDestroy() {
+		if (rt != null) {
+			rt.Release();
+		}
+	}
+
 	// Update is called once per frame
 	void Update() {
 		if (texture == null) {

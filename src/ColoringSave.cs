@@ -27,7 +27,11 @@ public class ColoringSave : MonoBehaviour {
     public void CameraSetup(int imageWidth, int imageHeight) {
         width = imageWidth;
         height = imageHeight;
-        // A new render texture is created on each call and the older one is not released.
+        // A new render texture is created on each call; the older one is released first.
+        if (cam.targetTexture != null)
+        {
+            cam.targetTexture.Release();
+        }
         RenderTexture rt = new RenderTexture(imageWidth, imageHeight, 0);
         cam.targetTexture = rt;
         cam.transform.position = drawCanvas.position;
@@ -51,6 +55,7 @@ public class ColoringSave : MonoBehaviour {
         // Saving the same picture index again overwrites its file.
         string path = Application.persistentDataPath + "/Picture" + ColoringController.instance.pictureIndex + ".png";
         byte[] bytes = image.EncodeToPNG();
+        Destroy(image);
         File.WriteAllBytes(path, bytes);
         Debug.Log("Saved image /Picture" + ColoringController.instance.pictureIndex + ".png");
     }

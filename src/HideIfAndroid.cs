@@ -8,6 +8,9 @@ public class HideIfAndroid : MonoBehaviour
 	private void Awake()
 	{
 		// Deactivating here stops it from drawing even one frame.
-		base.gameObject.SetActive(false);
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			base.gameObject.SetActive(false);
+		}
 	}
 }

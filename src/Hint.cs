@@ -34,7 +34,11 @@ public class Hint : MonoBehaviour
     public void Init(HintType _type, float _repeatInterval = 0, float _waitTime = 0)
     {
         if(_repeatInterval != 0)
+        {
+            // Kept in repeatInterval, which Start and ResetRepeatTimer read again.
+            repeatInterval = _repeatInterval;
             finalRepeatInterval = _repeatInterval + Random.Range(-2, 2);
+        }
 
         if(_waitTime != 0)
             waitTime = _waitTime;

@@ -30,6 +30,7 @@ public class LineRendererController : MonoBehaviour
     public void DrawLineToPoint(Vector3 point)
     {
         ShowLine(true);
+        timer = 0;
         lineRenderer.SetPosition(1, point);
         lineRenderer.SetPosition(0, transform.position);
         isShowed = true;

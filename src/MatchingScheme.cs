@@ -47,8 +47,7 @@ public class MatchingScheme : MonoBehaviour
     }
 
     /// <summary>
-    /// Order doesn't matter, and the first matching entry wins. Same-type pairs match any entry
-    /// holding that type in either slot.
+    /// Order doesn't matter, and the first matching entry wins.
     /// </summary>
     public UnicornTypes TryMatch(UnicornTypes type1, UnicornTypes type2)
     {
@@ -57,17 +56,17 @@ public class MatchingScheme : MonoBehaviour
         {
             bool condition1 = false;
             bool condition2 = false;
-            if (combineArray[i].type1 == type1 || combineArray[i].type2 == type1)
+            if (combineArray[i].type1 == type1 && combineArray[i].type2 == type2)
             {
                 condition1 = true;
             }
 
-            if (combineArray[i].type1 == type2 || combineArray[i].type2 == type2)
+            if (combineArray[i].type1 == type2 && combineArray[i].type2 == type1)
             {
                 condition2 = true;
             }
 
-            if (condition1 && condition2)
+            if (condition1 || condition2)
             {
                 result = combineArray[i].resultType;
                 break;

@@ -20,6 +20,14 @@ public class MirrorTargetMovement : MonoBehaviour
             m_lastTargetPosition = target.position;
     }
 
+    /// <summary>
+    /// Player builds never call OnValidate, so the reference is also taken on wake.
+    /// </summary>
+    void Awake()
+    {
+        OnValidate();
+    }
+
 	void LateUpdate()
 	{
 

@@ -34,7 +34,7 @@ public class MoreGameButtonShake : MonoBehaviour
         DOTween.Kill(gameObject.GetHashCode() + "PlayTipEx", false);
         Sequence s = DOTween.Sequence();
         s.SetId(gameObject.GetHashCode() + "PlayTipEx");
-        float rz = transform.localRotation.z;
+        float rz = transform.localEulerAngles.z;
         // One wobble is 16 degrees to each side over 0.22 s, and the inner sequence repeats it 4
         // times.
         s.Append(transform.DOLocalRotate(new Vector3(0, 0, rz - 16 * degreeFactor), 0.11f * durationFactor, RotateMode.FastBeyond360));

@@ -16,7 +16,7 @@ public class MountainGenerator : MonoBehaviour
     Vector2[][] points;
     public Vector2 pos;
     float angle = -45;
-    public int score;
+    public float score;
     public Vector2 angleLimit;
     int turnLength;
     public int turnMinLength;
@@ -33,7 +33,7 @@ public class MountainGenerator : MonoBehaviour
 
     void Update()
     {
-        textScore.text = (Mathf.FloorToInt(player.bodyTransform.position.x) + score).ToString();
+        textScore.text = Mathf.FloorToInt(player.bodyTransform.position.x + score).ToString();
     }
 
     void FixedUpdate()
@@ -79,7 +79,7 @@ public class MountainGenerator : MonoBehaviour
         pos.x -= a;
 
 
-        score += Mathf.FloorToInt(a);
+        score += a;
     }
 
     void Start()

@@ -352,6 +352,8 @@ public class SequenceController : MonoBehaviour
 					return;
 				}
 				PlaySequence();
+				// A tap on this frame belongs to no round yet.
+				return;
 			}
 
 			if(inputs < sequence.Length)

@@ -86,7 +86,7 @@ public class SpeedUpTimer : MonoBehaviour
             hourStr = (hours <= 9 ? "0" : "") + hours.ToString("0") + ":";
             timerSpeedUp.timeLeft.text = (hours > 0 ? hourStr : "") + (mins <= 9 ? "0" : "") + mins.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
 
-            double time = (((DateTime.Now.AddMinutes(_timer.skipMinutes + 20f)) - _timer.startTime).TotalSeconds / t.TotalSeconds);
+            double time = (((dt.AddMinutes(_timer.skipMinutes)) - _timer.startTime).TotalSeconds / t.TotalSeconds);
             timerSpeedUp.maskedProgress.localPosition = new Vector3(-158 + 158 * (float)time, 0, 0);
         }
         else

@@ -305,6 +305,11 @@ public class ToyBallPit : ToyBase
         tubulence.isActive = false;
         SoundController.instance.PlaySound(Sounds.BallPitDomeOff, 1, true, transform.position.x);
         SoundController.instance.StopLoopSound(Sounds.BallPitDomeRun);
+
+        foreach (var ball in balls)
+        {
+            ball.Shadow.gameObject.SetActive(true);
+        }
     }
 
     public override void EndEquip()

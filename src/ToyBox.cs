@@ -185,9 +185,8 @@ public class ToyBox : MonoBehaviour, ITouchable
                     // onto the ground at its current z.
                     endPos.y = World.GetYFromZ(endPos.z);
 
-                    // The start point is the current position each frame, so the box eases toward
-                    // endPos instead of following a fixed arc.
-                    if(AnimateFromTo(transform.position,endPos,0f))
+                    // The arc runs from startPos, where the ride ended, to endPos.
+                    if(AnimateFromTo(startPos,endPos,0f))
                     {
 
 

@@ -43,7 +43,8 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
     }
     public void SeatUnequipped(FerrisWheelSeatBase seat)
     {
-        if (!DetermineSeatedCount())
+        // Only a spinning wheel, the one with a loop sound, is stopped.
+        if (!DetermineSeatedCount() && audioSource != null)
         {
             if (audioSource != null)
             {

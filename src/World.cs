@@ -572,7 +572,7 @@ public class World : MonoBehaviour
         Giftbox giftbox = go.GetComponent<Giftbox>();
         giftbox.type = type;
         giftbox.giftData = gi;
-        giftbox.giftCoinsAmount = 10;
+        giftbox.giftCoinsAmount = coinsIndex;
 
         SoundController.instance.PlaySound(Sounds.GiftAppear);
 

@@ -290,6 +290,22 @@ namespace Game.Tests
             Assert.Empty(Host.Exceptions);
         }
 
+        // With 100 minutes left the speed-up takes 30% off, and its bar shows that much more done.
+        [Fact]
+        public void TheSpeedUpOfALongEggTimerShowsThirtyPercentOnItsBar()
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.timersEggHatch = new[] { 6000f };
+            World.instance.StartGame();
+            Host.Run(1f);
+            Host.Tap(ScreenPoint(Assert.Single(World.instance.babyAnimals).transform.position));
+            SpeedUpTimer speedUp = World.instance.watchAdToSpeedupPopup.speedUp;
+            Assert.InRange(speedUp.timer.maskedProgress.localPosition.x, -158f, -157f);
+            Assert.InRange(speedUp.timerSpeedUp.maskedProgress.localPosition.x, -112f, -109f);
+            Assert.Empty(Host.Exceptions);
+        }
+
         [Fact]
         public void ANewbornFedItsFeedCountGrowsIntoAnAdultWithATap()
         {

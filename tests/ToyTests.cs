@@ -413,7 +413,26 @@ namespace Game.Tests
             Tap(box.transform.position + Vector3.up * 0.2f);
             Assert.True(animal.runForce >= animal.moveForce * 1.5f);
 
-            Assert.True(Host.RunUntil(() => box.transform.rotation == Quaternion.identity, 6f));
+            // It hops down from its seat to the floor in one arc of its jump height.
+            float seatY = 0f, topY = float.MinValue, arcY = float.MinValue;
+            Assert.True(Host.RunUntil(() =>
+            {
+                float y = box.transform.position.y;
+                if (Mathf.Abs(y - animal.transform.position.y - box.offset.y) < 0.01f)
+                {
+                    seatY = y;
+                }
+                else
+                {
+                    topY = Mathf.Max(topY, y);
+                }
+                return box.transform.rotation == Quaternion.identity;
+            }, 6f));
+            for (float t = 0f; t <= 1f; t += 0.01f)
+            {
+                arcY = Mathf.Max(arcY, World.Parabola(Vector3.up * seatY, Vector3.up * World.GetYFromZ(box.transform.position.z), box.jumpHeight, t).y);
+            }
+            Assert.InRange(topY, arcY - 0.05f, arcY + 0.05f);
             Host.Run(0.5f);
             Assert.True(Mathf.Abs(box.transform.position.y - 0.3f - World.GetYFromZ(box.transform.position.z)) < 0.05f);
             Assert.Contains(animal.State, new[] { AnimalState.Walking, AnimalState.Waiting });

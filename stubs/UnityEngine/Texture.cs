@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Texture, Texture2D, RenderTexture, TextureFormat, GL and ImageConversion: textures
 // hold real pixels (rows from the bottom, as Unity); GL.Clear fills the active render texture, ReadPixels
-// copies from it, and PNG encode/decode is done by BigGustave.
+// copies from it, Release drops a render texture's pixels, and PNG encode/decode is done by BigGustave.
 using System;
 using BigGustave;
 
@@ -107,6 +107,12 @@ namespace UnityEngine
         public static RenderTexture active;
 
         public RenderTexture(int width, int height, int depth)
+        {
+            Resize(width, height);
+        }
+
+        // Frees the pixels, as Unity frees the hardware copy; the contents are lost.
+        public void Release()
         {
             Resize(width, height);
         }
