@@ -879,7 +879,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                 break;
             //Animal is in the air, if touch press ends set state to GetBackUp
             case AnimalState.Dragging:
-                if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
+                if (touch.touch.phase == TouchPhase.Ended)
                 {
                     EnableRagdoll();
                     rb.mass = defaultMass;

@@ -28,7 +28,7 @@ public class HoverFeedback : MonoBehaviour
     void Update()
     {
         // A touch-driven hover ends when that touch lifts.
-        if (hoveringTouch && (hoverTouch.touch.phase == TouchPhase.Ended || hoverTouch.touch.phase == TouchPhase.Canceled))
+        if (hoveringTouch && hoverTouch.touch.phase == TouchPhase.Ended)
         {
             hovering = false;
             hoveringTouch = false;

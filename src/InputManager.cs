@@ -135,8 +135,8 @@ public class InputManager : MonoBehaviour
                 }
             }
 
-            // A touch is removed the frame after its Ended (or Canceled) phase was seen, so handlers
-            // can read it once.
+            // A touch is removed the frame after its Ended phase was seen, so handlers can read
+            // Ended once.
             if (_touch.active == false)
             {
                 touches.RemoveAt(i);
@@ -144,7 +144,12 @@ public class InputManager : MonoBehaviour
             }
             else
             {
-                if (_touch.touch.phase == TouchPhase.Ended || _touch.touch.phase == TouchPhase.Canceled)
+                // A touch the system cancels ends for its holders as a lifted one does.
+                if (_touch.touch.phase == TouchPhase.Canceled)
+                {
+                    _touch.touch.phase = TouchPhase.Ended;
+                }
+                if (_touch.touch.phase == TouchPhase.Ended)
                 {
                     _touch.active = false;
                 }

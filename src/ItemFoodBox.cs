@@ -95,7 +95,7 @@ public class ItemFoodBox : ItemBehaviour
                     }
                 }
 
-                if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
+                if (touch.touch.phase == TouchPhase.Ended)
                 {
                     count = foundNodes.Length;
                     for (int i = 0; i < count; i++)

@@ -192,7 +192,7 @@ public class ItemMilkBottle : ItemBehaviour
 
                 // Feeds on drop or after half a second over one baby; either way the bottle
                 // returns.
-                if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled || holdTimer >= 0.5f)
+                if (touch.touch.phase == TouchPhase.Ended || holdTimer >= 0.5f)
                 {
                     if (animalBaby != null && animalBaby.status == AnimalBabyStatus.Hungry)
                     {

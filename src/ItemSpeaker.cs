@@ -25,7 +25,7 @@ public class ItemSpeaker : ItemBehaviour
     {
         if(dorvaraTouch != null)
         {
-            if (dorvaraTouch.touch.phase == TouchPhase.Ended || dorvaraTouch.touch.phase == TouchPhase.Canceled)
+            if (dorvaraTouch.touch.phase == TouchPhase.Ended)
             {
                 btn.clicked = false;
                 dorvaraTouch = null;

@@ -15,7 +15,7 @@ public class NavBtn : MonoBehaviour, ITouchable
         {
             World.instance.camMovement.MovePosition(speed * Time.deltaTime);
 
-            if(touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
+            if(touch.touch.phase == TouchPhase.Ended)
             {
                 touch = null;
             }

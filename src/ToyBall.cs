@@ -130,7 +130,7 @@ public class ToyBall : MonoBehaviour, ITouchable
                 float power = ((128 - touch.touch.position.x)) / 128;
                 World.instance.camMovement.MovePosition(-Time.deltaTime * 16 * power);
             }
-            if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
+            if (touch.touch.phase == TouchPhase.Ended)
             {
                 touch = null;
                 dragging = false;

@@ -306,10 +306,7 @@ public class ToyBallPit : ToyBase
         SoundController.instance.PlaySound(Sounds.BallPitDomeOff, 1, true, transform.position.x);
         SoundController.instance.StopLoopSound(Sounds.BallPitDomeRun);
 
-        foreach (var ball in balls)
-        {
-            ball.Shadow.gameObject.SetActive(true);
-        }
+        ShowBallShadows();
     }
 
     public override void EndEquip()
@@ -320,11 +317,14 @@ public class ToyBallPit : ToyBase
         SoundController.instance.PlaySound(Sounds.BallPitDomeOn, 1, true, transform.position.x);
         SoundController.instance.PlayLoopSound(Sounds.BallPitDomeRun, true, transform.position.x, 1, -1);
 
+        ShowBallShadows();
+    }
+
+    private void ShowBallShadows()
+    {
         foreach (var ball in balls)
         {
-
             ball.Shadow.gameObject.SetActive(true);
-
         }
     }
 }

@@ -137,7 +137,7 @@ public class ToyBox : MonoBehaviour, ITouchable
                 float factor = (128 - touch.touch.position.x) / 128;
                 World.instance.camMovement.MovePosition(-Time.deltaTime * 16 * factor);
             }
-            if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
+            if (touch.touch.phase == TouchPhase.Ended)
             {
                 touch = null;
                 dragging = false;

@@ -46,11 +46,8 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
         // Only a spinning wheel, the one with a loop sound, is stopped.
         if (!DetermineSeatedCount() && audioSource != null)
         {
-            if (audioSource != null)
-            {
-                SoundController.instance.StopLoopSound(audioSource);
-                audioSource = null;
-            }
+            SoundController.instance.StopLoopSound(audioSource);
+            audioSource = null;
             MusicController.instance.mainMusic.ResetBeachMusicVolume();
             StopSpinning();
         }

@@ -44,6 +44,17 @@ namespace Game.Tests
             Assert.Equal(home, item.transform.position);
         }
 
+        // Enters the room for the first time; its tutorial egg hatches in these seconds.
+        static BaseBabyBehaviour EnterWithEgg(float seconds)
+        {
+            Host.LoadScene(1);
+            Host.Step();
+            World.instance.timersEggHatch = new[] { seconds };
+            World.instance.StartGame();
+            Host.Run(1f);
+            return Assert.Single(World.instance.babyAnimals);
+        }
+
         // Frames run while the wall clock, which the game's timers read, goes on.
         static bool RunUntilClock(Func<bool> condition, double seconds)
         {
@@ -259,12 +270,7 @@ namespace Game.Tests
         [Fact]
         public void AnEggCountsDownOffersTheSpeedUpJumpsWhenDoneAndHatchesAfterItsTaps()
         {
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.timersEggHatch = new[] { 10f };
-            World.instance.StartGame();
-            Host.Run(1f);
-            BaseBabyBehaviour egg = Assert.Single(World.instance.babyAnimals);
+            BaseBabyBehaviour egg = EnterWithEgg(10f);
             Assert.True(egg.timer.showing);
             Assert.EndsWith("00:10", egg.timer.timerText.text);
             Assert.True(SavedData.HasKey("Egg0") && SavedData.HasKey("EggStart0"));
@@ -294,12 +300,7 @@ namespace Game.Tests
         [Fact]
         public void TheSpeedUpOfALongEggTimerShowsThirtyPercentOnItsBar()
         {
-            Host.LoadScene(1);
-            Host.Step();
-            World.instance.timersEggHatch = new[] { 6000f };
-            World.instance.StartGame();
-            Host.Run(1f);
-            Host.Tap(ScreenPoint(Assert.Single(World.instance.babyAnimals).transform.position));
+            Host.Tap(ScreenPoint(EnterWithEgg(6000f).transform.position));
             SpeedUpTimer speedUp = World.instance.watchAdToSpeedupPopup.speedUp;
             Assert.InRange(speedUp.timer.maskedProgress.localPosition.x, -158f, -157f);
             Assert.InRange(speedUp.timerSpeedUp.maskedProgress.localPosition.x, -112f, -109f);
