@@ -238,11 +238,10 @@ public class AnimalAnimationsList : AnimationListBase
 
     /// <summary>
     /// The int overload of Random.Range excludes its upper bound, so every index is valid. With a
-    /// count of 3, the index is 0, 1 or 2. An empty list throws. The parameter hides the field of
-    /// the same name, so any list can be passed in.
+    /// count of 3, the index is 0, 1 or 2. An empty list throws. Any of the lists can be passed in.
     /// </summary>
-    internal SpineAni GetRandom(List<SpineAni> directionResponse)
+    internal SpineAni GetRandom(List<SpineAni> pool)
     {
-        return directionResponse[UnityEngine.Random.Range(0, directionResponse.Count)];
+        return pool[UnityEngine.Random.Range(0, pool.Count)];
     }
 }

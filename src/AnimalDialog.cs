@@ -139,7 +139,7 @@ public class AnimalDialog
     void InitNewDialogAction(BaseAnimalBehaviour _animal)
     {
         // Picks a uniform random DialogAction, which assumes enum values with no gaps from 0.
-        DialogAction a = (DialogAction)UnityEngine.Random.Range(0, Enum.GetNames(typeof(DialogAction)).Length);
+        DialogAction action = (DialogAction)UnityEngine.Random.Range(0, Enum.GetNames(typeof(DialogAction)).Length);
 
         // Restarts this animal's turn timer before CommunicateEmoji reads it, so the bubble lasts
         // exactly as long as the turn.
@@ -154,12 +154,12 @@ public class AnimalDialog
 
         // A Long dialog always talks through emoji bubbles.
         if (dialogType == DialogType.Long)
-            a = DialogAction.Emoji;
+            action = DialogAction.Emoji;
 
         switch (dialogType)
         {
             case DialogType.Short:
-                switch (a)
+                switch (action)
                 {
                     case DialogAction.Animation:
                         if (_animal == animalLeft)
@@ -190,7 +190,7 @@ public class AnimalDialog
                 }
                 break;
             case DialogType.Long:
-                switch (a)
+                switch (action)
                 {
                     case DialogAction.Animation:
                         if (_animal == animalLeft)

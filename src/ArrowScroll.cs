@@ -29,16 +29,16 @@ public class ArrowScroll : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     private void Update()
     {
         Scroll();
-        float i = 1;
+        float scaleDirection = 1;
         if(scroll)
         {
-            i = -1;
+            scaleDirection = -1;
         }
 
         Vector3 scale = this.transform.localScale;
         // Scale moves scaleSpeed per second, clamped between minScale and maxScale, and y and z
         // copy x.
-        scale.x += scaleSpeed * Time.deltaTime * i;
+        scale.x += scaleSpeed * Time.deltaTime * scaleDirection;
         scale.x = Mathf.Clamp(scale.x, minScale, maxScale);
         scale.y = scale.z = scale.x;
         this.transform.localScale = scale;

@@ -633,17 +633,17 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
         //this has to be skipped when random
 
         //0 - Pile
-        int type = forcePoop ? 0 : UnityEngine.Random.Range(0, World.instance.prefabsTrash.Length - 1);
+        int type = forcePoop ? (int)TrashType.Pile : UnityEngine.Random.Range(0, World.instance.prefabsTrash.Length - 1);
 
         // Random picks stop one short of the prefab count and any pick of 3 or more is shifted up
         // by one, so index 3 is never chosen at random and is left for coins. With 6 prefabs,
         // Range(0, 5) gives 0..4, which maps to 0, 1, 2, 4, 5.
-        if (type >= 3)
+        if (type >= (int)TrashType.Coin)
             type += 1;
 
         // A coin overrides whatever type was rolled, even when forcePoop is also set.
         if (forceCoin)
-            type = 3;
+            type = (int)TrashType.Coin;
 
         Vector3 pos = transform.position + (Vector3.forward * 0.05f);
 
@@ -658,7 +658,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
 
         //If we are at type pile, make sure the animal is infront of the pile
         //Also states the animal for a few seconds (Laugh, poop, wiping slime)
-        if (forcePoop || type == 0)
+        if (forcePoop || type == (int)TrashType.Pile)
         {
             SetState(AnimalState.Pooping);
             // The pile goes one unit further along z than the animal so that the animal stays in
@@ -789,7 +789,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
         else
         {
             Vector2 pos = new Vector2(transform.position.x, transform.position.z);
-            Vector3 pired = (destination - pos);
+            Vector3 previousOffset = (destination - pos);
             destination = new Vector2(
                 World.instance.ball.transform.position.x,
                 World.instance.ball.transform.position.z);
@@ -797,7 +797,7 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
             Vector3 next = (destination - pos);
             // The walk animation is flipped only when the x direction to the ball changes sign.
             // This avoids restarting the animation every frame.
-            if ((pired.x > 0) != (next.x > 0))
+            if ((previousOffset.x > 0) != (next.x > 0))
             {
                 //we changed the directinos
                 if (next.x < 0)
@@ -1083,17 +1083,17 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
             //Animal move towards a particular position
             //Use these for tight control of the animal i.e. Controls
             case AnimalState.Walking:
-                Vector3 temp = new Vector3(destination.x, 0, destination.y);
-                temp.x -= this.transform.position.x;
-                temp.z -= this.transform.position.z;
-                temp = temp.normalized;
+                Vector3 moveDirection = new Vector3(destination.x, 0, destination.y);
+                moveDirection.x -= this.transform.position.x;
+                moveDirection.z -= this.transform.position.z;
+                moveDirection = moveDirection.normalized;
                 lastPos = new Vector2(this.transform.position.x, this.transform.position.z);
 
                 if (isGrounded)
                 {
                     // Walking force is applied only on the ground, so an animal in the air keeps
                     // its thrown path.
-                    rb.AddForce(temp * runForce, ForceMode.Force);
+                    rb.AddForce(moveDirection * runForce, ForceMode.Force);
                 }
 
                 //Hacky way to clamp the animal near to the cameras view
@@ -1127,14 +1127,14 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                 }
                 break;
             case AnimalState.Dizzy:
-                temp = new Vector3(destination.x, 0, destination.y);
-                temp.x -= this.transform.position.x;
-                temp.z -= this.transform.position.z;
-                temp = temp.normalized;
+                moveDirection = new Vector3(destination.x, 0, destination.y);
+                moveDirection.x -= this.transform.position.x;
+                moveDirection.z -= this.transform.position.z;
+                moveDirection = moveDirection.normalized;
                 lastPos = new Vector2(this.transform.position.x, this.transform.position.z);
                 if (isGrounded)
                 {
-                    rb.AddForce(temp * runForce, ForceMode.Force);
+                    rb.AddForce(moveDirection * runForce, ForceMode.Force);
                 }
                 break;
             case AnimalState.MidAir:
@@ -1363,8 +1363,8 @@ public partial class BaseAnimalBehaviour : MonoBehaviour, ITouchable, IDanceable
                     checkForObjectsInPath = false;
                 }
                 timer = UnityEngine.Random.Range(0f, 1.5f);
-                float mult1 = UnityEngine.Random.Range(0.5f, 1f);
-                runForce = moveForce * mult1;
+                float dizzyMult = UnityEngine.Random.Range(0.5f, 1f);
+                runForce = moveForce * dizzyMult;
                 baseAnimList.TrackMovement.setTimeScale(1f);
                 Toggle2DPhysics(false);
                 rb.isKinematic = false;

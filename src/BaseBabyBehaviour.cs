@@ -287,21 +287,20 @@ public class BaseBabyBehaviour : MonoBehaviour, ITouchable
                 // saved target time instead of restarting the countdown.
                 if (CalneNor.SavedData.GetInt("EggHatching" + animalData.id, 0) == 0)
                 {
-                    float minutes = 0f;
+                    float hatchSeconds = 0f;
                     if (animalData.id < World.instance.timersEggHatch.Length)
                     {
-                        // The name says minutes, but the value is passed to FromSeconds. Ids
-                        // without an entry hatch immediately with 0. For example, an entry of 120
+                        // Ids without an entry hatch immediately with 0. For example, an entry of 120
                         // becomes 60 when noAds is set.
-                        minutes = World.instance.timersEggHatch[animalData.id];
+                        hatchSeconds = World.instance.timersEggHatch[animalData.id];
 
                         if (World.instance.noAds)
                         {
-                            minutes /= 2f;
+                            hatchSeconds /= 2f;
                         }
                     }
 
-                    timer.SetTime(TimeSpan.FromSeconds(minutes), false, "EggStart" + animalData.id);
+                    timer.SetTime(TimeSpan.FromSeconds(hatchSeconds), false, "EggStart" + animalData.id);
                     // The target time is stored as a string and read back with DateTime.Parse
                     // below, so the format must round-trip under the same culture.
                     CalneNor.SavedData.SetString("Egg" + animalData.id, timer.targetTime.ToString());

@@ -67,18 +67,18 @@ public class CoolDownTimer : MonoBehaviour
 
         // Not ready when both objects are toys of the same toy_type, or when both carry
         // BedBehaviour, ToyBallPit or ToyBox. Any other pairing is ready even while counting.
-        ToyBase toyInObject = timerObject.GetComponent<ToyBase>();
+        ToyBase toyInTimerObject = timerObject.GetComponent<ToyBase>();
         
-        if (toyInObject != null)
+        if (toyInTimerObject != null)
         {
             // if timerObject has a toy with component assigned to it, first check if the object we're checking for cooldown has a toy script
             // if the _obj has a toy as well, then it is the same type of toy, return false;
             // if not, then we don't want to return false
-            ToyBase toyInAssignedObject = _obj.GetComponent<ToyBase>();
+            ToyBase toyInCheckedObject = _obj.GetComponent<ToyBase>();
 
-            if (toyInAssignedObject != null)
+            if (toyInCheckedObject != null)
             {
-                if (toyInObject.toy_type == toyInAssignedObject.toy_type)
+                if (toyInTimerObject.toy_type == toyInCheckedObject.toy_type)
                 {
                     complete = false;
                 }

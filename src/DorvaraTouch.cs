@@ -29,16 +29,16 @@ public class DorvaraTouch
         startTime = Time.time;
 
     }
-    public DorvaraTouch(Vector2 pos, Camera _camSpace)
+    public DorvaraTouch(Vector2 screenPosition, Camera _camSpace)
     {
         touch = new Touch();
-        touch.position = pos;
+        touch.position = screenPosition;
         camSpace = _camSpace;
         active = true;
         UpdatePosition();
         // Start is set again after UpdatePosition, which skips the swipe test while startPos is
         // still zero.
-        startPos = camSpace.ScreenToWorldPoint(pos);
+        startPos = camSpace.ScreenToWorldPoint(screenPosition);
         startTime = Time.time;
     }
 

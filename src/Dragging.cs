@@ -19,10 +19,10 @@ public class Dragging : MonoBehaviour
         {
             Vector3 position = new Vector3(touch.touch.position.x, touch.touch.position.y, 0);
             position = Camera.main.ScreenToWorldPoint(position);
-            // 0.01745329 converts degrees to radians. This moves the point along the camera's
-            // forward axis so the dragged object stays near depth z for a tilted camera.
-            float num = (position.z - z) / Mathf.Sin(0.01745329f * (90f - Camera.main.transform.eulerAngles.x));
-            position = position + Camera.main.transform.forward.normalized * -1 * num;
+            // This moves the point along the camera's forward axis so the dragged object stays near
+            // depth z for a tilted camera.
+            float forwardDistance = (position.z - z) / Mathf.Sin(Mathf.Deg2Rad * (90f - Camera.main.transform.eulerAngles.x));
+            position = position + Camera.main.transform.forward.normalized * -1 * forwardDistance;
             this.transform.position = position;
         }
     }

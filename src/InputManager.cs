@@ -93,10 +93,10 @@ public class InputManager : MonoBehaviour
                             {
                                 camMov.BeginDragging(_touch);
                             }
-                            ITouchable _t2 = RaycastAll(_t.position);
-                            if (_t2 != null)
+                            ITouchable _touchable = RaycastAll(_t.position);
+                            if (_touchable != null)
                             {
-                                _t2.OnTouch(_touch);
+                                _touchable.OnTouch(_touch);
                             }
 
                             touches.Add(_touch);

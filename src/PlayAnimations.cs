@@ -39,9 +39,9 @@ public class PlayAnimations : MonoBehaviour
     {
         // All entries play in array order, so when several share a track, the last one wins, and
         // the last non-Neutral direction sets the facing.
-        foreach (var anim in playableAnims)
+        foreach (var playable in playableAnims)
         {
-            actions.PlayAnimation(anim.anim, anim.loop, anim.dir);
+            actions.PlayAnimation(playable.anim, playable.loop, playable.dir);
         }
     }
 
@@ -49,10 +49,10 @@ public class PlayAnimations : MonoBehaviour
     {
         actions = new SpineGraphicAnimationsController(skeleton);
 
-        foreach (var anim in playableAnims)
+        foreach (var playable in playableAnims)
         {
             // The track enum value is used directly as the Spine track index.
-            anim.anim = actions.AddRef(anim.asset, (int)anim.track);
+            playable.anim = actions.AddRef(playable.asset, (int)playable.track);
 
         }
 

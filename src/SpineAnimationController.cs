@@ -49,8 +49,7 @@ public class SpineAnimationsController {
     SpineTrack trak = GetTrackByIndex(animation.index);
     // Queued after whatever is on the track; the track's stored entry is not replaced, so its time
     // scale is not applied here.
-    TrackEntry entry = skeletonAnimation.AnimationState.AddAnimation(trak.index, animation.referenceAnimation, loop, delay);
-    return entry;
+    return skeletonAnimation.AnimationState.AddAnimation(trak.index, animation.referenceAnimation, loop, delay);
   }
   public void TrackEntry(TrackEntry _entry) {
     trackableEntry = _entry;

@@ -8,7 +8,7 @@ public class SpineGraphicAnimationsController
 {
     private Dictionary<int, SpineTrack> tracks = new Dictionary<int, SpineTrack>();
 
-    public SkeletonGraphic skeletonAnimation;
+    public SkeletonGraphic skeletonGraphic;
 
     private int animationIndex;
 
@@ -16,7 +16,7 @@ public class SpineGraphicAnimationsController
 
     public SpineGraphicAnimationsController(SkeletonGraphic skeleton)
     {
-        skeletonAnimation = skeleton;
+        skeletonGraphic = skeleton;
         animationIndex = 0;
     }
 
@@ -42,7 +42,7 @@ public class SpineGraphicAnimationsController
 
         // The Spine track number is the one stored in the SpineAni, so the entry and the
         // SpineTrack wrapper share one index.
-        TrackEntry newAnimation = skeletonAnimation.AnimationState.SetAnimation(animation.index, animation.referenceAnimation, loop);
+        TrackEntry newAnimation = skeletonGraphic.AnimationState.SetAnimation(animation.index, animation.referenceAnimation, loop);
 
         track.setAnimation(newAnimation);
 
@@ -59,7 +59,7 @@ public class SpineGraphicAnimationsController
         {
             track = new SpineTrack(ind);
             // A new wrapper starts out holding an empty animation queued on its own track.
-            track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(ind, 0, 0));
+            track.setAnimation(skeletonGraphic.AnimationState.AddEmptyAnimation(ind, 0, 0));
             tracks.Add(ind, track);
             return track;
         }
@@ -73,10 +73,10 @@ public class SpineGraphicAnimationsController
             case Direction.Left:
                 // Left means ScaleX 1 and Right means -1, so the skeleton art faces left by
                 // default.
-                skeletonAnimation.Skeleton.ScaleX = 1;
+                skeletonGraphic.Skeleton.ScaleX = 1;
                 break;
             case Direction.Right:
-                skeletonAnimation.Skeleton.ScaleX = -1;
+                skeletonGraphic.Skeleton.ScaleX = -1;
                 break;
         }
     }

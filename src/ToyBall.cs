@@ -63,13 +63,13 @@ public class ToyBall : MonoBehaviour, ITouchable
         // never push the ball along Z.
         if (collision.gameObject.CompareTag("Bottom"))
         {
-            Vector3 vec = rb.velocity;
-            vec.z = 0;
-            rb.velocity = vec;
+            Vector3 velocity = rb.velocity;
+            velocity.z = 0;
+            rb.velocity = velocity;
 
-            Vector3 vec2 = rb.position;
-            vec2.z = lastZ;
-            rb.position = vec2;
+            Vector3 position = rb.position;
+            position.z = lastZ;
+            rb.position = position;
         }
     }
 
@@ -83,12 +83,12 @@ public class ToyBall : MonoBehaviour, ITouchable
 
         if (collision.gameObject.CompareTag("Bottom"))
         {
-            Vector3 vec = rb.velocity;
-            vec.z = 0;
-            rb.velocity = vec;
-            Vector3 vec2 = rb.position;
-            vec2.z = lastZ;
-            rb.position = vec2;
+            Vector3 velocity = rb.velocity;
+            velocity.z = 0;
+            rb.velocity = velocity;
+            Vector3 position = rb.position;
+            position.z = lastZ;
+            rb.position = position;
         }
 
         // Pets are tagged "Unicorn". The ball gets a push along the contact normal plus half of it
@@ -161,9 +161,9 @@ public class ToyBall : MonoBehaviour, ITouchable
 
         if (dragging)
         {
-            Vector3 vec = touch.pos;
-            vec.z = transform.position.z;
-            Vector3 dir = vec - transform.position;
+            Vector3 target = touch.pos;
+            target.z = transform.position.z;
+            Vector3 dir = target - transform.position;
 
             // A proportional chase: the ball moves toward the touch at 20 times the remaining gap
             // per second, in the XY plane only.

@@ -48,31 +48,31 @@ public class ToyBallPit : ToyBase
         // Balls are laid out in rows of 8, 0.2 apart horizontally and 0.4 apart vertically,
         // starting 1 left of and 2 above the pit. For example, ball 9 sits at column 1, row 1.
         int maxLine = 8;
-        int m = 0;
-        int n = 0;
+        int column = 0;
+        int row = 0;
 
         float separation = 0.2f;
 
         for (int i = 0; i < ballCount; i++)
         {
             Vector3 pos = transform.position;
-            pos.x += m * separation - 1;
-            pos.y += n * separation * 2 + 2;
+            pos.x += column * separation - 1;
+            pos.y += row * separation * 2 + 2;
 
             // Instantiate Ball
-            GameObject _obj = Object.Instantiate(prefabBall, pos, Quaternion.identity, World.instance.gameParent);
-            balls[i] = _obj.GetComponent<BallPitBall>();
+            GameObject ballObject = Object.Instantiate(prefabBall, pos, Quaternion.identity, World.instance.gameParent);
+            balls[i] = ballObject.GetComponent<BallPitBall>();
             balls[i].pit = transform;
             balls[i].index = i;
             // Balls are tied to the turbulence area, which is only active while a pet is inside.
             balls[i].SetArea(tubulence.gameObject);
 
-            m++;
+            column++;
 
-            if (m >= maxLine)
+            if (column >= maxLine)
             {
-                n++;
-                m = 0;
+                row++;
+                column = 0;
             }
         }
     }

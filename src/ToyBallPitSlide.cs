@@ -52,8 +52,8 @@ public class ToyBallPitSlide : ToyBase
         base.Start();
         balls = new BallPitBall[ballCount];
         int maxLine = 8;
-        int m = 0;
-        int n = 0;
+        int column = 0;
+        int row = 0;
 
         float separation = 0.2f;
 
@@ -62,22 +62,22 @@ public class ToyBallPitSlide : ToyBase
             // Grid as in the dome (8 per row), but based on the snap point and starting 1 below
             // it. The balls return on their own toward poolSnapPos.
             Vector3 pos = toySnapPosition.position + new Vector3(0, 1, 0);
-            pos.x += m * separation - 1;
-            pos.y += n * separation * 2 - 1;
+            pos.x += column * separation - 1;
+            pos.y += row * separation * 2 - 1;
 
             // Instantiate Ball
-            GameObject _obj = Object.Instantiate(prefabBall, pos, Quaternion.identity, World.instance.gameParent);
-            balls[i] = _obj.GetComponent<BallPitBall>();
+            GameObject ballObject = Object.Instantiate(prefabBall, pos, Quaternion.identity, World.instance.gameParent);
+            balls[i] = ballObject.GetComponent<BallPitBall>();
             balls[i].pit = poolSnapPos;
             balls[i].index = i;
             balls[i].returnAutomatically = true;
 
-            m++;
+            column++;
 
-            if (m >= maxLine)
+            if (column >= maxLine)
             {
-                n++;
-                m = 0;
+                row++;
+                column = 0;
             }
         }
 

@@ -302,9 +302,9 @@ public class ToyBase : MonoBehaviour, ITouchable
         if (animal != null)
         {
             GameObject _fx = Instantiate(World.instance.toyInteractFX);
-            Vector3 v3 = animal.transform.position;
-            v3.y += 0.6f;
-            _fx.transform.position = v3;
+            Vector3 fxPosition = animal.transform.position;
+            fxPosition.y += 0.6f;
+            _fx.transform.position = fxPosition;
 
         }
         else

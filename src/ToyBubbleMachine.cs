@@ -124,26 +124,26 @@ public class ToyBubbleMachine : ToyBase
 
     }
 
-    IEnumerator GrowBubble(Transform transform, float time)
+    IEnumerator GrowBubble(Transform bubbleTransform, float time)
     {
-        SoundController.instance.PlaySound(Sounds.BubbleMachineBlow, 1, isSpatial: true, positionX: transform.position.x);
+        SoundController.instance.PlaySound(Sounds.BubbleMachineBlow, 1, isSpatial: true, positionX: bubbleTransform.position.x);
 
         // The target scale is twice one minus the prefab's starting scale, so a unit-scale bubble
         // grows to 1.
-        Vector3 scaleCof = Vector3.one * 2 - transform.localScale;
+        Vector3 targetScale = Vector3.one * 2 - bubbleTransform.localScale;
         float timer = 0;
         // The null check stops the loop if the bubble was popped and destroyed while still
         // growing.
-        while(timer < time && transform != null)
+        while(timer < time && bubbleTransform != null)
         {
-            transform.localScale = Vector3.Lerp(Vector3.zero, scaleCof, timer);
+            bubbleTransform.localScale = Vector3.Lerp(Vector3.zero, targetScale, timer);
             timer += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        if(transform != null)
+        if(bubbleTransform != null)
         {
-            transform.localScale = scaleCof;
-            src = SoundController.instance.PlayLoopSound(Sounds.BubbleMachineRise, true, transform.position.x);
+            bubbleTransform.localScale = targetScale;
+            src = SoundController.instance.PlayLoopSound(Sounds.BubbleMachineRise, true, bubbleTransform.position.x);
         }
 
     }
@@ -205,11 +205,11 @@ public class ToyBubbleMachine : ToyBase
     }
     int dir;
 
-    private void FloatAway(float value)
+    private void FloatAway(float progress)
     {
-        float offsetY = flyingCurves[selectedCurve].Evaluate(value) * height;
-        float offsetX = dir * value * length;
-        float offsetZ = zPos * value;
+        float offsetY = flyingCurves[selectedCurve].Evaluate(progress) * height;
+        float offsetX = dir * progress * length;
+        float offsetZ = zPos * progress;
         toySnapPosition.position = snapPositionStart + new Vector3(offsetX, offsetY, offsetZ);
     }
 

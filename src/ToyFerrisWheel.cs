@@ -28,9 +28,9 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
     }
     public void SeatEquipped(FerrisWheelSeatBase seat)
     {
-        // DetermineSeatedCount is true only when all seats are filled, so the spin starts as the
+        // AreAllSeatsFilled is true only when all seats are filled, so the spin starts as the
         // last seat fills and stops as soon as one seat empties.
-        if (DetermineSeatedCount())
+        if (AreAllSeatsFilled())
         {
             audioSource = SoundController.instance.PlayLoopSound(Sounds.ToyCarousel, true, transform.position.x);
             MusicController.instance.mainMusic.DecreaseBeachMusicVolume();
@@ -44,7 +44,7 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
     public void SeatUnequipped(FerrisWheelSeatBase seat)
     {
         // Only a spinning wheel, the one with a loop sound, is stopped.
-        if (!DetermineSeatedCount() && audioSource != null)
+        if (!AreAllSeatsFilled() && audioSource != null)
         {
             SoundController.instance.StopLoopSound(audioSource);
             audioSource = null;
@@ -74,7 +74,7 @@ public class ToyFerrisWheel : MonoBehaviour, ITouchable
         }
     }
 
-    private bool DetermineSeatedCount()
+    private bool AreAllSeatsFilled()
     {
         seated = 0;
         if(seats.Count == 0)

@@ -55,13 +55,13 @@ public class ToyPiano : ToyBase
         // timer that leads to removal.
         if (state == ToyState.Equipped && playerInputSequence.Count < maxCountOfInputs)
         {
-            UpdateTouch(_touch);
+            QueueTouchedNote(_touch);
             equipedTimer = 0;
 
         }
 
     }
-    private void UpdateTouch(DorvaraTouch _touch)
+    private void QueueTouchedNote(DorvaraTouch _touch)
     {
         foreach (InstrumentNote tile in notes)
         {

@@ -46,7 +46,7 @@ public class UnicornBehaviour : BaseAnimalBehaviour
 
     public override Spine.TrackEntry PlayAnimation(Animations anim, bool loop = false, Direction dir = Direction.Neutral, bool sequence = false, bool isInToy = false)
     {
-        float incativity = 1f;
+        float timeScale = 1f;
         SpineAni body = unicornAnimList.bodyIdles.RandomAnim();
         switch (anim)
         {
@@ -62,7 +62,7 @@ public class UnicornBehaviour : BaseAnimalBehaviour
                 body = unicornAnimList.bodyWalks.Anim(rnd);
                 if (rnd == 2)
                 {
-                    incativity = 0.5f;
+                    timeScale = 0.5f;
                 }
                 break;
             case Animations.DirectionResponse:
@@ -147,7 +147,7 @@ public class UnicornBehaviour : BaseAnimalBehaviour
         }
         Spine.TrackEntry playedAnim = sequence ? animController.AddToPlaySequence(body, loop) : animController.PlayAnimation(body, loop, dir);
         // Every played animation gets this time scale; 1 unless the slow walk was chosen.
-        playedAnim.TimeScale = incativity;
+        playedAnim.TimeScale = timeScale;
         return playedAnim;
     }
 
@@ -348,22 +348,22 @@ public class UnicornBehaviour : BaseAnimalBehaviour
                     Vector3 dancingCenter = GetAveragePosition(closeUnicorns);
                     // Random formation over every DanceFormation value; flip becomes 1 or -1.
                     int randomFormation = UnityEngine.Random.Range(0, Enum.GetNames(typeof(DanceFormation)).Length);
-                    int flipIndex = UnityEngine.Random.Range(0, 2);
-                    if(flipIndex == 1)
+                    int flip = UnityEngine.Random.Range(0, 2);
+                    if(flip == 1)
                     {
-                        flipIndex = 1;
+                        flip = 1;
                     }
                     else
                     {
-                        flipIndex = -1;
+                        flip = -1;
                     }
 
                     // This unicorn takes slot 0, the others slots 1 to 3 in list order.
-                    unicornIndex = SetupDance(unicornIndex, dancingCenter, randomFormation, flipIndex, this);
+                    unicornIndex = SetupDance(unicornIndex, dancingCenter, randomFormation, flip, this);
 
                     foreach (UnicornBehaviour unicorn in closeUnicorns)
                     {
-                        unicornIndex = SetupDance(unicornIndex, dancingCenter, randomFormation, flipIndex, unicorn);
+                        unicornIndex = SetupDance(unicornIndex, dancingCenter, randomFormation, flip, unicorn);
                     }
                 }
             }
@@ -377,18 +377,18 @@ public class UnicornBehaviour : BaseAnimalBehaviour
     /// <summary>
     /// Records the start position for the jump back and returns the next free slot index.
     /// </summary>
-    private int SetupDance(int index, Vector3 center, int formationIndex, int flipIndex, UnicornBehaviour unicorn)
+    private int SetupDance(int index, Vector3 center, int formationIndex, int flip, UnicornBehaviour unicorn)
     {
         unicorn.dancingStartPos = unicorn.transform.position;
-        unicorn.dancingTarget = DancingPosition(index++, center, (DanceFormation)formationIndex, flipIndex);
+        unicorn.dancingTarget = DancingPosition(index++, center, (DanceFormation)formationIndex, flip);
         unicorn.jumpToDance = true;
         unicorn.SetState(AnimalState.Jumping);
         return index;
     }
 
-    private bool IsCorrectState(UnicornBehaviour otherUnicorn)
+    private bool IsCorrectState(UnicornBehaviour unicorn)
     {
-        return otherUnicorn.State == AnimalState.Walking || otherUnicorn.State == AnimalState.Waiting;
+        return unicorn.State == AnimalState.Walking || unicorn.State == AnimalState.Waiting;
     }
 
     public override void OnTriggerExit(Collider other)

@@ -74,10 +74,9 @@ public class WeightedAnimList
         return newAnims;
     }
 
-    public void Add(SpineAni anim, int weight, bool _isLooping)
+    public void Add(SpineAni anim, int weight, bool _playInToy)
     {
-        // The third argument is stored as playInToy.
-        anims.Add(new WeightedAnim(anim, weight, _isLooping));
+        anims.Add(new WeightedAnim(anim, weight, _playInToy));
     }
 
     public SpineAni Anim(int index = -1)
@@ -93,10 +92,10 @@ public class WeightedAnimList
 
     public SpineAni RandomInToyOnlyAnim()
     {
-        var temp = anims.Where(_a => _a.playInToy).ToList();
+        var inToyAnims = anims.Where(_a => _a.playInToy).ToList();
         // Weights are ignored here; only playInToy decides the pool.
-        int index = Random.Range(0, temp.Count);
-        return temp[index].animation;
+        int index = Random.Range(0, inToyAnims.Count);
+        return inToyAnims[index].animation;
     }
 
     public SpineAni RandomAnim(bool isInToy = false)
