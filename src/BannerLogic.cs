@@ -31,8 +31,8 @@ public class BannerLogic : MonoBehaviour
         if (moveObjs.Count > 0 && showAds)
         {
             // Zero size or a hidden banner sends every object back to its stored y.
-            Vector2 realpos = Common.GetAdsRealSize();
-            if (realpos == Vector2.zero || !WJUtils.IsAdsReallyVisible())
+            Vector2 adSize = Common.GetAdsRealSize();
+            if (adSize == Vector2.zero || !WJUtils.IsAdsReallyVisible())
             {
                 for (int i = 0; i < moveObjs.Count; i++)
                 {
@@ -62,7 +62,7 @@ public class BannerLogic : MonoBehaviour
                 CanvasScaler scaler = moveObjs[i].GetComponentInParent<CanvasScaler>();
                 // Converts the banner height in screen pixels to canvas units, e.g. 100 px on a
                 // 1920 px screen with reference height 1080 gives 56.25.
-                float hight = ((float)realpos.y / Screen.height) * scaler.referenceResolution.y;
+                float hight = (adSize.y / Screen.height) * scaler.referenceResolution.y;
                 if (adPos == Common.AdsPosition.Bottom && moveObjs[i].anchoredPosition.y < _pos[i] + hight)
                 {
                     // Each frame moves 6% of the banner height until the offset is reached, so the

@@ -137,7 +137,7 @@ public class DemaskingMachine : MonoBehaviour
             yield return frame;
         }
 
-        FinishMatchingSequence();
+        FinishHatRemoval();
     }
 
     public void BeginMatching()
@@ -157,7 +157,7 @@ public class DemaskingMachine : MonoBehaviour
         }
     }
 
-    private void FinishMatchingSequence()
+    private void FinishHatRemoval()
     {
         // The routine runs up to its first wait at once, creating the hidden coin before the hat
         // is hidden. working clears here, but IsPodOcupied stays true until the animal lands.

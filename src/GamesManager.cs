@@ -33,25 +33,25 @@ public class GamesManager : MonoBehaviour
     /// </summary>
     public void ActivateGameList()
     {
-        foreach (LockedGames Games in selectedLockData)
+        foreach (LockedGames lockedGame in selectedLockData)
         {
-            if (SavedData.GetInt(Games.game.ToString() + "_isPlayed", 0) == 1)
+            if (SavedData.GetInt(lockedGame.game.ToString() + "_isPlayed", 0) == 1)
             {
-                Games.isPlayed = true;
+                lockedGame.isPlayed = true;
             }
-            if(World.instance.IsSkinActive(Games.lockItem.ToString()))
+            if(World.instance.IsSkinActive(lockedGame.lockItem.ToString()))
             {
-                if(Games.canBePlayed){
-                    ActivateGame(Games.displayObject);
+                if(lockedGame.canBePlayed){
+                    ActivateGame(lockedGame.displayObject);
                     // Marks the game as announced, so TryShowNotification treats it as seen.
-                    CalneNor.SavedData.SetInt("notif_"+Games.displaySprite.name,1);
+                    CalneNor.SavedData.SetInt("notif_"+lockedGame.displaySprite.name,1);
                 }else{
-                    DeActivateGame(Games.displayObject,false);
+                    DeActivateGame(lockedGame.displayObject,false);
                 }
             }
             else
             {
-                DeActivateGame(Games.displayObject,Games.canBePlayed);
+                DeActivateGame(lockedGame.displayObject,lockedGame.canBePlayed);
             }
         }
     }
@@ -73,25 +73,25 @@ public class GamesManager : MonoBehaviour
     /// </summary>
     public void TryShowNotification()
     {
-        foreach (LockedGames Games in selectedLockData)
+        foreach (LockedGames lockedGame in selectedLockData)
         {
-            if(Games.canBePlayed && !Games.isPlayed)
+            if(lockedGame.canBePlayed && !lockedGame.isPlayed)
             {
-                if (SavedData.GetInt(Games.game.ToString() + "_isPlayed", 0) == 1)
+                if (SavedData.GetInt(lockedGame.game.ToString() + "_isPlayed", 0) == 1)
                 {
-                    Games.isPlayed = true;
+                    lockedGame.isPlayed = true;
                 }
-                else if (CalneNor.SavedData.GetInt("notif_"+ Games.displaySprite.name, 0) == 1)
+                else if (CalneNor.SavedData.GetInt("notif_"+ lockedGame.displaySprite.name, 0) == 1)
                 {
-                    Games.isPlayed = true;
+                    lockedGame.isPlayed = true;
                 }
                 else
                 {
-                    if (World.instance.IsSkinActive(Games.lockItem.ToString()) && shopNotification.state != NotificationState.Enabled)
+                    if (World.instance.IsSkinActive(lockedGame.lockItem.ToString()) && shopNotification.state != NotificationState.Enabled)
                     {
                         if (World.instance.animals.Count >= 2 || (World.instance.babyAnimals.Count >= 1 && World.instance.animals.Count >= 1))
                         {
-                            gamesNotification.Show(NotificationType.NewGame, Games.displaySprite);
+                            gamesNotification.Show(NotificationType.NewGame, lockedGame.displaySprite);
                             return;
                         }
                     }

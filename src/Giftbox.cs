@@ -46,7 +46,7 @@ public class Giftbox : MonoBehaviour, ITouchable
         transform.GetChild(0).GetChild(i).localPosition = Vector3.zero;
         transform.GetChild(0).GetChild(i).gameObject.SetActive(true);
 
-        GameObject starPopup = (GameObject)Instantiate(World.instance.prefabStarExplode, transform.position, Quaternion.identity);
+        GameObject starPopup = Instantiate(World.instance.prefabStarExplode, transform.position, Quaternion.identity);
     }
 
     public void OnTouch(DorvaraTouch _touch)
@@ -67,7 +67,7 @@ public class Giftbox : MonoBehaviour, ITouchable
                 GameObject machineInstance = Instantiate(World.instance.prefabMatchingMachine,
                     new Vector3(giftData.x, World.GetYFromZ(giftData.z), giftData.z),
                     Quaternion.identity,
-                    World.instance.gameParent) as GameObject;
+                    World.instance.gameParent);
                 World.instance.machine = machineInstance.GetComponent<Machine>();
                 machineInstance.AddComponent<Saveable>().key = "MatchingMachine";
                 break;
@@ -84,7 +84,7 @@ public class Giftbox : MonoBehaviour, ITouchable
         SoundController.instance.PlaySound(Sounds.BoxOpen);
 
         // Uses the container's position, which sits at the chosen visual.
-        GameObject starPopup = (GameObject)Instantiate(World.instance.prefabStarExplode, transform.GetChild(0).position, Quaternion.identity);
+        GameObject starPopup = Instantiate(World.instance.prefabStarExplode, transform.GetChild(0).position, Quaternion.identity);
         Destroy(gameObject);
         World.instance.ExtendRoom();
     }

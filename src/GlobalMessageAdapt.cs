@@ -5,13 +5,13 @@ using LBLibrary;
 
 public class GlobalMessageAdapt : MonoBehaviour
 {
-    RectTransform Rect;
+    RectTransform rectTransform;
     Vector2 anchorPos;
 
     void Awake()
     {
-        Rect = gameObject.GetComponent<RectTransform>();
-        anchorPos = Rect.anchoredPosition;
+        rectTransform = gameObject.GetComponent<RectTransform>();
+        anchorPos = rectTransform.anchoredPosition;
     }
 
     void Start()
@@ -26,14 +26,14 @@ public class GlobalMessageAdapt : MonoBehaviour
         // banner is at the bottom, or when the banner is not visible.
         if (adsSize.y == 0 || Common.s_lastAdPos == Common.AdsPosition.Bottom || !Common.IsAdsReallyVisible())
         {
-            Rect.anchoredPosition = anchorPos;
+            rectTransform.anchoredPosition = anchorPos;
             return;
         }
 
-        CanvasScaler _ccc = gameObject.GetComponentInParent<CanvasScaler>();
+        CanvasScaler canvasScaler = gameObject.GetComponentInParent<CanvasScaler>();
         // Converts the banner height from screen pixels to canvas reference units. Example: 100 px
         // on a 1920 px screen with a 1080 reference height gives 56.25.
-        float _height = adsSize.y / Screen.height * _ccc.referenceResolution.y;
-        Rect.anchoredPosition = anchorPos - new Vector2(0, _height);
+        float _height = adsSize.y / Screen.height * canvasScaler.referenceResolution.y;
+        rectTransform.anchoredPosition = anchorPos - new Vector2(0, _height);
     }
 }

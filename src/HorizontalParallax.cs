@@ -10,12 +10,12 @@ public class HorizontalParallax : MonoBehaviour
     [Range(-1, 1)]
     public float rate;
     Transform objTransform;
-    private float m_targetLastX;
+    private float startLocalX;
 
     void Awake ()
     {
         objTransform = transform;
-        m_targetLastX = objTransform.localPosition.x;
+        startLocalX = objTransform.localPosition.x;
     }
 
     void LateUpdate ()
@@ -23,7 +23,7 @@ public class HorizontalParallax : MonoBehaviour
         // A rate of 0.5 and target x 10 gives an offset of 5; negative rates move opposite.
         float offsetX = target.localPosition.x * rate;
 
-        objTransform.localPosition = new Vector3 (m_targetLastX + offsetX,
+        objTransform.localPosition = new Vector3 (startLocalX + offsetX,
             objTransform.localPosition.y, objTransform.localPosition.z);
     }
 }

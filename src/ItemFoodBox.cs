@@ -14,16 +14,16 @@ public class ItemFoodBox : ItemBehaviour
 
     Vector2 adSize;
     CanvasScaler cs;
-    float rate;
-    float pixel;
+    float adHeightRatio;
+    float adCanvasHeight;
     public override void Start()
     {
         base.Start();
 
         adSize = Common.GetAdsRealSize();
         cs = gameObject.GetComponentInParent<CanvasScaler>();
-        rate = adSize.y / Screen.height;
-        pixel = rate * cs.referenceResolution.y;
+        adHeightRatio = adSize.y / Screen.height;
+        adCanvasHeight = adHeightRatio * cs.referenceResolution.y;
     }
 
     public override void OnTouch(DorvaraTouch _touch)

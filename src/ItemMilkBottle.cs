@@ -21,8 +21,8 @@ public class ItemMilkBottle : ItemBehaviour
 
     Vector2 adSize;
     CanvasScaler cs;
-    float rate;
-    float pixel;
+    float adHeightRatio;
+    float adCanvasHeight;
 
     public override void Awake()
     {
@@ -46,8 +46,8 @@ public class ItemMilkBottle : ItemBehaviour
 
         adSize = Common.GetAdsRealSize();
         cs = gameObject.GetComponentInParent<CanvasScaler>();
-        rate = adSize.y / Screen.height;
-        pixel = rate * cs.referenceResolution.y;
+        adHeightRatio = adSize.y / Screen.height;
+        adCanvasHeight = adHeightRatio * cs.referenceResolution.y;
     }
 
     public override void OnTouch(DorvaraTouch _touch)
@@ -79,7 +79,7 @@ public class ItemMilkBottle : ItemBehaviour
     {
         // The effect is parented to the camera and pushed 5 units forward to sit in front of the
         // scene.
-        GameObject prefab = Instantiate(World.instance.prefabStarExplode, World.instance.gameCamera.ScreenToWorldPoint(transform.position) + Vector3.forward * 5, Quaternion.identity, World.instance.gameCamera.transform) as GameObject;
+        GameObject effect = Instantiate(World.instance.prefabStarExplode, World.instance.gameCamera.ScreenToWorldPoint(transform.position) + Vector3.forward * 5, Quaternion.identity, World.instance.gameCamera.transform);
     }
 
     public void Hide()

@@ -386,7 +386,7 @@ public class Machine : MonoBehaviour, ITouchable
     {
         WaitForEndOfFrame frame = new WaitForEndOfFrame();
 
-        float timer = 0;
+        float elapsed = 0;
         Vector3 startPos = animal.transform.position;
         Vector3 endPos = startPos;
         // Lands within 2 units sideways, with depth clamped into the -3 to 0 band.
@@ -407,15 +407,15 @@ public class Machine : MonoBehaviour, ITouchable
         yield return new WaitForSeconds(animal.PlayAnimation(Animations.Squat, false, Direction.Neutral, false).Animation.Duration);
         animal.PlayAnimation(Animations.InTheAir, true, Direction.Neutral, false);
 
-        while (timer < 1f)
+        while (elapsed < 1f)
         {
-            timer += Time.deltaTime;
-            if (timer > 1)
+            elapsed += Time.deltaTime;
+            if (elapsed > 1)
             {
-                timer = 1;
+                elapsed = 1;
             }
-            // A one-second arc; timer is clamped so it ends on endPos exactly.
-            animal.transform.position = World.Parabola(startPos, endPos, 1f, timer / 1f);
+            // A one-second arc; elapsed is clamped so it ends on endPos exactly.
+            animal.transform.position = World.Parabola(startPos, endPos, 1f, elapsed / 1f);
             yield return frame;
         }
 

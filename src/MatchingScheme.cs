@@ -54,19 +54,19 @@ public class MatchingScheme : MonoBehaviour
         UnicornTypes result = UnicornTypes.None;
         for (int i = 0, length = combineArray.Length; i < length; i++)
         {
-            bool condition1 = false;
-            bool condition2 = false;
+            bool matchesInOrder = false;
+            bool matchesSwapped = false;
             if (combineArray[i].type1 == type1 && combineArray[i].type2 == type2)
             {
-                condition1 = true;
+                matchesInOrder = true;
             }
 
             if (combineArray[i].type1 == type2 && combineArray[i].type2 == type1)
             {
-                condition2 = true;
+                matchesSwapped = true;
             }
 
-            if (condition1 || condition2)
+            if (matchesInOrder || matchesSwapped)
             {
                 result = combineArray[i].resultType;
                 break;

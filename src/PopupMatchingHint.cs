@@ -173,10 +173,10 @@ public class PopupMatchingHint : PopupBase
         {
             if (!World.instance.AnimalExists(data.result.ToString()))
             {
-                bool animal1Exist = World.instance.IsSkinActive(data.type1.ToString());
-                bool animal2Exist = World.instance.IsSkinActive(data.type2.ToString());
+                bool animal1Adult = World.instance.IsSkinActive(data.type1.ToString());
+                bool animal2Adult = World.instance.IsSkinActive(data.type2.ToString());
 
-                if (animal1Exist && animal2Exist)
+                if (animal1Adult && animal2Adult)
                 {
                     result = true;
                     break;
@@ -195,10 +195,10 @@ public class PopupMatchingHint : PopupBase
         {
             if (!World.instance.AnimalExists(data.result.ToString()))
             {
-                bool animal1Exist = World.instance.IsSkinActive(data.type1.ToString());
-                bool animal2Exist = World.instance.IsSkinActive(data.type2.ToString());
+                bool animal1Adult = World.instance.IsSkinActive(data.type1.ToString());
+                bool animal2Adult = World.instance.IsSkinActive(data.type2.ToString());
 
-                if (animal1Exist || animal2Exist)
+                if (animal1Adult || animal2Adult)
                 {
                     result = true;
                     break;
@@ -226,10 +226,10 @@ public class PopupMatchingHint : PopupBase
 		{
 			if(!World.instance.AnimalExists(data.result.ToString()))
 			{
-				bool animal1Exist = World.instance.IsSkinActive(data.type1.ToString());
-				bool animal2Exist = World.instance.IsSkinActive(data.type2.ToString());
+				bool animal1Adult = World.instance.IsSkinActive(data.type1.ToString());
+				bool animal2Adult = World.instance.IsSkinActive(data.type2.ToString());
 
-				if(animal1Exist && animal2Exist)
+				if(animal1Adult && animal2Adult)
 				{
                         SetHintObjectVisuals(data);
                         currentlyShownHint = data;

@@ -42,28 +42,28 @@ public class SpeedUpTimer : MonoBehaviour
 
         if (t.TotalSeconds > 0)
         {
-            double time = (((DateTime.Now.AddMinutes(_timer.skipMinutes)) - _timer.startTime).TotalSeconds / t.TotalSeconds);
+            double progress = (((DateTime.Now.AddMinutes(_timer.skipMinutes)) - _timer.startTime).TotalSeconds / t.TotalSeconds);
             // A progress of 0..1 moves the bar's x from -158 (empty) to 0 (full).
-            timer.maskedProgress.localPosition = new Vector3(-158 + 158 * (float)time, 0, 0);
+            timer.maskedProgress.localPosition = new Vector3(-158 + 158 * (float)progress, 0, 0);
         }
 
         remainingTime = (_timer.targetTime - (DateTime.Now.AddMinutes(_timer.skipMinutes)));
 
-        DateTime dt;
+        DateTime nowAfterSpeedUp;
 
         // With 67 minutes or more left, the speed-up cuts 30% of the remaining time; below that it
         // cuts a flat 20 minutes. At 100 min left, 30 are cut and 70 remain. At 67 min, 30% is
         // about 20, so the two rules meet.
         if (remainingTime.TotalMinutes >= 67)
         {
-            dt = DateTime.Now.Add(TimeSpan.FromMinutes(remainingTime.TotalMinutes * 0.3));
+            nowAfterSpeedUp = DateTime.Now.Add(TimeSpan.FromMinutes(remainingTime.TotalMinutes * 0.3));
         }
         else
         {
-            dt = DateTime.Now.Add(TimeSpan.FromMinutes(20));
+            nowAfterSpeedUp = DateTime.Now.Add(TimeSpan.FromMinutes(20));
         }
 
-        TimeSpan speedUpTimeSpan = _timer.targetTime - (dt.AddMinutes(_timer.skipMinutes));
+        TimeSpan speedUpTimeSpan = _timer.targetTime - (nowAfterSpeedUp.AddMinutes(_timer.skipMinutes));
 
         if (speedUpTimeSpan.TotalSeconds > 0)
         {
@@ -86,8 +86,8 @@ public class SpeedUpTimer : MonoBehaviour
             hourStr = (hours <= 9 ? "0" : "") + hours.ToString("0") + ":";
             timerSpeedUp.timeLeft.text = (hours > 0 ? hourStr : "") + (mins <= 9 ? "0" : "") + mins.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
 
-            double time = (((dt.AddMinutes(_timer.skipMinutes)) - _timer.startTime).TotalSeconds / t.TotalSeconds);
-            timerSpeedUp.maskedProgress.localPosition = new Vector3(-158 + 158 * (float)time, 0, 0);
+            double progress = (((nowAfterSpeedUp.AddMinutes(_timer.skipMinutes)) - _timer.startTime).TotalSeconds / t.TotalSeconds);
+            timerSpeedUp.maskedProgress.localPosition = new Vector3(-158 + 158 * (float)progress, 0, 0);
         }
         else
         {

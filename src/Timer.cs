@@ -104,8 +104,8 @@ public class Timer : MonoBehaviour, ITouchable
             // Skips the bar when start equals target, avoiding a division by zero.
             if ((targetTime - startTime).TotalSeconds > 0)
             {
-                double time = ((now - startTime).TotalSeconds / (targetTime - startTime).TotalSeconds);
-                progressBar.localScale = new Vector3((float)time, 1, 1);
+                double progress = ((now - startTime).TotalSeconds / (targetTime - startTime).TotalSeconds);
+                progressBar.localScale = new Vector3((float)progress, 1, 1);
             }
         }
     }
@@ -116,10 +116,10 @@ public class Timer : MonoBehaviour, ITouchable
     }
 
     /// <summary>
-    /// With load, startTime is read back from the string saved under key str, and that string must
-    /// be one DateTime.Parse accepts. Without load, the current time is saved under that key.
+    /// With load, startTime is read back from the string saved under key startTimeKey, and that
+    /// string must be one DateTime.Parse accepts. Without load, the current time is saved under that key.
     /// </summary>
-    public void SetTime(DateTime time, bool load, string str)
+    public void SetTime(DateTime time, bool load, string startTimeKey)
     {
         targetTime = time;
         started = true;
@@ -127,18 +127,18 @@ public class Timer : MonoBehaviour, ITouchable
 
         if (load)
         {
-            startTime = DateTime.Parse(SavedData.GetString(str, null));
+            startTime = DateTime.Parse(SavedData.GetString(startTimeKey, null));
         }
         else
         {
             startTime = DateTime.Now;
-            SavedData.SetString(str, startTime.ToString());
+            SavedData.SetString(startTimeKey, startTime.ToString());
         }
 
         UpdateText();
     }
 
-    public void SetTime(TimeSpan time, bool load, string str)
+    public void SetTime(TimeSpan time, bool load, string startTimeKey)
     {
         targetTime = DateTime.Now.Add(time);
         started = true;
@@ -146,12 +146,12 @@ public class Timer : MonoBehaviour, ITouchable
 
         if (load)
         {
-            startTime = DateTime.Parse(SavedData.GetString(str, null));
+            startTime = DateTime.Parse(SavedData.GetString(startTimeKey, null));
         }
         else
         {
             startTime = DateTime.Now;
-            SavedData.SetString(str, startTime.ToString());
+            SavedData.SetString(startTimeKey, startTime.ToString());
         }
 
         UpdateText();

@@ -29,10 +29,10 @@ public class TorvilorBannerAdRectTransformControl : MonoBehaviour
         bool _visible = Common.IsAdsReallyVisible();
         Vector2 _size = Common.GetAdsRealSize();
         bool _top = Common.GetAdsLastPos() == Common.AdsPosition.Top ? true : false;
-        float _ut = 0.2f;
+        float _slideTime = 0.2f;
         // Step per frame chosen so the full banner height is covered in 0.2 s. Example: a 100-unit
         // banner moves 500 units per second, about 8.3 per frame at 60 fps.
-        float _uvalue = (_size.y / _ut) * Time.deltaTime;
+        float _step = (_size.y / _slideTime) * Time.deltaTime;
         Vector2 _p = m_rectTransform.anchoredPosition;
         if (m_anchorType == AnchorType.Top)
         {
@@ -46,7 +46,7 @@ public class TorvilorBannerAdRectTransformControl : MonoBehaviour
             {
                 if (_p.y > expectedPos)
                 {
-                    float npos = (_p.y - _uvalue);
+                    float npos = (_p.y - _step);
                     // Clamped so a large step never overshoots the target, which would cause
                     // jitter around it.
                     if (npos < expectedPos)
@@ -56,7 +56,7 @@ public class TorvilorBannerAdRectTransformControl : MonoBehaviour
                 }
                 else if (_p.y < expectedPos)
                 {
-                    float npos = (_p.y + _uvalue);
+                    float npos = (_p.y + _step);
                     if (npos > expectedPos)
                         npos = expectedPos;
                     m_rectTransform.anchoredPosition = new Vector2(m_oldPos.x, npos);
@@ -76,14 +76,14 @@ public class TorvilorBannerAdRectTransformControl : MonoBehaviour
             {
                 if (_p.y > expectedPos)
                 {
-                    float npos = (_p.y - _uvalue);
+                    float npos = (_p.y - _step);
                     if (npos < expectedPos)
                         npos = expectedPos;
                     m_rectTransform.anchoredPosition = new Vector2(m_oldPos.x, npos);
                 }
                 else if (_p.y < expectedPos)
                 {
-                    float npos = (_p.y + _uvalue);
+                    float npos = (_p.y + _step);
                     if (npos > expectedPos)
                         npos = expectedPos;
                     m_rectTransform.anchoredPosition = new Vector2(m_oldPos.x, npos);

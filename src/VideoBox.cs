@@ -50,11 +50,11 @@ public class VideoBox : MonoBehaviour
             SetActiveRetTip(VideoBox.IsDoubleReward());
 
             Vector3 scale = Tip.transform.localScale;
-            Sequence seance = DOTween.Sequence();
-            seance.Append(Tip.transform.DOScale(scale * 1.1f, 0.2f).SetEase(Ease.OutBack));
-            seance.Append(Tip.transform.DOScale(scale, 0.2f).SetEase(Ease.OutBack));
+            Sequence pulse = DOTween.Sequence();
+            pulse.Append(Tip.transform.DOScale(scale * 1.1f, 0.2f).SetEase(Ease.OutBack));
+            pulse.Append(Tip.transform.DOScale(scale, 0.2f).SetEase(Ease.OutBack));
             // The tip pulses up to 1.1× and back every 0.4 s, forever.
-            seance.SetLoops(-1);
+            pulse.SetLoops(-1);
         }
 
         // 注册点击

@@ -203,7 +203,7 @@ public class World : MonoBehaviour
 
     public void PlayPostcard()
     {
-        playScene = 5;
+        playScene = (int)Scenes.PostCard;
         SavedData.SetInt(GamesList.Postcard + "_isPlayed", 1);
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         AnalyticsWrapper.TrackEventOnce("PlayedGame", "Played Game", "Postcard");
@@ -211,7 +211,7 @@ public class World : MonoBehaviour
 
     public void PlayJumperV2()
     {
-        playScene = 2;
+        playScene = (int)Scenes.Jumper;
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         MusicController.instance.DisableMainTrack();
         SavedData.SetInt(GamesList.Jumper + "_isPlayed", 1);
@@ -220,7 +220,7 @@ public class World : MonoBehaviour
 
     public void PlayDrawing()
     {
-        playScene = 3;
+        playScene = (int)Scenes.Drawing;
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         SavedData.SetInt(GamesList.Drawing + "_isPlayed", 1);
         AnalyticsWrapper.TrackEventOnce("PlayedGame", "Played Game", "Coloring");
@@ -228,7 +228,7 @@ public class World : MonoBehaviour
 
     public void PlayBasketball()
     {
-        playScene = 4;
+        playScene = (int)Scenes.Basketball;
         SavedData.SetInt(GamesList.Basketball + "_isPlayed", 1);
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         MusicController.instance.DisableMainTrack();
@@ -414,14 +414,14 @@ public class World : MonoBehaviour
     /// </summary>
     public AnimalLifeTypes GetAnimalLifeType(string _skin)
     {
-        AnimalLifeTypes _tempType = AnimalLifeTypes.Null;
+        AnimalLifeTypes lifeType = AnimalLifeTypes.Null;
         foreach (BaseAnimalBehaviour animal in animals)
         {
             if (animal.animalData != null)
             {
                 if (((UnicornTypes)animal.animalData.type).ToString() == _skin)
                 {
-                    _tempType = animal.animalData.lifeType;
+                    lifeType = animal.animalData.lifeType;
                     break;
                 }
             }
@@ -431,12 +431,12 @@ public class World : MonoBehaviour
         {
             if (((UnicornTypes)baby.animalData.type).ToString() == _skin)
             {
-                _tempType = baby.animalData.lifeType;
+                lifeType = baby.animalData.lifeType;
                 break;
             }
         }
 
-        return _tempType;
+        return lifeType;
     }
 
     public bool AnimalExists(string _skin)
@@ -548,21 +548,21 @@ public class World : MonoBehaviour
 
         var go = Instantiate(prefabGiftCoins, pos, Quaternion.identity, gameParent);
 
-        int coinsIndex;
+        int giftCoinsAmount;
         if (coinAmount == -1)
         {
             // Type 0 is the coin gift, which CheckIfGiftExists also relies on; it defaults to 10,
             // and other types to 0.
-            coinsIndex = (int)type == 0 ? 10 : 0;
+            giftCoinsAmount = type == GiftboxType.Coins ? 10 : 0;
         }
         else
         {
-            coinsIndex = coinAmount;
+            giftCoinsAmount = coinAmount;
         }
 
         // All three values are narrowed to byte, so amounts over 255 wrap, and a giftIndex of 0 is
         // stored as 255.
-        var gi = new GiftData(pos.x, pos.z, (byte)type, (byte)coinsIndex, (byte)(giftIndex - 1));
+        var gi = new GiftData(pos.x, pos.z, (byte)type, (byte)giftCoinsAmount, (byte)(giftIndex - 1));
         gi.go = go;
 
         // The list is saved right away so the gift survives an exit before the next save.
@@ -572,7 +572,7 @@ public class World : MonoBehaviour
         Giftbox giftbox = go.GetComponent<Giftbox>();
         giftbox.type = type;
         giftbox.giftData = gi;
-        giftbox.giftCoinsAmount = coinsIndex;
+        giftbox.giftCoinsAmount = giftCoinsAmount;
 
         SoundController.instance.PlaySound(Sounds.GiftAppear);
 
@@ -732,18 +732,18 @@ public class World : MonoBehaviour
         float min = 0f;
         float max = 0f;
 
-        foreach (var pai in paintings)
+        foreach (var painting in paintings)
         {
-            if ((pai != null) && (pai.willDestroy == false))
+            if ((painting != null) && (painting.willDestroy == false))
             {
-                if (pai.transform.position.x < min)
+                if (painting.transform.position.x < min)
                 {
-                    min = pai.transform.position.x;
+                    min = painting.transform.position.x;
                 }
 
-                if (pai.transform.position.x > max)
+                if (painting.transform.position.x > max)
                 {
-                    max = pai.transform.position.x;
+                    max = painting.transform.position.x;
                 }
             }
         }
@@ -1009,7 +1009,7 @@ public class World : MonoBehaviour
             // The integer Random.Range excludes its upper bound, so r starts in 0..Length-2.
             // Shifting every value from 3 up covers 0..Length-1 with index 3 never picked.
             int r = UnityEngine.Random.Range(0, prefabsTrash.Length - 1);
-            if (r >= 3)
+            if (r >= (int)TrashType.Coin)
                 r++; //avoid coin
 
             Vector3 pos = new Vector3(UnityEngine.Random.Range(-roomWidthLeft + 1f, roomWidthRight - 1f), 0f,
@@ -1229,7 +1229,7 @@ public class World : MonoBehaviour
                 {
                     LoadAdult(Vector3.zero, Quaternion.identity, gameParent,
                         new AnimalData(animalCounter, AnimalLifeTypes.Adult), true);
-                    SavedData.SetInt(((UnicornTypes) animalCounter).ToString(), 3);
+                    SavedData.SetInt(((UnicornTypes) animalCounter).ToString(), (int)AnimalLifeTypes.Adult);
                 }
 
                 // The counter wraps so repeated presses cycle through every type.
@@ -1402,7 +1402,7 @@ public class World : MonoBehaviour
         for (int i = 0; i < gameParent.childCount; i++)
         {
             if (gameParent.GetChild(i).GetComponent<Giftbox>() != null &&
-                (int)gameParent.GetChild(i).GetComponent<Giftbox>().type == 0 &&
+                gameParent.GetChild(i).GetComponent<Giftbox>().type == GiftboxType.Coins &&
                 SavedData.GetInt("CoinGiftActive", 0) != 1)
             {
                 SavedData.SetInt("CoinGiftActive", 1);
@@ -1461,7 +1461,7 @@ public class World : MonoBehaviour
         uiGame.SetActive(false);
         // The game scene is reloaded as a whole, so static flags such as inGame, set just before,
         // carry over into the new scene.
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene((int)Scenes.Game);
     }
 
     private void GameStarted()
@@ -1657,28 +1657,28 @@ public class World : MonoBehaviour
     {
         // The prefab is picked by the enum's integer value, so prefabsPopup must follow the Popups
         // order.
-        var go = Instantiate(prefabsPopup[(int) popup]).GetComponent<PopupController>();
+        var popupController = Instantiate(prefabsPopup[(int) popup]).GetComponent<PopupController>();
 
-        go.transform.SetParent(canvas.transform, false);
+        popupController.transform.SetParent(canvas.transform, false);
 
         if (abb != null)
         {
-            go.abb = abb;
+            popupController.abb = abb;
         }
 
         if (machine != null)
         {
-            go.machine = machine;
+            popupController.machine = machine;
         }
 
         if (customCoins != -1)
         {
-            go.bonusCoinsReward = customCoins;
+            popupController.bonusCoinsReward = customCoins;
             // The coin label is expected at child 0 of child 0 of the popup.
-            go.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = customCoins.ToString();
+            popupController.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = customCoins.ToString();
         }
 
-        return go.gameObject;
+        return popupController.gameObject;
     }
 
     /// <summary>
@@ -1866,11 +1866,11 @@ public class World : MonoBehaviour
     /// </summary>
     public static Vector3 Parabola(Vector3 start, Vector3 end, float height, float t)
     {
-        var Func = ParabolaHelper(t, height);
+        var arcHeight = ParabolaHelper(t, height);
 
         var mid = Vector3.Lerp(start, end, t);
 
-        return new Vector3(mid.x, Func + Mathf.Lerp(start.y, end.y, t), mid.z);
+        return new Vector3(mid.x, arcHeight + Mathf.Lerp(start.y, end.y, t), mid.z);
     }
 
     /// <summary>
