@@ -373,11 +373,11 @@ public class BasketballGameController : MonoBehaviour
     /// </summary>
     bool TryGiveTrophy()
     {
-        bool trophyOwned = false;
+        bool trophyGiven = false;
 
         if (endlessMode)
         {
-            return trophyOwned;
+            return trophyGiven;
         }
 
         for (int i = 0; i < trophieLevels.Length; i++)
@@ -403,13 +403,13 @@ public class BasketballGameController : MonoBehaviour
                     SavedData.SetInt("trophieLevel", currentTrophie);
                 }
 
-                trophyOwned = true;
+                trophyGiven = true;
 
                 break;
             }
         }
 
-        return trophyOwned;
+        return trophyGiven;
     }
 
     public void InitLevel()
@@ -761,7 +761,7 @@ public class BasketballGameController : MonoBehaviour
 
                     Common.ShowChartBoostOutGame();
 
-                    SceneManager.LoadScene(1);
+                    SceneManager.LoadScene((int)Scenes.Game);
 
                 }
 

@@ -307,7 +307,7 @@ public class ColoringController : MonoBehaviour {
         }
     }
 
-    private void IsDrawing(Vector2 _pos)
+    private void UpdateColoringSound(Vector2 _pos)
     {
         if (raycast(_pos, out Collider2D c, drawAreaCollider))
         {
@@ -370,7 +370,7 @@ public class ColoringController : MonoBehaviour {
 				lastDrawPos = _pos;
 			}
 
-            IsDrawing(_pos);
+            UpdateColoringSound(_pos);
 
 			float _drawSize = 1f / drawTextureSize * drawSize;
             if (coloringSounds != null)
@@ -385,11 +385,11 @@ public class ColoringController : MonoBehaviour {
 			Destroy(go, 0.1f);
             if (wasDrawing) {
 				float rect_distance = 1.0f / drawTextureSize * Vector2.Distance(_pos, lastDrawPos) * 100.0f;
-				GameObject go2 = Instantiate(prefabDrawRect, lastDrawPos, Quaternion.identity);
-				go2.transform.localScale = new Vector3(rect_distance, _drawSize, 1);
-				go2.transform.right = (_pos - lastDrawPos).normalized;
-				go2.GetComponent<SpriteRenderer>().color = color;
-				Destroy(go2, 0.1f);
+				GameObject rectStamp = Instantiate(prefabDrawRect, lastDrawPos, Quaternion.identity);
+				rectStamp.transform.localScale = new Vector3(rect_distance, _drawSize, 1);
+				rectStamp.transform.right = (_pos - lastDrawPos).normalized;
+				rectStamp.GetComponent<SpriteRenderer>().color = color;
+				Destroy(rectStamp, 0.1f);
 			}
 			lastDrawPos = _pos;
 			wasDrawing = true;
@@ -447,7 +447,7 @@ public class ColoringController : MonoBehaviour {
             // Scene 1 loads only after the fade completes; drawing input is skipped meanwhile.
             if (FadeOut()) { 
 				Common.ShowChartBoostOutGame();
-				SceneManager.LoadScene(1);
+				SceneManager.LoadScene((int)Scenes.Game);
 			}
 			return;
 		} else

@@ -32,7 +32,7 @@ public class DanceGameManager : MonoBehaviour
 
     bool displayDanceSequence;
 
-    int level;
+    int round;
     int index;
 
     bool jumpingBack;
@@ -52,7 +52,7 @@ public class DanceGameManager : MonoBehaviour
     private void Start()
     {
         // GenerateSequence increments before indexing, so the first round uses sequence[0].
-        level = -1;
+        round = -1;
         lives = 3;
         if (instance != null)
         {
@@ -200,12 +200,12 @@ public class DanceGameManager : MonoBehaviour
                 });
                 if (lives <= 0)
                 {
-                    LooseGame();
+                    EndGame();
                     return;
                 }
                 // Cancels the increment inside GenerateSequence, so a failed round replays the
                 // same length with a new random sequence.
-                level--;
+                round--;
                 GenerateSequence();
             }
         });
@@ -239,15 +239,15 @@ public class DanceGameManager : MonoBehaviour
         {
             item.EnableTouching(false);
         }
-        level++;
+        round++;
         // Running past the last entry counts as a win. With the default {2,3,4,5,6}, rounds use
-        // lengths 2 to 6, and reaching level 5 awards the reward.
-        if (level >= levelData.sequence.Length)
+        // lengths 2 to 6, and reaching round 5 awards the reward.
+        if (round >= levelData.sequence.Length)
         {
-            LooseGame(levelData.reward);
+            EndGame(levelData.reward);
             return;
         }
-        sequenceLength = levelData.sequence[level];
+        sequenceLength = levelData.sequence[round];
         lengthText.text = "length: " + sequenceLength;
 
         danceSequence = new Queue<JumpPad>();
@@ -267,7 +267,7 @@ public class DanceGameManager : MonoBehaviour
     /// <summary>
     /// A reward of 0 means a loss, so a level whose reward is 0 shows "YOU LOOSE" even when won.
     /// </summary>
-    void LooseGame(int coinReward = 0)
+    void EndGame(int coinReward = 0)
     {
         if (coinReward == 0)
         {

@@ -53,8 +53,8 @@ public class FlyingGameManager : MonoBehaviour
     private float coinTimer;
     private float powerUpTimer;
     private float gameTimer;
-    private Vector3 bottomStartPos;
-    private Vector3 topStartPos;
+    private Vector3 topEdgeStartPos;
+    private Vector3 bottomEdgeStartPos;
     private Vector3 rightSide;
     private float screenWidth;
     private float screenHeight;
@@ -100,10 +100,10 @@ public class FlyingGameManager : MonoBehaviour
         {
             // Pre-fills the screen with clouds so the round does not start with an empty sky.
             Vector3 offset = new Vector3(-screenWidth / (scrollingSpeed * spawningTimeStep * spawningTimeStep) * i, 0);
-            SpawnCloud(topStartPos + offset, 1,1);
-            SpawnCloud(bottomStartPos + offset, 1, 1);
-            SpawnCloud(topStartPos + offset, 1.2f, -1);
-            SpawnCloud(bottomStartPos + offset, 1.2f, -1);
+            SpawnCloud(bottomEdgeStartPos + offset, 1,1);
+            SpawnCloud(topEdgeStartPos + offset, 1, 1);
+            SpawnCloud(bottomEdgeStartPos + offset, 1.2f, -1);
+            SpawnCloud(topEdgeStartPos + offset, 1.2f, -1);
         }
     }
 
@@ -134,13 +134,13 @@ public class FlyingGameManager : MonoBehaviour
 
     private void GetScreenEdgePositions()
     {
-        // Despite the names, bottomStartPos is taken at the top pixel row and topStartPos at the
-        // bottom one; both sit on the right edge.
-        bottomStartPos = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight));
-        bottomStartPos = new Vector3(bottomStartPos.x, bottomStartPos.y);
-        topStartPos = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0));
-        topStartPos = new Vector3(topStartPos.x, topStartPos.y);
-        screenHeight = Math.Abs(bottomStartPos.y - topStartPos.y);
+        // Both sit on the right edge: topEdgeStartPos at the top pixel row, bottomEdgeStartPos at
+        // the bottom one.
+        topEdgeStartPos = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight));
+        topEdgeStartPos = new Vector3(topEdgeStartPos.x, topEdgeStartPos.y);
+        bottomEdgeStartPos = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0));
+        bottomEdgeStartPos = new Vector3(bottomEdgeStartPos.x, bottomEdgeStartPos.y);
+        screenHeight = Math.Abs(topEdgeStartPos.y - bottomEdgeStartPos.y);
     }
 
     private void SpawnCloud(Vector3 startPos, float multiplier, float z)
@@ -291,10 +291,10 @@ public class FlyingGameManager : MonoBehaviour
         cloudTimer += Time.deltaTime * scrollingSpeed;
         if (cloudTimer > spawningTimeStep)
         {
-            SpawnCloud(topStartPos, 1, 1);
-            SpawnCloud(bottomStartPos, 1, 1);
-            SpawnCloud(topStartPos, 1.2f, -1);
-            SpawnCloud(bottomStartPos, 1.2f, -1);
+            SpawnCloud(bottomEdgeStartPos, 1, 1);
+            SpawnCloud(topEdgeStartPos, 1, 1);
+            SpawnCloud(bottomEdgeStartPos, 1.2f, -1);
+            SpawnCloud(topEdgeStartPos, 1.2f, -1);
             cloudTimer = 0;
         }
     }
@@ -381,21 +381,21 @@ public class FlyingGameManager : MonoBehaviour
         }
     }
 
-    internal void CoinCollected(GameObject gameObject)
+    internal void CoinCollected(GameObject coin)
     {
         coinAmount++;
         coinText.text = string.Format("{0}", coinAmount);
-        Instantiate(coinEffect, gameObject.transform.position, Quaternion.identity);
+        Instantiate(coinEffect, coin.transform.position, Quaternion.identity);
         SoundController.instance.PlaySound(Sounds.EarnCoin);
-        Destroy(gameObject);
+        Destroy(coin);
     }
 
-    internal void PowerUpCollected(GameObject gameObject)
+    internal void PowerUpCollected(GameObject powerUp)
     {
-        gameObject.GetComponent<BasePowerUp>().ApplyPowerUp();
-        Instantiate(powerUpEffect, gameObject.transform.position, Quaternion.identity);
+        powerUp.GetComponent<BasePowerUp>().ApplyPowerUp();
+        Instantiate(powerUpEffect, powerUp.transform.position, Quaternion.identity);
         SoundController.instance.PlaySound(Sounds.MachineApprove);
-        Destroy(gameObject);
+        Destroy(powerUp);
     }
 
     public void GoBackPress()

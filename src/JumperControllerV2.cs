@@ -818,8 +818,8 @@ public class JumperControllerV2 : MonoBehaviour
                 if (FadeOut())
                 {
                     Common.ShowChartBoostOutGame();
-                    // Scene 2 reloads the game and scene 1 goes back.
-                    SceneManager.LoadScene(retry ? 2 : 1);
+                    // Retry reloads the game; otherwise it goes back to the room.
+                    SceneManager.LoadScene(retry ? (int)Scenes.Jumper : (int)Scenes.Game);
                 }
                 break;
         }

@@ -7,9 +7,9 @@ public class LaserPowerUp : BasePowerUp
     public override void ApplyPowerUp()
     {
         // A fresh effect per pickup; overlapping lasers share one DestructionLaser child.
-        var tempObj = Instantiate(FlyingGameManager.instance.temporaryPowerUp, Vector3.zero, Quaternion.identity, FlyingGameManager.instance.transform);
-        tempObj.transform.localPosition = new Vector3(-0.8f, 0.8f, 0);
-        tempObj.GetComponent<TemporaryEffect>().Init(
+        var effect = Instantiate(FlyingGameManager.instance.temporaryPowerUp, Vector3.zero, Quaternion.identity, FlyingGameManager.instance.transform);
+        effect.transform.localPosition = new Vector3(-0.8f, 0.8f, 0);
+        effect.GetComponent<TemporaryEffect>().Init(
             powerUpDuration,
             () => { if(FlyingGameManager.instance.flyer.gameObject.GetComponentInChildren<DestructionLaser>() == null) Instantiate(laser, FlyingGameManager.instance.flyer.gameObject.transform); },
             (timePassed) => { if (FlyingGameManager.instance.flyer.gameObject.GetComponentInChildren<DestructionLaser>() == null) Instantiate(laser, FlyingGameManager.instance.flyer.gameObject.transform); },

@@ -51,7 +51,7 @@ public class MountainGenerator : MonoBehaviour
     {
         // Shifts everything back by one chunk-width so coordinates stay small; the score keeps the
         // distance lost.
-        float a = vertSize * resolution;
+        float chunkWidth = vertSize * resolution;
         for (int i = 0; i < chunkCount; i++)
         {
             Vector3[] vertices = meshes[i].vertices;
@@ -60,26 +60,26 @@ public class MountainGenerator : MonoBehaviour
             {
                 // Every chunk moves, including the one just regenerated, which keeps all chunks
                 // aligned.
-                vertices[j].x -= a;
+                vertices[j].x -= chunkWidth;
             }
             meshes[i].vertices = vertices;
             meshes[i].RecalculateBounds();
 
             for (int j = 0; j < resolution; j++)
             {
-                points[i][j].x -= a;
+                points[i][j].x -= chunkWidth;
             }
             chunks[i].GetComponent<EdgeCollider2D>().points = points[i];
 
         }
 
-        tPlayer.position += Vector3.left * a;
-        player.bodyTransform.position += Vector3.left * a;
-        player.previousPosition.x -= a;
-        pos.x -= a;
+        tPlayer.position += Vector3.left * chunkWidth;
+        player.bodyTransform.position += Vector3.left * chunkWidth;
+        player.previousPosition.x -= chunkWidth;
+        pos.x -= chunkWidth;
 
 
-        score += a;
+        score += chunkWidth;
     }
 
     void Start()

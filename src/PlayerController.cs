@@ -81,7 +81,7 @@ public class PlayerController : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 // While game over, a tap reloads the first scene.
-                SceneManager.LoadScene(0);
+                SceneManager.LoadScene((int)Scenes.CalneNorIntro);
             }
         }
         else

@@ -9,8 +9,8 @@ public class StarPowerUp : BasePowerUp
 
     public override void ApplyPowerUp()
     {
-        var tempObj = Instantiate(FlyingGameManager.instance.temporaryPowerUp, Vector3.zero, Quaternion.identity, FlyingGameManager.instance.transform);
-        tempObj.GetComponent<TemporaryEffect>().Init(
+        var effect = Instantiate(FlyingGameManager.instance.temporaryPowerUp, Vector3.zero, Quaternion.identity, FlyingGameManager.instance.transform);
+        effect.GetComponent<TemporaryEffect>().Init(
             powerUpDuration,
             () => { 
                 // Only the first active star sets the hook and the speed boost, so stacked stars
@@ -39,7 +39,7 @@ public class StarPowerUp : BasePowerUp
     {
         var contact = col.GetContact(0);
         // The first contact point is where the debris is pushed away from.
-        Vector3 intensity = contact.point;
+        Vector3 contactPoint = contact.point;
         Vector3 center = new Vector3(col.collider.bounds.center.x, col.collider.bounds.center.y);
 
         int particlesSpawned = 0;
@@ -88,7 +88,7 @@ public class StarPowerUp : BasePowerUp
             GameObject p = Instantiate(particle, spawnPos, col.transform.rotation);
             // The push falls off as the fourth power of distance from the contact and is capped at
             // 15, so debris at the contact point does not get an infinite force.
-            var direction = (spawnPos - intensity) * Mathf.Min(15, 0.05f / Mathf.Pow((spawnPos - intensity).sqrMagnitude, 2));
+            var direction = (spawnPos - contactPoint) * Mathf.Min(15, 0.05f / Mathf.Pow((spawnPos - contactPoint).sqrMagnitude, 2));
             // Each piece gets an outward push from the center plus the scaled blast from the
             // contact point.
             p.GetComponent<Rigidbody2D>().AddForce(spawnPos - center + direction * strength, ForceMode2D.Impulse);
