@@ -32,10 +32,10 @@ public class CommonTemplate
     {
         // Fills msData on first use. Without this call the loop below would see an empty table.
         Dic();
-        string po = "";
+        string prefix = "";
         foreach (object o in keys)
         {
-            po += o.ToString() + ":";
+            prefix += o.ToString() + ":";
         }
 
         List<CommonTemplate> ret = new List<CommonTemplate>();
@@ -46,7 +46,7 @@ public class CommonTemplate
             // For example, Lis("HUAWEI") builds "HUAWEI:", which matches "HUAWEI:" but not
             // "HUAWEI_GAME:". The result follows Dictionary enumeration order, which is not a
             // sorted order.
-            if ((kv.Key.ToString() + ":").StartsWith(po))
+            if ((kv.Key.ToString() + ":").StartsWith(prefix))
             {
                 ret.Add(kv.Value);
             }

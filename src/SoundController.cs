@@ -156,11 +156,11 @@ public class SoundController : MonoBehaviour
 	/// The shared source's pitch also applies to one-shots already playing on it, so every call
 	/// changes them too.
 	/// </summary>
-	public AudioSource PlaySound(AudioClip[] clip, bool isSpatial = false, float positionX = 0)
+	public AudioSource PlaySound(AudioClip[] clips, bool isSpatial = false, float positionX = 0)
 	{
 		// weird fix to overlapping sounds on iOS, just adding a small tweak
 		source.pitch = Random.Range(.95f, 1.05f);
-		source.PlayOneShot(clip[Random.Range(0, clip.Length)]);
+		source.PlayOneShot(clips[Random.Range(0, clips.Length)]);
 		return source;
 	}
 
@@ -193,7 +193,7 @@ public class SoundController : MonoBehaviour
 		{
 			AudioSource ins = Instantiate<GameObject>(prefabSound, new Vector3(positionX, 2.2f, -6), Quaternion.identity).GetComponent<AudioSource>();
 			ins.pitch = Random.Range(.95f, 1.05f);
-			ins.clip = sounds[(int)sound].clips[(int)Random.Range(0, sounds[(int)sound].clips.Length)];
+			ins.clip = sounds[(int)sound].clips[Random.Range(0, sounds[(int)sound].clips.Length)];
 			if(delay > 0)
 				ins.PlayDelayed(delay);
 			else
@@ -206,7 +206,7 @@ public class SoundController : MonoBehaviour
 
 		// weird fix to overlapping sounds on iOS, just adding a small tweak
 		source.pitch = Random.Range(.95f, 1.05f);
-		source.PlayOneShot(sounds[(int)sound].clips[(int)Random.Range(0, sounds[(int)sound].clips.Length)], volume);
+		source.PlayOneShot(sounds[(int)sound].clips[Random.Range(0, sounds[(int)sound].clips.Length)], volume);
 		return source;
 	}
 }

@@ -18,20 +18,20 @@ public class StoreTemplate
 		// joined by colons. With no keys, every entry matches. Example: ("Eggs") gives the prefix
 		// "Eggs:", which matches "Eggs" but would not match "EggsX".
 		Dic();
-		string _s = "";
+		string prefix = "";
 		foreach (object k in keys)
 		{
-			_s += k.ToString() + ":";
+			prefix += k.ToString() + ":";
 		}
-		List<StoreTemplate> _L = new List<StoreTemplate>();
+		List<StoreTemplate> matches = new List<StoreTemplate>();
 		foreach(KeyValuePair<string,StoreTemplate> _p in msData)
 		{
-			if((((string)_p.Key).ToString()+":").StartsWith(_s))
+			if((_p.Key.ToString()+":").StartsWith(prefix))
 			{
-				_L.Add(_p.Value);
+				matches.Add(_p.Value);
 			}
 		}
-		return _L;
+		return matches;
 	}
 
 	

@@ -18,20 +18,20 @@ public class StringsTemplate
 		// Example: ("Store") gives "Store:", so it matches "Store" itself but not "Store_buy" or
 		// "Store_getall". Calling it with no keys returns every text.
 		Dic();
-		string _s = "";
+		string prefix = "";
 		foreach (object k in keys)
 		{
-			_s += k.ToString() + ":";
+			prefix += k.ToString() + ":";
 		}
-		List<StringsTemplate> _L = new List<StringsTemplate>();
+		List<StringsTemplate> matches = new List<StringsTemplate>();
 		foreach(KeyValuePair<string,StringsTemplate> _p in msData)
 		{
-			if((((string)_p.Key).ToString()+":").StartsWith(_s))
+			if((_p.Key.ToString()+":").StartsWith(prefix))
 			{
-				_L.Add(_p.Value);
+				matches.Add(_p.Value);
 			}
 		}
-		return _L;
+		return matches;
 	}
 
 	
